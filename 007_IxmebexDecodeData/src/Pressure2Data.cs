@@ -1,0 +1,151 @@
+using System;
+
+namespace Ixmebex.DecodeData
+{
+    /// <summary>
+    /// Decodes the second pressure sensor's record; it is the same as PressureData except that the
+    /// index is always 2.
+    /// </summary>
+    public class Pressure2Data : RecoveredData
+    {
+
+        #region Members
+        /// <summary>
+        /// Pressure Decoded Constants.
+        /// </summary>
+        public const SensorDataTypes s_Type = SensorDataTypes.ePressure2SDT;
+        public const byte bType = 11;
+        /// <summary>
+        /// One type byte, a 4-byte pressure and a 2-byte temperature.
+        /// </summary>
+        public const int Size = 1 + 4 + 2;                                  //fixed size 1+ type +4 +2 bytes            
+        public const string sTypeString = "PR2";                            //AlphaString for the Pressure Record
+
+
+        /// <summary>
+        /// Pressure2 Decoded Members.
+        /// </summary>
+        private double m_Pressure;                                         //<Pressure in Kpa
+        private double m_Temperature;                                      //<Temperature in Celsius
+        private byte m_Index;                                              //< Sensor Index
+
+        #endregion
+
+        #region constructor
+        public Pressure2Data() : base(SensorDataTypes.ePressure2SDT)
+        {
+            m_Pressure = (double)0;
+            m_Temperature = (double)0;
+            // The default constructor sets index 1, while decoding always sets 2.
+            m_Index = 1;
+        }
+        public Pressure2Data(int node, DateTime retrievaltime, DateTime recordtime, double pressure, double temperature,byte index)
+            : base(SensorDataTypes.ePressure2SDT, node, retrievaltime, recordtime)
+        {
+            m_Pressure = pressure;
+            m_Temperature = temperature;
+            m_Index = index;
+        }
+
+        public Pressure2Data(Pressure2Data aRec)
+            : base(aRec)
+        {
+            if (aRec != null)
+            {
+                m_Pressure = aRec.Pressure;
+                m_Temperature = aRec.Temperature;
+                m_Index = aRec.Index;
+            }
+        }
+        #endregion
+
+        #region Properites
+        public double Pressure
+        {
+            get { return m_Pressure; }
+        }
+
+        public double Temperature
+        {
+            get { return m_Temperature; }
+        }
+
+        public byte Index
+        {
+            get { return m_Index; }
+        }
+        #endregion
+
+        #region Subscriber Interface
+        /// <summary>
+        /// The payload starts at nPos + 1; a truncated record is skipped, but the position still
+        /// moves past the 7 bytes.
+        /// </summary>
+        public override int Decode(byte[] bData, int nPos)
+        {
+            RecoveredData.s_bValid = false; //need to reset
+            if ((nPos + Pressure2Data.Size) <= bData.Length)
+            {
+
+                byte[] b_pressure = new byte[4];
+                System.Array.Copy(bData, nPos + 1, b_pressure, 0, 4);
+
+                byte[] b_Temper = new byte[2];
+                System.Array.Copy(bData, nPos + 5, b_Temper, 0, 2);
+
+                double fPressure = (double)RecoveredData.CastConvert4ByteDouble(b_pressure,0);
+                // The temperature is a signed count of hundredths of a degree, so -300.00 comes
+                // from a raw value of -30000.
+                double fTemperature = (double)RecoveredData.CastConvertInt16(b_Temper,0)/100;
+                // This exact value marks an unreadable sensor and becomes NaN.
+                if (fTemperature == (double)-300)    // invalid temperature reading
+                {
+                    fTemperature = double.NaN;
+                }
+
+                RecoveredData.Add(new Pressure2Data(RecoveredData.s_NodeId,RecoveredData.s_RetrievalTime,RecoveredData.s_RecordTime, fPressure, fTemperature,2));
+            }
+            return nPos + Pressure2Data.Size;
+        }
+
+        protected override string getType()
+        {
+            return Pressure2Data.sTypeString;
+        }
+
+        public override int getSize()
+        {
+            return Pressure2Data.Size;
+        }
+        public override string getColumnHeader()
+        {
+            return CsvColumns();
+        }
+
+
+        public override string ToString()
+        {
+            System.Text.StringBuilder ret = new System.Text.StringBuilder();
+            try
+            {
+                ret.AppendFormat("NodeID[{0}]-Pressure2 {1} Record : [{2:F3}Kpa], [{3:F2}°C]", NodeID, (short)Index, Pressure, Temperature);
+            }
+            catch (System.Exception ex)
+            {
+                Ixmebex.CommsLib6G.CommsLib.Report(Ixmebex.CommsLib6G.DbgLevel.Error, "Decode Data", string.Format("[MTL]:[DATA] {1}. {0}", ex.ToString(), this.GetType()));
+            }
+            return ret.ToString();
+        }
+        public static string CsvColumns()
+        {
+            return string.Format("{0},{1},Pressure2 Kpa, Temperature Deg C", Pressure2Data.sTypeString, RecoveredData.CsvColumns());
+        }
+        public override string CsvData()
+        {
+            string rec = base.CsvData();
+            // Unlike PressureData, the pressure here is written with two decimals.
+            return rec + string.Format(",{0:F2},{1:F2}", Pressure, Temperature);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using Ixmebex.DalneTo;
+using Ixmebex.Commands6G;
+using Ixmebex.CommsLib6G;
+using Ixmebex.CommandsDAS;
+using Ixmebex.HubComms;
+
+namespace Ixmebex.MessageHandler
+{
+    /// <summary>
+    /// Configuration commands that a handler can send.
+    /// </summary>
+    public enum CfgCmds
+    {
+        CmdFS,
+        CmdCS,
+        CmdVS,
+        CmdMS,
+        CmdSTAT,
+        CmdSCNF,
+        CmdSTDT,
+        CmdCABL,
+        CmdWKUL
+    }
+
+    public enum eSetConfigOperations
+    {
+        eSetAddress,
+        eSetMS,
+        eSetCS
+    }
+
+    /// <summary>
+    /// Exposes the sensor list reported by a configuration check.
+    /// </summary>
+    public interface ICheckConfig
+    {
+        string SensorList { get; }
+    }
+
+    public enum eBattery
+    {
+        Unknown,
+        Low,
+        Used,
+        Good,
+        Full
+    }
+
+    /// <summary>
+    /// Connection test results and wand controls for the connected device.
+    /// </summary>
+    public interface ITestConnection
+    {
+        bool isTransceiver { get; }
+
+        bool isTransponder { get; }
+
+        bool isIWand { get; }
+
+        bool isTimeValid { get; }
+
+        bool isAuthenticationFailed { get; }
+
+        WandFlags fWandFlags { get; }
+
+        WandColourScheme eWandColour { get; }
+        
+        string sWandGpsTime { get; }
+
+        string sWandTime { get; }
+
+        void Test();
+
+        void SendGetWandTime();
+
+        void sendBreak();
+
+        void setWand(WandFlags fw, WandColourScheme wcs);
+
+        void setWandComplete(Action act);
+
+        void unsetWandComplete(Action act);
+    }
+
+}

@@ -1,0 +1,34 @@
+namespace Ixmebex.DalneTo
+{
+    /// <summary>
+    /// Members take implicit values from 0, so inserting one renumbers every member after it.
+    /// </summary>
+    public enum eTimeType
+    {
+        Configured,
+        Checked,
+        Retrieved,
+        Pinged
+    }
+
+    public enum enumConnectionType
+    {
+        /// <summary>
+        /// Listed first so it is value 0, the default for an uninitialised field of this type.
+        /// </summary>
+        eCtUnknown,
+        /// <summary>
+        /// Including Maestro DA
+        /// </summary>
+        eCtTransceiver,
+        eCtTransponder,
+        eCtIwand,
+    }
+
+    public enum enumAddressRange
+    {
+        eWBV1,      // Doesn't have per user access codes
+        eWBV2,      // Normal transponders (though can be overwritten to WBV1)
+        eWBV2p      // Access is by individual access codes only (and therefore not enough on their own for MS/UHD).
+    }
+}
