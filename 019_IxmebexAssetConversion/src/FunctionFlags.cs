@@ -24,7 +24,9 @@ namespace Ixmebex.AssetConversion
         flSimpleNav = 0x0200,    //9
         flUSBL = 0x0400,         //10
         flAuthentication = 0x0800,  //11
-        flLogging = 0x1000      //12   
+        flLogging = 0x1000,     //12   
+        TDCR = flLogging, AMT = flLogging, DASDataStorage = flLogging,
+        miscCommunications = flAuthentication, miscNoAuthRequired = flNotUsed
     }
 
     public static class FunctionFlags

@@ -283,7 +283,7 @@ namespace Ixmebex.Helpers
 
                 foreach (LevelledLockProblemInfo problem in problemList)
                 {
-                    WindowsEvent.Log(problem.TimeStamp, problem.ToString());
+                    WindowsEvent.Log(problem.TimeStamp + " " + problem.ToString());
                 }
             }
             catch (Exception ex)

@@ -5,6 +5,7 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Diagnostics;
 using System.Collections.Generic;
+using Ixmebex.HubComms;
 
 namespace Ixmebex.Helpers
 {

@@ -10,5 +10,6 @@ namespace Ixmebex.UIControls
         Distance    = 1,
         Speed       = 2,
         Temperature = 3,
+        Angle       = 4,
     }
 }

@@ -18,5 +18,7 @@ namespace Ixmebex.UIControls
 
         TemperatureCelsius          = 300,
         TemperatureFarenheit        = 301,
+
+        Deg                         = 400,
     }
 }

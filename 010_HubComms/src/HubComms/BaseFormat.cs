@@ -1,6 +1,6 @@
 using Ixmebex.HubHelper;
 
-namespace HubComms
+namespace Ixmebex.HubComms
 {
    /// <summary>
    /// Values are single bits so that Nsh can be combined with a base format, e.g. NshASCII = 0x20 |
@@ -8,6 +8,7 @@ namespace HubComms
    /// </summary>
    public enum StreamFormat
    {
+      Invalid       = 0x00,
       ASCII         = 0x01,
       ByteStuffed   = 0x02,
       A5            = 0x04,
@@ -21,6 +22,9 @@ namespace HubComms
       NshASCII      = Nsh | ASCII,
       NshLsStuffed  = Nsh | LsStuff,
       NshBinary     = Nsh | sfBinary,
+
+      Ascii = ASCII, Plain = ASCII, Epson = ASCII, UF = ASCII, A55A = A5, LsStuffed = LsStuff, Binary = sfBinary,
+      NSH = Nsh, eSfNsh = Nsh, NoSyncHeuristic = Nsh,
    }
 
    /// <summary>

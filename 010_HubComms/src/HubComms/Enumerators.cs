@@ -1,4 +1,4 @@
-namespace HubComms
+namespace Ixmebex.HubComms
 {
 	/// <summary>
 	/// Severity of a reported alarm, from most to least severe.

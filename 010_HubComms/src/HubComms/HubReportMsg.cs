@@ -1,4 +1,4 @@
-namespace HubComms
+namespace Ixmebex.HubComms
 {
    /// <summary>
    /// Stored as a byte so it fits in a single byte of a report message.

@@ -4,7 +4,7 @@ using System.Xml;
 using Ixmebex.Communication;
 
 
-namespace HubComms
+namespace Ixmebex.HubComms
 {
    /// <summary>
    /// Settings for one port, able to build the IConnection that uses them; logging settings come
@@ -39,7 +39,7 @@ namespace HubComms
 
       IBaseFormat getIFormat();
       IConnection CreateConnection();
-      void SetConfig(XmlDocument doc , XmlElement el );
+      void SetConfig(Ixmebex.Helpers.IXmlSave xs);
    }
 
    /// <summary>

@@ -3,7 +3,7 @@ using System.IO.Ports;
 using Ixmebex.Communication;
 using Ixmebex.HubHelper;
 
-namespace HubComms
+namespace Ixmebex.HubComms
 {
     public class SerialStream: Connection
     {

@@ -1,7 +1,7 @@
 using Ixmebex.Communication;
 using Ixmebex.HubHelper;
 
-namespace HubComms
+namespace Ixmebex.HubComms
 {
     // Connection wrapper for network server handling
     public class ServerStream: Connection

@@ -4,7 +4,7 @@ using Ixmebex.HubHelper;
 using System.IO;
 using System.Security;
 
-namespace HubComms
+namespace Ixmebex.HubComms
 {
    /// <summary>
    /// Static helpers that grant or revoke file and folder access rules; every failure is logged

@@ -1,5 +1,5 @@
 using System;
-using HubComms;
+using Ixmebex.HubComms;
 using System.Net.Sockets;
 using System.Net;
 using System.Timers;

@@ -70,8 +70,7 @@ namespace Ixmebex.HubComms
                 }
                 catch (System.Exception e)
                 {
-                    // s_ErrorLogging is used here without a null check, unlike LogMessage.
-                    s_ErrorLogging.LogMsg(String.Format("FileWriter exception SpecialDirectories: {0}", e.ToString()));
+                    LogMessage(String.Format("FileWriter exception SpecialDirectories: {0}", e.ToString()));
                     sUserPath = String.Format("C:\\Documents and Settings\\All Users\\Shared Documents\\Ixmebex{0}", (bUseApplicationFolder ? "\\" + s_sApplication : ""));
                 }
                 if (!Directory.Exists(sUserPath))
@@ -90,7 +89,7 @@ namespace Ixmebex.HubComms
 			catch (Exception ex)
             {
                 string sMsg = String.Format("FileWriter exception : {0}", ex.ToString());
-                s_ErrorLogging.LogMsg(sMsg);
+                LogMessage(sMsg);
                 SendAlarm(EAlarmLevel.Error, 0, sMsg);
             }
             return sUserPath;
@@ -366,6 +365,19 @@ namespace Ixmebex.HubComms
 			}
 		}
         public String Name { get { return m_strLogFile; } }
+        public bool bSplitOnPipe
+        {
+            get { return m_bSplitOnPipe; }
+            set
+            {
+                m_bSplitOnPipe = value;
+                if (!m_bSplitOnPipe)
+                {
+                    // Turning split mode off also forces the file type back to text.
+                    this.FileType = EFileType.TextData;
+                }
+            }
+        }
         /// <summary>
         /// The extra Suffix is appended to the source suffix, so one logging setup can feed several
         /// distinct files.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Ixmebex.HubHelper;
-using Helpers;
 
 namespace Ixmebex.HubComms
 {

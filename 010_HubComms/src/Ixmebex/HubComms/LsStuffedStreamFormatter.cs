@@ -4,7 +4,6 @@ using System.Text;
 using System.Linq;
 using System.Threading;
 using Ixmebex.HubHelper;
-using Helpers;
 
 namespace Ixmebex.HubComms
 {

@@ -42,7 +42,7 @@ namespace Ixmebex.HubComms
                     m_bIsComplete = true;
                     m_sbTextBuffer.Append(Encoding.Default.GetString(m_bAccumulatingBuffer.ToArray(), 0, iIndex + 1));
                     m_bAccumulatingBuffer.RemoveRange(0, iIndex + 1);
-                    m_sTimeStamp = Helpers.GenericWriter.getNow().ToString("yyyy/MM/dd HH:mm:ss.ff ");
+                    m_sTimeStamp = GenericWriter.getNow().ToString("yyyy/MM/dd HH:mm:ss.ff ");
                 }
             }
 
@@ -95,7 +95,7 @@ namespace Ixmebex.HubComms
                             {
                                 m_bReadingBinary = true;
                                 m_sbTextBuffer.Append(Encoding.Default.GetString(m_bAccumulatingBuffer.ToArray(), 0, iTest + 1));
-                                m_sTimeStamp = Helpers.GenericWriter.getNow().ToString("yyyy/MM/dd HH:mm:ss.ff ");
+                                m_sTimeStamp = GenericWriter.getNow().ToString("yyyy/MM/dd HH:mm:ss.ff ");
                                 m_bAccumulatingBuffer.RemoveRange(0, iTest + 1);
                             }
                         }

@@ -42,15 +42,15 @@ namespace Ixmebex.HubConfig
             StreamFormat sf = StreamFormat.ASCII;
 
             switch (s.ToLower()) {
-                case "a5": sf = StreamFormat.A55A; break;
+                case "a5": case "a55a": sf = StreamFormat.A55A; break;
                 case "ascii": case "a": sf = StreamFormat.ASCII; break;
                 case "bytestuffed": case "b": sf = StreamFormat.ByteStuffed; break;
-                case "lsstuff": case "l": sf = StreamFormat.LsStuffed; break;
+                case "lsstuff": case "l": case "lsstuffed": sf = StreamFormat.LsStuffed; break;
                 // The two "nsh" names combine NoSyncHeuristic with the base format. CreateFormat
                 // and CreateFormatter rely on that pair when they mask the flag off.
                 case "nshbinary": sf = StreamFormat.NoSyncHeuristic | StreamFormat.Binary; break;
                 case "nshascii": sf = StreamFormat.NoSyncHeuristic | StreamFormat.ASCII; break;
-                case "sfbinary": sf = StreamFormat.Binary; break;
+                case "sfbinary": case "binary": sf = StreamFormat.Binary; break;
             }
 
             return sf;

@@ -1,0 +1,8 @@
+using System;
+
+namespace Ixmebex.UIControls
+{
+    public class PopupClosedEventArgs : EventArgs
+    {
+    }
+}
