@@ -10,7 +10,7 @@ namespace Ixmebex.UIControls
     {
         private bool SplashScreenMode;
 
-        private System.Drawing.Color TextThemeColour = Color.FromArgb(0, 55, 160, 150);
+        private System.Drawing.Color TextThemeColour = Color.FromArgb(55, 160, 150);
 
         /// <summary>
         /// This writes the label directly, so it must be set on the thread that owns the form.

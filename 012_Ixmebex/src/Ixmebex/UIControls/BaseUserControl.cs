@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Ixmebex.UIControls
+{
+    public class BaseUserControl : UserControl
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Ixmebex.UIControls
+{
+    public class StandardDateTimePicker : DateTimePicker
+    {
+        private readonly UserModifyHighlight m_Highlight;
+
+        public StandardDateTimePicker()
+        {
+            m_Highlight = new UserModifyHighlight(this);
+        }
+
+        public Color HighlightBackColor { get { return m_Highlight.BackColor; } set { m_Highlight.BackColor = value; } }
+        public Color HighlightForeColor { get { return m_Highlight.ForeColor; } set { m_Highlight.ForeColor = value; } }
+        public bool HighlightOnUserModify { get { return m_Highlight.bEnabled; } set { m_Highlight.bEnabled = value; } }
+        public bool UserModified { get { return m_Highlight.bModified; } set { m_Highlight.bModified = value; } }
+
+        protected override void OnValueChanged(EventArgs e)
+        {
+            if (Focused)
+                UserModified = true;
+            base.OnValueChanged(e);
+        }
+    }
+}
