@@ -61,7 +61,7 @@ namespace Ixmebex.Modem
                     String sNewFile = "";
                     foreach (Tuple<String,DateTime> file in lsFiles2)
                     {
-                        sNewFile = String.Format("{0}\\{1}.dat", m_ns.getDataPath(), file.Item1);
+                        sNewFile = Path.Combine(m_ns.getDataPath(), file.Item1 + ".dat");
                         fs = new FileStream(sNewFile, FileMode.Open);
                         br = new BinaryReader(fs);
                         // Set before this file's bytes are read, so every record from the file

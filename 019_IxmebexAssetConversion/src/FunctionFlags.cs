@@ -25,7 +25,7 @@ namespace Ixmebex.AssetConversion
         flUSBL = 0x0400,         //10
         flAuthentication = 0x0800,  //11
         flLogging = 0x1000,     //12   
-        TDCR = flLogging, AMT = flLogging, DASDataStorage = flLogging,
+        TDCR = flLogging, AMT = flLogging, DASDataStorage = flLogging, SW2_DAS = flLogging,
         miscCommunications = flAuthentication, miscNoAuthRequired = flNotUsed
     }
 

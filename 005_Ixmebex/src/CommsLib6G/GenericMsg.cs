@@ -4,11 +4,11 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Text.RegularExpressions;
-using HubHelper;
-using HubComms;
+using Ixmebex.HubHelper;
+using Ixmebex.HubComms;
 
 
-namespace CommsLib6G
+namespace Ixmebex.CommsLib6G
 {
     /// <summary>
     /// Base for one command/response exchange with a device. Only one message is tracked as current

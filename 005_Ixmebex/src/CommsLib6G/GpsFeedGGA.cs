@@ -1,4 +1,4 @@
-namespace CommsLib6G
+namespace Ixmebex.CommsLib6G
 {
     /// <summary>
     /// A single shared listener for GGA position sentences. It sends no command and only parses

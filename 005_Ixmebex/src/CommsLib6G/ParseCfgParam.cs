@@ -2,7 +2,7 @@ using System.Xml.Serialization;
 
 
 
-namespace CommsLib6G
+namespace Ixmebex.CommsLib6G
 {
     public class ParseCfgParam 
     {

@@ -1,4 +1,4 @@
-namespace DataVisualisation
+namespace Ixmebex.DataVisualisation
 {
     partial class fmDataView
     {

@@ -1,13 +1,10 @@
 using System;
 using System.Windows.Forms;
 
-using MtlIDP;
-
-using DalneTo;
-using ConvUtilities;
+using Ixmebex.DecodeData;
 using Ixmebex;
 
-namespace DataVisualisation
+namespace Ixmebex.DataVisualisation
 {
     public partial class fmDataView : Ixmebex.UIControls.BaseForm, IDataForm
     {

@@ -2,9 +2,9 @@ using System;
 using System.Windows.Forms;
 using Ixmebex.UIControls;
 using Ixmebex.Helpers;
-using CommsLib6G.CommonUtils;
+using static Ixmebex.CommsLib6G.CommonUtils;
 
-namespace DalneTo
+namespace Ixmebex.DalneTo
 {
     /// <summary>
     /// Marquee dialog shown while a comms command runs. The close box and Abort both go to the

@@ -222,8 +222,10 @@ namespace Ixmebex.NshApi
                 observer.Completed += new CompletedEventHandler(results_Completed);
                 query.Get(observer);
             }
-            catch (ManagementException)
+            catch (Exception)
             {
+                // Without WMI no port is described, so the port names are classified as they are.
+                results_Completed(null, null);
             }
         }
 

@@ -14,7 +14,8 @@ namespace Ixmebex.NshApi
         Bluetooth   = 0,
         USB         = 1,
         Serial      = 2,
-        InUse       = 3
+        InUse       = 3,
+        Discarded   = InUse
     };//End of enumeration PortType
 
 }//End of namespace Ixmebex.NshApi

@@ -10,7 +10,6 @@ using System.Management;
 
 using Ixmebex.HubComms;
 using Ixmebex.HubConfig;
-using Ixmebex.HubDevice;
 using Ixmebex.HubHelper;
 using Ixmebex.BthWrapper;
 using Ixmebex.Helpers;

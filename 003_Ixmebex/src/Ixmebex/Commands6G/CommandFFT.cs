@@ -19,7 +19,8 @@ namespace Ixmebex.Commands6G
         {
             Small = 128,
             Medium = 256,
-            Large = 512
+            Large = 512,
+            _256 = Medium, _512 = Large
         }
 
         public NumPoints m_ePoints = NumPoints.Medium;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Helpers;
 using Ixmebex.CommsLib6G;
 
 namespace Ixmebex.Commands6G
@@ -41,7 +40,7 @@ namespace Ixmebex.Commands6G
 		public enum EInstrumentSyncFlags
 		{
 			flNone = 0, // Instrument is Unknown to software
-			flSynchronised = 0x0001, // Instrument has very latest versions of UserData and Configuration
+			flSynchronised = 0x0001, EInstSyncPending = flSynchronised, // Instrument has very latest versions of UserData and Configuration
 		}
 		/// <summary>Synchronisation flags for PC UIDs</summary>
 		[Flags]
@@ -49,7 +48,7 @@ namespace Ixmebex.Commands6G
 		{
 			flNone = 0,
 			flSynchronised = 0x0001, // Instrument has very latest PC versions of UserData and Configuration
-			flHasResponse = 0x0002, // Instrument has responded to the GWD
+			flHasResponse = 0x0002, EPCSyncPending = flSynchronised, EPCReceivedNewResponses = flHasResponse, // Instrument has responded to the GWD
 			
 		}
 		#endregion

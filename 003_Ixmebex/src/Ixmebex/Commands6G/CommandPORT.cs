@@ -14,6 +14,7 @@ namespace Ixmebex.Commands6G
 			eSetPortBoth,
 			eUnlk,
 			eRS,
+			Normal = eGetPorts, CommandsOnly = eUnlk,
 		}
 		protected static CommandPORT s_Command;
 		public string m_sBaud0;

@@ -21,7 +21,9 @@ namespace Ixmebex.Commands6G
         public string m_sAction = "";
         public enum cmdVariants
         {
-            eNone, eArm, eOpen, eClose, eFopen, eFclose, eAbort, eJig
+            eNone, eArm, eOpen, eClose, eFopen, eFclose, eAbort, eJig,
+            STATUS = eNone, ARM = eArm, OPEN = eOpen, CLOSED = eClose, OPEN_CHANNEL = eFopen,
+            CLOSED_CHANNEL = eFclose, JIGGLE = eJig
         }
         /// <summary>
         /// Only replies carrying a Progress value go here; every other reply goes through Notify.

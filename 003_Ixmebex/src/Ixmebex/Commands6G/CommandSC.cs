@@ -2,7 +2,6 @@ using System;
 
 using Ixmebex.CommsLib6G;
 using System.Security.Cryptography;
-using Helpers;
 
 
 namespace Ixmebex.Commands6G
@@ -22,7 +21,8 @@ namespace Ixmebex.Commands6G
 
         public enum cmdVariants
         {
-            eNone, eStore, eLock, eUnlock, eAddress
+            eNone, eStore, eLock, eUnlock, eAddress,
+            ALL_CONFIG = eNone, vSTORE = eStore, parameter1 = eStore
         }
         public cmdVariants m_eCmd;
 

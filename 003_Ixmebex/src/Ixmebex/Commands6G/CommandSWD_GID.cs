@@ -16,7 +16,8 @@ namespace Ixmebex.Commands6G
             getData,
             getResp,
             getSet,
-            getTime
+            getTime,
+            getCurrent = getData, getSets = getSet, GetTimeValid = getTime
         }
 
         protected swdActions m_Operation;

@@ -45,7 +45,8 @@ namespace Ixmebex.Commands6G
         {
             Get,
             Set,
-            Init
+            Init,
+            QueryWand = Get, SetWand = Set
         }
         CommandOptions m_optCmd;
 

@@ -15,6 +15,8 @@ namespace Ixmebex.Commands6G
         eTsvrHPT,
         eTsvrDunker,
         eTsvrROV,
+        Unset = eTsvrHPT, eGIBT = eTsvrHPT, Master = eTsvrHPT, HPT = eTsvrHPT, eTcvrHPT6000 = eTsvrHPT,
+        Type7K = eTsvrHPT, eDunker = eTsvrDunker, Dunker6 = eTsvrDunker, eUSBL = eTsvrDunker,
     }
 
     public interface ucAcousticInitInterface

@@ -15,7 +15,7 @@ namespace Ixmebex.Commands6G
 			eTransceiver tcvr = eTransceiver.eTsvrHPT;
 			foreach (eTransceiver tcvrThis in s_Transceiver)
 			{
-				if (tcvrThis.ToString() == s)
+				if (Enum.TryParse(s, out eTransceiver eNamed) && eNamed == tcvrThis)
 				{
 					tcvr = tcvrThis;
 					break;

@@ -122,7 +122,7 @@ namespace Ixmebex.Commands6G
             {
                 string sPower = "";
                 // The input order is reversed. For example, [199,196,193] becomes "193,196,199".
-                foreach (int i in m_PowerLevels.Reverse())
+                foreach (int i in Enumerable.Reverse(m_PowerLevels))
                 {
                     sPower += String.Format("{0},", i);
                 }

@@ -12,7 +12,9 @@ namespace Ixmebex.CommandsDAS
     {
         Start = 0,      /// Start new recording
         Stop,           /// Stop recording
-        Status          /// Get current status
+        Status,         /// Get current status
+        GoInit = Start, EndLoggingAttempt = Stop, eSVPOFF = Stop,
+        eGetSVP = Status, ShowStatus = Status, SVPCSTA = Status
     };
 
     // Used to model the state of the Svpc module, or to check a response, or calculate a state

@@ -1,7 +1,6 @@
 using System;
 using Ixmebex.CommsLib6G;
 using Ixmebex.UIControls;
-using RMG;
 
 namespace Ixmebex.CommandsDAS
 {

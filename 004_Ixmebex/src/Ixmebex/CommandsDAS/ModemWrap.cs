@@ -4,7 +4,6 @@ using Ixmebex.UIControls;
 using Ixmebex.CommsLib6G;
 using Ixmebex.HubComms;
 using System.IO.Ports;
-using RMG;
 using System.Xml.Serialization;
 using System.Threading;
 

@@ -31,7 +31,7 @@ namespace Ixmebex.CommsLib6G {
         public ucMonitor() {
             InitializeComponent();
             // The file type is set once at construction, before any line can be written.
-            m_Log.FileType = EFileType.Similar;
+            m_Log.FileType = EFileType.TextData;
             conCms.Items.SetMenuItemColours_Managed();
         }
 

@@ -48,25 +48,25 @@ namespace Ixmebex.DataVisualisation
 
         private ShowForms()
         {
-            this.ConfigureView(SensorDataTypes.sdtTemp, "Temperature Data");
-            this.ConfigureView(SensorDataTypes.sdtPressure, "Pressure Data");
-            this.ConfigureView(SensorDataTypes.sdtPressure2, "Second Pressure Data");
-            this.ConfigureView(SensorDataTypes.sdtSoundSpeed, "SoundSpeed Data");
-            this.ConfigureView(SensorDataTypes.sdtInclinometer, "Inclinometer Data");
-            this.ConfigureView(SensorDataTypes.sdtAccelerationMeter, "Accelerometer Data");
-            this.ConfigureView(SensorDataTypes.sdtAnalogue, "Analogue Data");
-            this.ConfigureView(SensorDataTypes.sdtHRP, "Heading, Roll and Pitch Data");
-            this.ConfigureView(SensorDataTypes.sdtHRPHPS, "Heading, Roll, Pitch, Heave, Surge, Sway Data");
-            this.ConfigureView(SensorDataTypes.sdtBattery, "Battery Data");
-            this.ConfigureView(SensorDataTypes.sdtBaseline, "Baseline Data");
-            this.ConfigureView(SensorDataTypes.sdtSVP, "SV Profile Data");
-            this.ConfigureView(SensorDataTypes.sdtSVP2, "SV Profile Data 2");
-            this.ConfigureView(SensorDataTypes.sdtTemp1, "SV Temperature Data");
-            this.ConfigureView(SensorDataTypes.sdtPageNum, "Page Number Data");
-            this.ConfigureView(SensorDataTypes.sdtHiResTemp, "Hi-Res Temperature Data");
-            this.ConfigureView(SensorDataTypes.sdtPIES, "PIES Data");
+            this.ConfigureView(SensorDataTypes.eTemperatureSDT, "Temperature Data");
+            this.ConfigureView(SensorDataTypes.ePressureSDT, "Pressure Data");
+            this.ConfigureView(SensorDataTypes.ePressure2SDT, "Second Pressure Data");
+            this.ConfigureView(SensorDataTypes.eSoundSpeedSDT, "SoundSpeed Data");
+            this.ConfigureView(SensorDataTypes.eInclinometerSDT, "Inclinometer Data");
+            this.ConfigureView(SensorDataTypes.eAccelerometerSDT, "Accelerometer Data");
+            this.ConfigureView(SensorDataTypes.eAnalogueSDT, "Analogue Data");
+            this.ConfigureView(SensorDataTypes.eHrpSDT, "Heading, Roll and Pitch Data");
+            this.ConfigureView(SensorDataTypes.eHrphssSDT, "Heading, Roll, Pitch, Heave, Surge, Sway Data");
+            this.ConfigureView(SensorDataTypes.eBatterySDT, "Battery Data");
+            this.ConfigureView(SensorDataTypes.eBaselineSDT, "Baseline Data");
+            this.ConfigureView(SensorDataTypes.eSoundVelProfileLogSDT, "SV Profile Data");
+            this.ConfigureView(SensorDataTypes.eSoundVelProfileLog2SDT, "SV Profile Data 2");
+            this.ConfigureView(SensorDataTypes.eSoundVelTempSDT, "SV Temperature Data");
+            this.ConfigureView(SensorDataTypes.ePageSDT, "Page Number Data");
+            this.ConfigureView(SensorDataTypes.eHiResTemperature, "Hi-Res Temperature Data");
+            this.ConfigureView(SensorDataTypes.ePies, "PIES Data");
             // Both PIES types get the same title, so two windows can share one caption.
-            this.ConfigureView(SensorDataTypes.sdtPIES2, "PIES Data");
+            this.ConfigureView(SensorDataTypes.ePies4Diagnostics, "PIES Data");
         }
 
         private void Clear()

@@ -11,7 +11,7 @@ namespace Ixmebex.DataVisualisation
         /// </summary>
         public dvAccelerometer()
         {
-            m_eType = SensorDataTypes.accelerometer;
+            m_eType = SensorDataTypes.eAccelerometerSDT;
         }
         /// <summary>
         /// Series indexes are fixed here as 0 Sway, 1 Surge, 2 Heave. ViewData and Clear rely on

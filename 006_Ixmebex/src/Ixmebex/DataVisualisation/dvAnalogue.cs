@@ -9,7 +9,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvAnalogue()
         {
-            m_eType = SensorDataTypes.analogue;
+            m_eType = SensorDataTypes.eAnalogueSDT;
         }
         /// <summary>
         /// Uses only series 0, renamed to Analogue.

@@ -15,7 +15,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvBaseline()
         {
-            m_eType = SensorDataTypes.baseline;
+            m_eType = SensorDataTypes.eBaselineSDT;
         }
         public override void Init(Chart cha)
         {

@@ -9,7 +9,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvBattery()
         {
-            m_eType = SensorDataTypes.battery;
+            m_eType = SensorDataTypes.eBatterySDT;
         }
         /// <summary>
         /// The Used percentage is plotted on the primary axis and Voltage on the secondary axis.

@@ -15,71 +15,59 @@ namespace Ixmebex.DataVisualisation
 
             switch (eType)
             {
-                case SensorDataTypes.temperature:
+                case SensorDataTypes.eTemperatureSDT:
                     dv = new dvTemperature();
                     break;
-                case SensorDataTypes.pressure:
+                case SensorDataTypes.ePressureSDT:
                     dv = new dvPressure();
                     break;
                 // dvAnalogue exists but is not returned for this type, so analogue data gets no
                 // plotter from this factory.
-                case SensorDataTypes.analogue:
+                case SensorDataTypes.eAnalogueSDT:
                     break;
-                case SensorDataTypes.secondary_pressure:
+                case SensorDataTypes.ePressure2SDT:
                     dv = new dvPressure2();
                     break;
-                case SensorDataTypes.sound_speed:
+                case SensorDataTypes.eSoundSpeedSDT:
                     dv = new dvSoundSpeed();
                     break;
-                case SensorDataTypes.inclinometer:
+                case SensorDataTypes.eInclinometerSDT:
                     dv = new dvInclinometer();
                     break;
-                case SensorDataTypes.accelerometer:
+                case SensorDataTypes.eAccelerometerSDT:
                     dv = new dvAccelerometer();
                     break;
-                case SensorDataTypes.analogue2:
-                    break;
-                case SensorDataTypes.hrp:
+                case SensorDataTypes.eHrpSDT:
                     dv = new dvHRP();
                     break;
-                case SensorDataTypes.hrp_hss:
+                case SensorDataTypes.eHrphssSDT:
                     dv = new dvHRPHSS();
                     break;
-                case SensorDataTypes.battery:
+                case SensorDataTypes.eBatterySDT:
                     dv = new dvBattery();
                     break;
-                case SensorDataTypes.baseline:
+                case SensorDataTypes.eBaselineSDT:
                     dv = new dvBaseline();
                     break;
-                case SensorDataTypes.pages:
+                case SensorDataTypes.ePageSDT:
                     dv = new dvPages();
                     break;
-                case SensorDataTypes.live_sv_profile:
-                    break;
-                case SensorDataTypes.sv_profile:
+                case SensorDataTypes.eSoundVelProfileLogSDT:
                     dv = new dvSVProfile();
                     break;
-                case SensorDataTypes.sv_profile2:
+                case SensorDataTypes.eSoundVelProfileLog2SDT:
                     dv = new dvSVProfile2();
                     break;
-                case SensorDataTypes.pc_raw:
-                    break;
-                case SensorDataTypes.pc_summary:
-                    break;
-                case SensorDataTypes.ast_raw:
-                    break;
-                case SensorDataTypes.ast_analyse:
-                    break;
-                case SensorDataTypes.sv_sensor_temp:
+                case SensorDataTypes.eSoundVelTempSDT:
                     dv = new dvSVTemp();
                     break;
-                case SensorDataTypes.internal_temp_sensor:
+                case SensorDataTypes.eHiResTemperature:
                     dv = new dvHiResTemp();
                     break;
-                case SensorDataTypes.pies:
+                case SensorDataTypes.ePies:
                     dv = new dvPies();
                     break;
-                case SensorDataTypes.pies4:
+                case SensorDataTypes.ePies4Diagnostics:
                     dv = new dvPies4Diagnostics();
                     break;
                 default:

@@ -9,7 +9,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvHRP()
         {
-            m_eType = SensorDataTypes.hrp;
+            m_eType = SensorDataTypes.eHrpSDT;
         }
         /// <summary>
         /// Series indexes are fixed here as 0 Heading, 1 Roll, 2 Pitch, all sharing the Degrees

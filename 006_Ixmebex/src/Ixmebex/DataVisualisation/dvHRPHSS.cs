@@ -13,7 +13,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvHRPHSS()
         {
-            m_eType = SensorDataTypes.HRPHSS;
+            m_eType = SensorDataTypes.eHrphssSDT;
         }
 
         /// <summary>

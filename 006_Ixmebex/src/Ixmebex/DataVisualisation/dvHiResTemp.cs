@@ -12,7 +12,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvHiResTemp()
         {
-            m_eType = SensorDataTypes.internal_temp_sensor;
+            m_eType = SensorDataTypes.eHiResTemperature;
         }
         public override void Init(Chart cha)
         {

@@ -13,7 +13,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvInclinometer()
         {
-            m_eType = SensorDataTypes.INCLINOMETER;
+            m_eType = SensorDataTypes.eInclinometerSDT;
         }
 
         public override void Init(Chart cha)

@@ -23,7 +23,7 @@ namespace Ixmebex.DataVisualisation
 
         public dvPages()
         {
-            m_eType = SensorDataTypes.BICPageOffer;
+            m_eType = SensorDataTypes.ePageSDT;
         }
 
         public override void Init(Chart cha)

@@ -15,7 +15,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvPies()
         {
-            m_eType = SensorDataTypes.PIES;
+            m_eType = SensorDataTypes.ePies;
         }
 
         public override void Init(Chart cha)

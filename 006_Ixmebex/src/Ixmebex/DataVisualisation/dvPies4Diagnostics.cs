@@ -13,7 +13,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvPies4Diagnostics()
         {
-            m_eType = SensorDataTypes.Pies4Diagnostics;
+            m_eType = SensorDataTypes.ePies4Diagnostics;
         }
 
         public override void Init(Chart cha)
@@ -68,7 +68,7 @@ namespace Ixmebex.DataVisualisation
             {
                 // Records of other PIES types are skipped, so mixed lists plot only diagnostics
                 // records.
-                if (rec != null && rec.DataType == SensorDataTypes.Pies4Diagnostics)
+                if (rec != null && rec.DataType == SensorDataTypes.ePies4Diagnostics)
                 {
                     pcTOF1.AddXY(rec.LogTime, rec.TOF);
                     // The second travel time is taken from the first Diagnostics entry, which must

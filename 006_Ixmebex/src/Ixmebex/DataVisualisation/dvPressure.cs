@@ -12,7 +12,7 @@ namespace Ixmebex.DataVisualisation
     {
         public dvPressure()
         {
-            m_eType = SensorDataTypes.PRESSURE;
+            m_eType = SensorDataTypes.ePressureSDT;
         }
 
         public override void Init(Chart cha)

@@ -10,7 +10,7 @@ namespace Ixmebex.DataVisualisation {
     public class dvPressure2 : dvBase {
 
         public dvPressure2() {
-            m_eType = SensorDataTypes.Pressure2;
+            m_eType = SensorDataTypes.ePressure2SDT;
         }
 
         public override void Init(Chart cha) {

@@ -8,7 +8,7 @@ namespace Ixmebex.DataVisualisation {
     public class dvSVProfile : dvBase {
 
         public dvSVProfile() {
-            m_eType = SensorDataTypes.SVPLogData;
+            m_eType = SensorDataTypes.eSoundVelProfileLogSDT;
         }
 
         public override void Init(Chart cha) {

@@ -8,7 +8,7 @@ namespace Ixmebex.DataVisualisation {
     public class dvSVProfile2 : dvSVProfile {
 
         public dvSVProfile2() {
-            m_eType = SensorDataTypes.SVPLog2Data;
+            m_eType = SensorDataTypes.eSoundVelProfileLog2SDT;
         }
 
         public override void Init(Chart cha) {

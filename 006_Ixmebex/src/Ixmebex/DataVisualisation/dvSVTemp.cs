@@ -16,7 +16,7 @@ namespace Ixmebex.DataVisualisation {
         protected List<SVTempData> m_lsErrors = new List<SVTempData>();
 
         public dvSVTemp() {
-            m_eType = SensorDataTypes.SVTemp;
+            m_eType = SensorDataTypes.eSoundVelTempSDT;
         }
 
         public override void Init(Chart cha) {

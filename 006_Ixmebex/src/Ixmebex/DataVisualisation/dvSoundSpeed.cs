@@ -17,7 +17,7 @@ namespace Ixmebex.DataVisualisation {
         protected List<SoundSpeedData> m_lsErrors = new List<SoundSpeedData>();
 
         public dvSoundSpeed() {
-            m_eType = SensorDataTypes.SoundSpeed;
+            m_eType = SensorDataTypes.eSoundSpeedSDT;
         }
 
         public override void Init(Chart cha) {

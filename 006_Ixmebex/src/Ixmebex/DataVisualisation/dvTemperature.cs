@@ -10,7 +10,7 @@ namespace Ixmebex.DataVisualisation {
     public class dvTemperature : dvBase {
 
         public dvTemperature() {
-            m_eType = SensorDataTypes.Temperature;
+            m_eType = SensorDataTypes.eTemperatureSDT;
         }
 
         public override void Init(Chart cha) {

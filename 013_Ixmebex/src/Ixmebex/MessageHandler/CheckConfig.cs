@@ -305,8 +305,8 @@ namespace Ixmebex.MessageHandler
 
                 // A type mismatch only records m_sError. It does not set m_bFailed or stop the
                 // sequence.
-                if ((sType.Contains("OMNI") && (!s_ns.getEnvironment().TransponderType.HasFlag(EnvironmentCfg.eTransponderType.TransponderOniTSD)))
-                    || (sType.Contains("DIR") && (!s_ns.getEnvironment().TransponderType.HasFlag(EnvironmentCfg.eTransponderType.TransponderDirTSD))))
+                if ((sType.Contains("OMNI") && (!s_ns.getEnvironment().TransponderType.HasFlag(EnvironmentCfg.eTransponderType.Omni)))
+                    || (sType.Contains("DIR") && (!s_ns.getEnvironment().TransponderType.HasFlag(EnvironmentCfg.eTransponderType.Directional))))
                 {
                     m_sError = string.Format("We expected {0}, but found {1}", bOmni ? "a DIR" : "an OMNI", bOmni ? "an OMNI" : "a DIR");
                 }

@@ -747,7 +747,7 @@ namespace Ixmebex.MessageHandler
                     }
                 }
             }
-            else bResult = BaseNodeStore.CompareParameters(sExp, sParams, ref m_sError);
+            else bResult = BaseNodeStore.CompareParameters(sExp, sParams, ref m_sError, "");
             return bResult;
         }
     }

@@ -164,7 +164,7 @@ namespace Ixmebex.MessageHandler
             {
                 // The file name holds the address and the UTC time to the second, so two saves in
                 // the same second overwrite each other.
-                string sFile = String.Format("{0}\\Data_{1}_{2}.dat", s_ns.getDataPath(), m_bn.getAddress(), DateTime.UtcNow.ToString("yyMMddHHmmss"));
+                string sFile = System.IO.Path.Combine(s_ns.getDataPath(), String.Format("Data_{0}_{1}.dat", m_bn.getAddress(), DateTime.UtcNow.ToString("yyMMddHHmmss")));
                 // The data folder is created on first use.
                 if (System.IO.Directory.Exists(s_ns.getDataPath()) == false)
                 {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Ixmebex.DalneTo;
 using Ixmebex.Commands6G;
 using Ixmebex.CommsLib6G;
@@ -21,6 +23,22 @@ namespace Ixmebex.MessageHandler
         CmdSTDT,
         CmdCABL,
         CmdWKUL
+    }
+
+    /// <summary>
+    /// Checks still outstanding, in CfgCmds order; a check leaves the list once it is set.
+    /// </summary>
+    public static class CfgCheckList
+    {
+        private static SortedDictionary<CfgCmds, Action> s_dcOutstanding = new SortedDictionary<CfgCmds, Action>();
+
+        public static void Clear() { s_dcOutstanding.Clear(); }
+
+        public static void Initialise(CfgCmds cmd, Action act) { s_dcOutstanding[cmd] = act; }
+
+        public static void SetCheck(CfgCmds cmd) { s_dcOutstanding.Remove(cmd); }
+
+        public static Action getNextCmd() { return s_dcOutstanding.Values.FirstOrDefault(); }
     }
 
     public enum eSetConfigOperations

@@ -53,7 +53,7 @@ namespace Ixmebex.MessageHandler
             GenericMsg gm = null;
             if (s_Command.isDirect())
             {
-                gm = CommandsAny.getCommand("MMC", m_sAddress, "FORMAT");
+                gm = Commands6G.CommandsAny.getCommand("MMC", m_sAddress, "FORMAT");
             }
             else
             {

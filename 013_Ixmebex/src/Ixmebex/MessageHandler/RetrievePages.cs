@@ -175,11 +175,10 @@ namespace Ixmebex.MessageHandler
 
                 // Files are named by address, page and UTC time to the second, so the same page
                 // fetched again gives a new file unless within the same second.
-                var sFilename = string.Format(@"{0}\Data_{1}_{2}_{3}.dat"
-                    , s_ns.getDataPath()
+                var sFilename = Path.Combine(s_ns.getDataPath(), string.Format("Data_{0}_{1}_{2}.dat"
                     ,m_bn.getAddress()
                     , nPage
-                    , utcNow.ToString("yyMMddHHmmss"));
+                    , utcNow.ToString("yyMMddHHmmss")));
                 if (!Directory.Exists(s_ns.getDataPath()))
                 {
                     Directory.CreateDirectory(s_ns.getDataPath());

@@ -465,7 +465,7 @@ namespace Ixmebex.MessageHandler
                 // get parameters to match command response of sCmd
                 string sParams = s_ns.getParam(m_bn, sCommand + @"P");
                 sParams = PreProcessParams(sParams);
-                var cmdAny = CommandsAny.getCommand(sCmd, m_sAddress, sParams);
+                var cmdAny = Commands6G.CommandsAny.getCommand(sCmd, m_sAddress, sParams);
                 cmdAny.setSpecificHandler(ProcessCustomMdm);
                 cmdAny.Subscribe(this);
                 ShowProgress(string.Format("Sending Custom Modem Command {0}", m_CustomIndex), cmdAny);
@@ -474,7 +474,7 @@ namespace Ixmebex.MessageHandler
             else
             {
                 // Tells CommandsAny the custom sequence is over before the DAS steps begin.
-                CommandsAny.CommandCompleted();
+                Commands6G.CommandsAny.CommandCompleted();
                 resetRetry();
                 s_NextAction = sendSTLG;
                 sendSTLG();
@@ -483,7 +483,7 @@ namespace Ixmebex.MessageHandler
         private bool ProcessCustomMdm(GenericMsg gm)
         {
             bool bReturn = false;
-            CommandsAny resp = gm as CommandsAny;
+            Commands6G.CommandsAny resp = gm as Commands6G.CommandsAny;
             if (null != resp)
             {
                 bReturn = true;

@@ -394,7 +394,7 @@ namespace Ixmebex.DalneTo
             // permanently lost.
         }
 
-        public virtual void SaveXml(string sFile)
+        public virtual void SaveXml(string sFile = "")
         {
             if (string.IsNullOrEmpty(sFile) == false)
             {
@@ -1173,7 +1173,7 @@ namespace Ixmebex.DalneTo
             // We're going to add a little bit on our TPL and NPL 
             // just while we're testing with HPT transponders, which are a bit 
             // cheap with their software tables. 
-            int nIncrease = jobTpl.Environment.m_VesselNoise == EnvironmentCfg.eVesselNoise.Low ? 0 : 1;
+            int nIncrease = jobTpl.Environment.m_VesselNoise == EnvironmentCfg.eVesselNoise.eVesselQuiet ? 0 : 1;
             // Power levels are looked up one depth bin deeper when vessel noise is not Low, but
             // only while that bin is still inside the table.
             if (nIncrease > 0)

@@ -39,7 +39,7 @@ namespace Ixmebex.DalneTo
             xs = xs.GetChild(c_Element);
             string sDefault = "Each line represents a functionality option that is required for this job.";
             if (lsComments.Count == 0)
-                xs.SetComments(sDefault);
+                xs.SetComments(new string[] { sDefault });
             else
                 xs.SetComments(lsComments.ToArray());
 

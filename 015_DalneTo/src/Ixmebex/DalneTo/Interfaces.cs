@@ -80,7 +80,7 @@ namespace Ixmebex.DalneTo
         void ResetConfiguration(string sFile, JobTemplate jTpl);
         void ResetDongle(bool bSet);
         void ResetTransceiver();
-        void SaveXml(string sFile);
+        void SaveXml(string sFile = "");
         void setCommandCfg(Ixmebex.HubComms.IPortConfig pCfg);
         void setCurrentNode(int nIndex);
         void setHeaderParam(BaseNodeParam newBnp);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HubHelper6G.Helpers;
 using Ixmebex.Helpers;
 using Ixmebex.CommandsDAS;
 

@@ -47,7 +47,7 @@ namespace Ixmebex.DalneTo
             DecodeFrameWithBaselines decodedNoBaselines = new DecodeFrameWithBaselines();
             // An unrecognised or missing type string falls back to SensorTypeCleared rather than
             // failing the load.
-            m_nSensorType = DecodeFrame.CvtStringToSDT(xl.Load("Type",SensorDataTypes.SensorTypeCleared.ToString()));
+            m_nSensorType = DecodeFrame.CvtStringToSDT(xl.Load("Type",SensorDataTypes.eUnknownSDT.ToString()));
             m_sSensorName = xl.Load("Name", "Unknown");
             // Enabled and Show are written only when true, so an absent element must read back as
             // false.
@@ -101,7 +101,7 @@ namespace Ixmebex.DalneTo
             }
             // The WakeupLog entry keeps only its block number; sampling, offset and power fields
             // are meaningful only for the other entries.
-            if (m_nSensorType != SensorDataTypes.WakeupLog)
+            if (m_nSensorType != SensorDataTypes.eInterrogateSDT)
             {
                 xs.Save("Samples", m_nSamples);
                 xs.Save("Interval", m_nInterval);
@@ -149,7 +149,7 @@ namespace Ixmebex.DalneTo
         {
             int nSpeed = DecodeFrame.getRecordSize(m_nSensorType);
             double dSize = (double) (nSpeed * m_nSamples) / m_nInterval;
-            if (m_nSensorType == SensorDataTypes.Baselines)
+            if (m_nSensorType == SensorDataTypes.eBaselineSDT)
             {
                 dSize *= Math.Min(nNumBeacons, 14);
             }
@@ -170,7 +170,7 @@ namespace Ixmebex.DalneTo
         {
             double dPerRecord = (m_dAmps * m_dDuration);
             double dAh = (double)dPerRecord * (double)m_nSamples / m_nInterval;
-            if (m_bWakeupLog || m_nSensorType == SensorDataTypes.Baselines)
+            if (m_bWakeupLog || m_nSensorType == SensorDataTypes.eBaselineSDT)
             {
                 dAh += (dPerRecord * Math.Min(nNumBeacons, 14));
             }
@@ -221,7 +221,7 @@ namespace Ixmebex.DalneTo
         {
             int r = DecodeFrame.getRecordSize(m_nSensorType);
             var sBaseMsg = "";
-            if (m_nSensorType == SensorDataTypes.Baselines)
+            if (m_nSensorType == SensorDataTypes.eBaselineSDT)
             {
                 sBaseMsg = "\nActual Baseline record count depends on individual configuration.";
             }
@@ -331,7 +331,7 @@ namespace Ixmebex.DalneTo
             List<SensorCfg> scServing = scList == null ? s_lsSensors : scList;
             foreach (SensorCfg cfg in scServing)
             {
-                if (cfg.m_nSensorType == SensorDataTypes.WakeupLog)
+                if (cfg.m_nSensorType == SensorDataTypes.eInterrogateSDT)
                 {
                     bEnabled = cfg.m_bEnabled;
                     break;
@@ -348,7 +348,7 @@ namespace Ixmebex.DalneTo
             List<SensorCfg> scServing = scList == null ? s_lsSensors : scList;
             foreach (SensorCfg cfg in scServing)
             {
-                if (cfg.m_nSensorType == SensorDataTypes.WakeupLog)
+                if (cfg.m_nSensorType == SensorDataTypes.eInterrogateSDT)
                 {
                     nBlock = cfg.m_nWakeupLogBlock;
                     break;
@@ -364,7 +364,7 @@ namespace Ixmebex.DalneTo
             bool bFound = false;
             foreach (SensorCfg cfg in scServing)
             {
-                if (cfg.m_nSensorType == SensorDataTypes.WakeupLog)
+                if (cfg.m_nSensorType == SensorDataTypes.eInterrogateSDT)
                 {
                     bFound = true;
                     cfg.m_bEnabled = (nSet > -1);
@@ -374,7 +374,7 @@ namespace Ixmebex.DalneTo
             }
             if (!bFound && nSet > -1)
             {
-                SensorCfg cfgNew = new SensorCfg("Interrogate Logging", SensorDataTypes.WakeupLog);
+                SensorCfg cfgNew = new SensorCfg("Interrogate Logging", SensorDataTypes.eInterrogateSDT);
                 cfgNew.m_bEnabled = true;
                 cfgNew.m_nWakeupLogBlock = nSet;
                 scServing.Insert(0, cfgNew);
@@ -411,38 +411,38 @@ namespace Ixmebex.DalneTo
         public static void InitDefaultSensors(List<SensorCfg> scList = null)
         {
             List<SensorCfg> scServing = scList == null ? s_lsSensors : scList;
-            SensorCfg sCfg = new SensorCfg("Interrogate Logging", SensorDataTypes.WakeupLog);
+            SensorCfg sCfg = new SensorCfg("Interrogate Logging", SensorDataTypes.eInterrogateSDT);
             scServing.Add(sCfg);
 
-            sCfg = new SensorCfg("Battery", SensorDataTypes.Battery);
+            sCfg = new SensorCfg("Battery", SensorDataTypes.eBatterySDT);
             scServing.Add(sCfg);
 
-            sCfg = new SensorCfg("Sound Velocity", SensorDataTypes.SoundSpeed);
+            sCfg = new SensorCfg("Sound Velocity", SensorDataTypes.eSoundSpeedSDT);
             sCfg.m_dAmps = 0.010;
             sCfg.m_dDuration = 0.000278;
             scServing.Add(sCfg);
 
-            sCfg = new SensorCfg("Temperature", SensorDataTypes.Temperature);
+            sCfg = new SensorCfg("Temperature", SensorDataTypes.eTemperatureSDT);
             sCfg.m_dAmps = 0.004;
             sCfg.m_dDuration = 0.000278;
             scServing.Add(sCfg);
 
-            sCfg = new SensorCfg("Internal Pressure", SensorDataTypes.Pressure);
+            sCfg = new SensorCfg("Internal Pressure", SensorDataTypes.ePressureSDT);
             sCfg.m_dAmps = 0.030;
             sCfg.m_dDuration = 0.00556;
             scServing.Add(sCfg);
 
-            sCfg = new SensorCfg("External Pressure", SensorDataTypes.Pressure2);
+            sCfg = new SensorCfg("External Pressure", SensorDataTypes.ePressure2SDT);
             sCfg.m_dAmps = 0.030;
             sCfg.m_dDuration = 0.00556;
             scServing.Add(sCfg);
 
-            sCfg = new SensorCfg("Inclinometer", SensorDataTypes.Inclinometer);
+            sCfg = new SensorCfg("Inclinometer", SensorDataTypes.eInclinometerSDT);
             sCfg.m_dAmps = 0.030;
             sCfg.m_dDuration = 0.00361;
             scServing.Add(sCfg);
 
-            sCfg = new SensorCfg("Baselines", SensorDataTypes.Baselines);
+            sCfg = new SensorCfg("Baselines", SensorDataTypes.eBaselineSDT);
             sCfg.m_dAmps = 2.0;
             sCfg.m_dDuration = 0.0000022;
             scServing.Add(sCfg);
@@ -461,30 +461,30 @@ namespace Ixmebex.DalneTo
                 {
                     switch (cfg.m_nSensorType)
                     {
-                        case SensorDataTypes.Temperature:
+                        case SensorDataTypes.eTemperatureSDT:
                             lsNeededFunctionality.Add("T");
                             break;
-                        case SensorDataTypes.HighResoltion1HzTemperature:
-                        case SensorDataTypes.SoundSpeed:
+                        case SensorDataTypes.eHiResTemperature:
+                        case SensorDataTypes.eSoundSpeedSDT:
                             lsNeededFunctionality.Add("SV");
                             break;
-                        case SensorDataTypes.Pressure:
+                        case SensorDataTypes.ePressureSDT:
                             lsNeededFunctionality.Add("PR");
                             break;
-                        case SensorDataTypes.Pressure2:
+                        case SensorDataTypes.ePressure2SDT:
                             lsNeededFunctionality.Add("PR2");
                             break;
-                        case SensorDataTypes.Inclinometer:
+                        case SensorDataTypes.eInclinometerSDT:
                             lsNeededFunctionality.Add("INC");
                             break;
-                        case SensorDataTypes.HRPPositionAndString:
+                        case SensorDataTypes.eHrphssSDT:
                             lsNeededFunctionality.Add("HRP;INT");
                             break;
-                        case SensorDataTypes.HRPCompass:
+                        case SensorDataTypes.eHrpSDT:
                             lsNeededFunctionality.Add("HRP");
                             break;
-                        case SensorDataTypes.Aquadopp2Current:
-                        case SensorDataTypes.Aquadopp3Current:
+                        case SensorDataTypes.eAquadopp1SDT:
+                        case SensorDataTypes.eAquadopp2SDT:
                             lsNeededFunctionality.Add("ADOP");
                             break;
                     }

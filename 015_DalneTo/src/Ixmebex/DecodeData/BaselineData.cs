@@ -7,8 +7,8 @@ namespace Ixmebex.DecodeData
 {
     public class BaselineData : RecoveredData
     {
-        public const SensorDataTypes s_Type = SensorDataTypes.Baseline;
-        public const byte bType = (byte)SensorDataTypes.Baseline;
+        public const SensorDataTypes s_Type = SensorDataTypes.eBaselineSDT;
+        public const byte bType = (byte)SensorDataTypes.eBaselineSDT;
         /// <summary>
         /// One record is 6 bytes: a type byte, a 2-byte ranged node, then a 3-byte range in
         /// microseconds.
@@ -21,14 +21,14 @@ namespace Ixmebex.DecodeData
 
         //****** Constructors ******
         public BaselineData()
-            : base(SensorDataTypes.Baseline)
+            : base(SensorDataTypes.eBaselineSDT)
         {
             m_RangeNode = 0;
             m_Range = 0;
         }
 
         public BaselineData(int node, System.DateTime retrievaltime, System.DateTime recordtime, int rangenode, uint range)
-            : base(SensorDataTypes.Baseline, node, retrievaltime, recordtime)
+            : base(SensorDataTypes.eBaselineSDT, node, retrievaltime, recordtime)
         {
             m_RangeNode = rangenode;
             m_Range = range;
@@ -115,7 +115,7 @@ namespace Ixmebex.DecodeData
             }
             catch (Exception e)
             {
-                CommsLib.Report((int)DbgLevel.Error, "Decode Data", string.Format("[MTL]:[DATA] {1}. {0}", e.ToString(), GetType()));
+                CommsLib.Report(DbgLevel.Error, "Decode Data", string.Format("[MTL]:[DATA] {1}. {0}", e.ToString(), GetType()));
             }
             return Data.ToString();
         }

@@ -43,12 +43,12 @@ namespace Ixmebex.Pages
                 {
                     switch (m_Config.m_BatteryStatus)
                     {
-                        case eBattery.eFlat:
+                        case eBattery.Low:
                             tbBattery.BackColor = System.Drawing.Color.Red;
                             tbBattery.ForeColor = System.Drawing.Color.Black;
                             break;
 
-                        case eBattery.eLow:
+                        case eBattery.Used:
                             tbBattery.BackColor = System.Drawing.Color.Yellow;
                             tbBattery.ForeColor = System.Drawing.Color.Black;
                             break;
@@ -86,7 +86,7 @@ namespace Ixmebex.Pages
                 // a new reading arrives. On the first refresh m_Config is null and they are hidden
                 // anyway.
                 if( m_Config != null )
-                   m_Config.m_BatteryStatus = eBattery.eUnknown;
+                   m_Config.m_BatteryStatus = eBattery.Unknown;
                 
                 OnUpdateBattery();
 
@@ -344,14 +344,14 @@ namespace Ixmebex.Pages
             else
             {
                 // The battery fields are shown only once a known status has been read.
-                if ((m_Config != null) && (m_Config.m_BatteryStatus != eBattery.eUnknown))
+                if ((m_Config != null) && (m_Config.m_BatteryStatus != eBattery.Unknown))
                 {
                     tbBattery.Visible = true;
                     lblBattery.Visible = true;
-                    if (m_Config.m_BatteryStatus == eBattery.eLow)
+                    if (m_Config.m_BatteryStatus == eBattery.Used)
                     {
-                        // For a low battery only the percentage is shown; the yellow background
-                        // marks the state.
+                        // For a part-used battery only the percentage is shown; the yellow
+                        // background marks the state.
                         tbBattery.Text = String.Format("     ({1} %)", m_Config.m_BatteryStatus.ToString(), m_Config.m_dBatteryLevel);
                     }
                     else
@@ -360,12 +360,12 @@ namespace Ixmebex.Pages
                     }
                     switch (m_Config.m_BatteryStatus)
                     {
-                        case eBattery.eFlat:
+                        case eBattery.Low:
                             tbBattery.BackColor = System.Drawing.Color.Red;
                             tbBattery.ForeColor = System.Drawing.Color.Black;
                             break;
 
-                        case eBattery.eLow:
+                        case eBattery.Used:
                             tbBattery.BackColor = System.Drawing.Color.Yellow;
                             tbBattery.ForeColor = System.Drawing.Color.Black;
                             break;

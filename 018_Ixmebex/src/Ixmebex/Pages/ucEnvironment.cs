@@ -298,7 +298,7 @@ namespace Ixmebex.Pages
 			{
 				if(rb.Checked)
 				{
-					m_Cfg.m_TransceiverType = Helpers.CvtIndexToTransceiver(rb.TabIndex);
+					m_Cfg.m_TransceiverType = Commands6G.Helpers.CvtIndexToTransceiver(rb.TabIndex);
 
 					cbDirectional.Visible = m_Cfg.m_TransceiverType == eTransceiver.Dunker6;
 					if(m_Cfg.m_TransceiverType == eTransceiver.Dunker6)	cbDirectional.Checked = m_bDefaultDunkerDirectional;
@@ -383,7 +383,7 @@ namespace Ixmebex.Pages
 			}
 			else
 			{
-				m_Cfg.m_eTransponderType = EnvironmentCfg.eTransponderType.Omnidirectional;
+				m_Cfg.m_eTransponderType = EnvironmentCfg.eTransponderType.Omni;
 			}
 
 			UpdateDepthSelection();

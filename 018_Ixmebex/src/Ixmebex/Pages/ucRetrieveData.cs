@@ -16,6 +16,7 @@ namespace Ixmebex.Pages
         /// This caps the page count passed to a single RetrievePages.Run.
         /// </summary>
         private const int c_nMaxMultiPage = 500;    // Maximum pages to retrieve in one go
+        private enum eImg { OK, Failed };           // Images in ilResults
 
         private IBaseNodeStore m_ns = null;
         private IBaseNode m_bn = null;
@@ -71,7 +72,7 @@ namespace Ixmebex.Pages
 
             // The scheme names come from an ucAcousticInitialise instance created only to read
             // TelemScheme.
-            ucAcousticInitialise aii = new ucAcousticInitialise();
+            ucAcousticInitInterface aii = new ucAcousticInitialise();
             m_saTelemetrySchemes = aii.TelemScheme;
         }
 

@@ -155,7 +155,7 @@ namespace Ixmebex.Pages
             {
                 if (sc.m_bShow)
                 {
-                    if (bBaselines || sc.m_nSensorType != SensorDataTypes.BASELINE)
+                    if (bBaselines || sc.m_nSensorType != SensorDataTypes.eBaselineSDT)
                     {
                         lvi = new ListViewItem(sc.m_sSensorName);
                         lvi.Checked = sc.m_bEnabled;
@@ -291,7 +291,7 @@ namespace Ixmebex.Pages
                 SensorCfg sc = lvSensors.SelectedItems[0].Tag as SensorCfg;
                 if (sc != null)
                 {
-                    fmSensorCfg fm = new fmSensorCfg(sc, m_Job, m_nId);
+                    fmRangesCfg fm = new fmRangesCfg(sc, m_Job, m_nId);
                     fm.m_Cfg = sc;
                     // Only OK writes the edit back. The list is then rebuilt, which also refreshes
                     // the wake-up group and the estimates.
