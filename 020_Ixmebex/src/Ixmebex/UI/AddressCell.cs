@@ -40,6 +40,7 @@ namespace Ixmebex.UI {
         AODC = 128,
         [Description("All")]
         All = 253,
+        Banding1 = WB1, Banding6 = WB2, BandingLMF = WB2_Plus,
     }
     public class AddressCell {
         #region Members
