@@ -5,9 +5,8 @@ namespace Ixmebex.DataVisualisation
     public class dvFactory
     {
         /// <summary>
-        /// Returns null for analogue, analogue2, live_sv_profile, pc_raw, pc_summary, ast_raw,
-        /// ast_analyse and any type not listed here. Callers must check for null before using the
-        /// result.
+        /// Returns null for analogue and any type not listed here. Callers must check for null
+        /// before using the result.
         /// </summary>
         public static dvBase getDv(SensorDataTypes eType)
         {
