@@ -571,11 +571,11 @@ namespace Ixmebex.DalneTo
             IXmlLoad Child;
             if (xl.TryGetChild(c_CmdHistory, out Child))
             {
-                // The limit and the commands are read from xl itself, not from the CmdHistory
-                // child that was found. Loaded entries are appended after any existing history,
+                // The limit and the commands are read from the CmdHistory child, where
+                // SaveHistory puts them. Loaded entries are appended after any existing history,
                 // then trimmed oldest-first.
-                m_CmdHistoryCount = xl.Load(c_CmdHistoryLimit, m_CmdHistoryCount);
-                foreach (IXmlLoad c in xl.GetArray(c_CmdHistory))
+                m_CmdHistoryCount = Child.Load(c_CmdHistoryLimit, m_CmdHistoryCount);
+                foreach (IXmlLoad c in Child.GetArray(c_CmdHistory))
                 {
                     string sVal = c.Load("Cmd", "");
                     if (!string.IsNullOrEmpty(sVal))
