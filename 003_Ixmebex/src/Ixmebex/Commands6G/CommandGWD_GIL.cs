@@ -28,7 +28,7 @@ namespace Ixmebex.Commands6G
 		/// </summary>
 		protected override void InitCommandResponses()
 		{
-			base.InitNoReply(m_sName);
+			base.InitNoReply("GWD");
 			InitGIL();
 			InitProcessing();
 			InitGIL_Empty();

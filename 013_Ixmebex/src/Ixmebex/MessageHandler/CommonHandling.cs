@@ -398,6 +398,9 @@ namespace Ixmebex.MessageHandler
                 s_Command.ResetConnection();
                 s_Command.Connect();
             } else {
+                // The command objects are shared: a time-out left from an earlier use must not
+                // end this job through OnCompleted while the command waits in the queue.
+                cmd.m_bTimedout = false;
                 cmd.Subscribe(this);
                 if (!s_Command.isDirect())
                 {
