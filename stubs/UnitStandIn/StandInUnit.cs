@@ -36,6 +36,10 @@ namespace UnitStandIn
         public string m_sSensors = "T,PR";
         public string m_sUS = "SN1234-56,DR1200,TDR2,STD,AL6082";
         public string m_sPorts = "P0;BR9600;CF0,P1;BR9600;CF1";
+        /// <summary>iWand settings (WAND), GPS state (GWT) and stream (SID); answered only when m_sTdr holds IWAND.</summary>
+        public string m_sWand = "LMF0,MF1,HMF0,WBV21,WB2P0,WBV10,CSCH0,SL0,GP0,SO0,KP0,IW1,OT0,BL3";
+        public string m_sWandGps = "0";
+        public string m_sStreamId = "1;RS232";
         public Dictionary<string, string> m_dicCS = Parse("TAT200,BLK100,RXW4800,TXW100,LG26,NPL190,TPL190,SPL190,CIS0,DET48,EU1,EC1,ME0,RSP0,PPR0,TRP0,AT8,FS0");
         public Dictionary<string, string> m_dicMS = Parse("MV1.23,DD256,UD512,TS3,P1,MR1,SM1,THR0,ICT32,FQ0,MST0,B512/0.0");
         public Dictionary<string, string> m_dicSC = Parse("WKT1,HPR23,BT0,CAS0,OV0");
@@ -339,6 +343,17 @@ namespace UnitStandIn
                 case "DASCAL":
                     m_sDasCal = sParams.ToUpperInvariant();
                     return ">DASCAL:" + m_sDasCal;
+                case "WAND" when m_sTdr.Contains("IWAND"):
+                    // Each set item replaces the setting of its name (every value is one digit).
+                    foreach (string sItem in asItems)
+                    {
+                        m_sWand = string.Join(",", m_sWand.Split(',').Select(s => s.Remove(s.Length - 1) == sItem.Remove(sItem.Length - 1) ? sItem : s));
+                    }
+                    return sHead + m_sWand;
+                case "GWT" when m_sTdr.Contains("IWAND"):
+                    return string.Format(">GWT:TD{0},{1}", Now().ToString("HH.mm.ss;dd/MM/yy", CultureInfo.InvariantCulture), m_sWandGps);
+                case "SID" when m_sTdr.Contains("IWAND"):
+                    return ">SID:" + m_sStreamId;
             }
             return string.Format(">{0}:FAILED", sCmd);
         }

@@ -91,7 +91,7 @@ namespace Ixmebex.Commands6G
         private void InitWAND()
         {
             ParamSet ParmSet = new ParamSet(
-                @">WAND:(?<Address>[0-9]+),LMF(?<Lmf>[0-1]),MF(?<Mf>[0-1]),HMF(?<Hmf>[0-1]),WBV2(?<Wbv2>[0-1]),WB2P(?<Wb2p>[0-1]),WBV1(?<Wbv1>[0-1]),CSCH(?<Csch>[0-4]),SL(?<Sl>[0-4]),GP(?<Gp>[0-1]),SO(?<SO>[0-2]),KP(?<Kp>[0-1]),IW(?<Iw>[0-1]),OT(?<Ot>[0-5]),BL(?<Bl>[0-3])",
+                @">WAND:(?<Address>[0-9]+),LMF(?<Lmf>[0-1]),MF(?<Mf>[0-1]),HMF(?<Hmf>[0-1]),WBV2(?<Wbv2>[0-1]),WB2P(?<Wb2p>[0-1]),WBV1(?<Wbv1>[0-1]),CSCH(?<Csch>[0-4]),SL(?<Sl>[0-4]),GP(?<Gp>[0-1]),SO(?<So>[0-2]),KP(?<Kp>[0-1]),IW(?<Iw>[0-1]),OT(?<Ot>[0-5]),BL(?<Bl>[0-3])",
                 "iWand Response");
             ParmSet.m_lsParams.Add(new ParseCfgParam("Address"));
             ParmSet.m_lsParams.Add(new ParseCfgParam("Lmf"));

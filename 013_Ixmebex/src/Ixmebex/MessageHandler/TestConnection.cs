@@ -886,7 +886,7 @@ namespace Ixmebex.MessageHandler
             {
                 bProcessed = true;
                 m_bIsUSB = sid.isUSB;
-                this.getCS();
+                this.getWand();
             }
             return bProcessed;
         }

@@ -240,9 +240,9 @@ namespace Ixmebex.Pages
                             // ArgumentOutOfRangeException.
                             sCS = string.Format("{0}{1}{2}", sCS.Substring(0, iIndex + 6), string.Format(",SPL{0}", sCS.Substring(iIndex + 3, 3)), sCS.Substring(iIndex + 6));
                         }
-                        // Only the NPL, TPL, LG, BLK, RXW and TAT entries are merged into the
+                        // Only the NPL, TPL, SPL, LG, BLK, RXW and TAT entries are merged into the
                         // stored CS string; other stored entries are kept as they were.
-                        AcousticCfg.UpdateCommand(ref sParam, sCS, "NPL,TPL,LG,BLK,RXW,TAT");
+                        AcousticCfg.UpdateCommand(ref sParam, sCS, "NPL,TPL,SPL,LG,BLK,RXW,TAT");
                         m_ns.setParam(m_bn, "CS", sParam);
                     }
 
