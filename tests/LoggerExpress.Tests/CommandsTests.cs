@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
@@ -7,6 +8,7 @@ using Ixmebex.AssetConversion;
 using Ixmebex.Commands6G;
 using Ixmebex.CommandsDAS;
 using Ixmebex.CommsLib6G;
+using Ixmebex.HubComms;
 using Ixmebex.HubConfig;
 using Ixmebex.HubHelper;
 using Ixmebex.MessageHandler;
@@ -100,6 +102,32 @@ namespace LoggerExpress.Tests
                 Assert.False(fs.FS.FL.HasFlag(EFunctionFlags.flTransceiver));
                 Assert.Equal("MF", fs.FS.TdcrBand);
                 Assert.Equal(15, fs.FS.PowerLevels.Length);
+            }
+        }
+
+        [Fact]
+        public void FlushLogfiles_ClosesTheLinkLogsThatHoldTheExchange()
+        {
+            // The link logs both ways under the log folder; Comms > Flush Logfiles (GenericWriter.Flush)
+            // closes the open logs and names them.
+            string sOld = FileWriter.s_BaseLogPath;
+            string sFolder = UnitRig.TempFolder("tlogs");
+            FileWriter.s_BaseLogPath = Path.Combine(sFolder, "LogFiles");
+            try
+            {
+                using (UnitRig rig = new UnitRig())
+                {
+                    Exchange(rig, CommandFS.getCommand(""), 3);
+                    string[] asLogs = GenericWriter.Flush().Where(s => s.StartsWith(sFolder)).ToArray();
+                    Assert.NotEmpty(asLogs);
+                    Assert.Contains(asLogs, s => File.ReadAllText(s).Contains("FS"));
+                    Assert.DoesNotContain(GenericWriter.Flush(), s => s.StartsWith(sFolder));
+                }
+            }
+            finally
+            {
+                FileWriter.s_BaseLogPath = sOld;
+                Directory.Delete(sFolder, true);
             }
         }
 

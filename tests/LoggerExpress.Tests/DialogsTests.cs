@@ -8,11 +8,9 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml;
 using Ixmebex.Commands6G;
 using Ixmebex.CommsLib6G;
 using Ixmebex.DalneTo;
-using Ixmebex.Helpers;
 using Ixmebex.HubComms;
 using Ixmebex.HubConfig;
 using Ixmebex.HubHelper;
@@ -22,6 +20,7 @@ using Ixmebex.NshApi;
 using Ixmebex.Pages;
 using UnitStandIn;
 using Xunit;
+using static LoggerExpress.Tests.UnitRig;
 
 namespace LoggerExpress.Tests
 {
@@ -43,18 +42,13 @@ namespace LoggerExpress.Tests
 
         public DialogsTests()
         {
-            m_sFolder = Path.Combine(Path.GetTempPath(), "tdialogs_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sFolder);
+            m_sFolder = TempFolder("tdialogs");
             BaseNodeStore.HideMessageBoxesForTests();
         }
 
         public void Dispose()
         {
-            if (m_fm != null)
-            {
-                m_fm.Close();
-                m_fm.Dispose();
-            }
+            CloseForm(m_fm);
             Controller.getController().Disconnect();
             if (m_Comms != null)
             {
@@ -68,11 +62,7 @@ namespace LoggerExpress.Tests
             {
                 m_Rig.Dispose();
             }
-            if (m_ns != null && Directory.Exists(m_ns.getDataPath()))
-            {
-                Directory.Delete(m_ns.getDataPath(), true);
-            }
-            Directory.Delete(m_sFolder, true);
+            DeleteFolders(m_ns, m_sFolder);
         }
 
         #region Rig
@@ -83,46 +73,8 @@ namespace LoggerExpress.Tests
         /// </summary>
         private IBaseNode NewJob(string sTemplate, IPortConfig cfg = null)
         {
-            XmlDocument doc = new XmlDocument();
-            using (Stream st = Assembly.Load("NewJobWizard").GetManifestResourceStream("NewJobWizard." + sTemplate))
-            {
-                doc.Load(st);
-            }
-            m_ns = Settings.getNodeStore();
-            // The finaliser saves the job and writes the registry, which brings Mono down at exit.
-            GC.SuppressFinalize(m_ns);
-            m_ns.ResetConfiguration(Path.Combine(m_sFolder, "Job.xml"), new JobTemplate(XmlSupport.XmlLoad(doc.DocumentElement)));
-            m_ns.UpdatePaths(m_sFolder);
-            if (cfg != null)
-            {
-                m_ns.setCommandCfg(cfg);
-            }
-            IBaseNode bn = m_ns.NodeList()[0];
-            m_ns.setCurrentNode(bn.Id);
-            return bn;
-        }
-
-        private static bool Pump(Func<bool> condition, int nTimeoutMS = 8000)
-        {
-            return HubCommsTests.WaitFor(() => { Application.DoEvents(); return condition(); }, nTimeoutMS);
-        }
-
-        private static T Find<T>(Control ctl, string sName) where T : Control
-        {
-            return (T)ctl.Controls.Find(sName, true)[0];
-        }
-
-        private static void Click(Control ctl, string sButton)
-        {
-            Find<Button>(ctl, sButton).PerformClick();
-        }
-
-        private string[] Received(StandInUnit unit)
-        {
-            lock (unit)
-            {
-                return unit.m_lsReceived.ToArray();
-            }
+            m_ns = NewMainJob(m_sFolder, sTemplate, cfg);
+            return m_ns.NodeList()[0];
         }
 
         private sealed class Completion : IObserver<GenericMsg>
@@ -403,8 +355,8 @@ namespace LoggerExpress.Tests
         private fmAdvCfg ShowAdvanced(out IBaseNode bn, enumConnectionType eDevice = enumConnectionType.modem)
         {
             m_Rig = new UnitRig();
-            bn = NewJob("Loggertpl.xml", m_Rig.Config);
-            CommonHandling.SetConnection(m_Rig.Comms);
+            m_ns = m_Rig.NewJoinedJob(m_sFolder, "Loggertpl.xml");
+            bn = m_ns.NodeList()[0];
             m_ns.setConnectedDevice(eDevice);
             // Set sends nothing while a command is busy: a command an earlier test sent with no
             // timeout armed, whose reply never came, is still current in this process.
@@ -463,8 +415,8 @@ namespace LoggerExpress.Tests
 
             // Set sends each group's changed values only; MS waits for the unit's CS reply.
             Click(fm, "btnSend");
-            Assert.True(Pump(() => Received(m_Rig.Unit).Length == 2));
-            Assert.Equal(new[] { "CS:BLK150", "MS:DD128" }, Received(m_Rig.Unit));
+            Assert.True(Pump(() => m_Rig.Received().Length == 2));
+            Assert.Equal(new[] { "CS:BLK150", "MS:DD128" }, m_Rig.Received());
             Assert.Equal("150", m_Rig.Unit.m_dicCS["BLK"]);
             Assert.Equal("128", m_Rig.Unit.m_dicMS["DD"]);
 
@@ -516,13 +468,13 @@ namespace LoggerExpress.Tests
             Assert.False(Find<Button>(fm, "btnSend").Enabled);
             Click(fm, "btnSend");
             Pump(() => false, 300);
-            Assert.Empty(Received(m_Rig.Unit));
+            Assert.Empty(m_Rig.Received());
 
             // Update Job takes the edit at once, as there is no unit to send it to first.
             Assert.Equal(new[] { "Cancel,OK" }, AnswerBoxes(() => Click(fm, "btnUpdate"), "OK"));
             Assert.Contains("BLK150", m_ns.getParam(bn, "CS").Split(','));
             Assert.Equal("100", m_Rig.Unit.m_dicCS["BLK"]);
-            Assert.Empty(Received(m_Rig.Unit));
+            Assert.Empty(m_Rig.Received());
         }
 
         #endregion

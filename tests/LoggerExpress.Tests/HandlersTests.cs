@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
 using Ixmebex.DalneTo;
-using Ixmebex.Helpers;
 using Ixmebex.MessageHandler;
 using UnitStandIn;
 using Xunit;
+using static LoggerExpress.Tests.UnitRig;
 
 namespace LoggerExpress.Tests
 {
@@ -30,8 +28,7 @@ namespace LoggerExpress.Tests
         public HandlersTests()
         {
             m_Rig = new UnitRig();
-            m_sFolder = Path.Combine(Path.GetTempPath(), "thandlers_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sFolder);
+            m_sFolder = TempFolder("thandlers");
             BaseNodeStore.HideMessageBoxesForTests();
             m_bn = NewJob("Loggertpl.xml");
             CommonHandling.SetConnection(m_Rig.Comms);
@@ -42,11 +39,7 @@ namespace LoggerExpress.Tests
         {
             CommonHandling.setProgress(null, null);
             m_Rig.Dispose();
-            if (Directory.Exists(m_ns.getDataPath()))
-            {
-                Directory.Delete(m_ns.getDataPath(), true);
-            }
-            Directory.Delete(m_sFolder, true);
+            DeleteFolders(m_ns, m_sFolder);
         }
 
         /// <summary>
@@ -56,12 +49,7 @@ namespace LoggerExpress.Tests
         /// </summary>
         private IBaseNode NewJob(string sTemplate)
         {
-            XmlDocument doc = new XmlDocument();
-            using (Stream st = Assembly.Load("NewJobWizard").GetManifestResourceStream("NewJobWizard." + sTemplate))
-            {
-                doc.Load(st);
-            }
-            JobTemplate tpl = new JobTemplate(XmlSupport.XmlLoad(doc.DocumentElement));
+            JobTemplate tpl = Template(sTemplate);
             tpl.Job.Apply("HandlersJob", "", m_sFolder);
             m_ns = BaseNodeStore.getNodeStore();
             m_ns.ResetConfiguration(Path.Combine(m_sFolder, "HandlersJob.xml"), tpl);
@@ -73,14 +61,6 @@ namespace LoggerExpress.Tests
         private StandInUnit Unit
         {
             get { return m_Rig.Unit; }
-        }
-
-        private List<string> Received()
-        {
-            lock (Unit)
-            {
-                return new List<string>(Unit.m_lsReceived);
-            }
         }
 
         /// <summary>
@@ -102,7 +82,7 @@ namespace LoggerExpress.Tests
             Assert.Equal("", tc.m_sError);
             Assert.True(tc.isTransponder);
             Assert.Equal(enumConnectionType.modem, m_ns.getConnectedDevice());
-            Assert.Equal(new[] { "FS", "dascal:OFF", "DCMD:STAT" }, Received().ToArray());
+            Assert.Equal(new[] { "FS", "dascal:OFF", "DCMD:STAT" }, m_Rig.Received());
             Assert.Equal("1A2B3C", tc.m_sUid);
         }
 
@@ -118,7 +98,7 @@ namespace LoggerExpress.Tests
             Assert.Equal(m_bn.getAddress(), Unit.m_sAddress);
             Assert.Equal("1A2B3C", m_bn.getUID());
             Assert.Equal(TimeSpan.FromMinutes(30), Unit.LogPeriod());
-            Assert.Equal("SC:U1A2B3C,STR;CS;MS", Received().Last());
+            Assert.Equal("SC:U1A2B3C,STR;CS;MS", m_Rig.Received().Last());
         }
 
         [Fact]
@@ -126,7 +106,7 @@ namespace LoggerExpress.Tests
         {
             Acquire acq = new Acquire();
             Assert.True(RunToEnd(acq, () => acq.Run(null)));
-            Assert.Equal(new[] { "FS", "VS", "CS", "MS", "TIME", "SC", "US", "REL", "FVI", "CKHW" }, Received().Select(s => s.Split(':')[0]).ToArray());
+            Assert.Equal(new[] { "FS", "VS", "CS", "MS", "TIME", "SC", "US", "REL", "FVI", "CKHW" }, m_Rig.Received().Select(s => s.Split(':')[0]).ToArray());
             List<string> lsResp = acq.getResponses();
             Assert.Contains(lsResp, s => s.StartsWith("US:") && s.Contains(Unit.m_sUS));
             Assert.Contains(lsResp, s => s.StartsWith("REL:") && s.Contains("CLOSED"));
@@ -140,7 +120,7 @@ namespace LoggerExpress.Tests
             MemoryClear mc = new MemoryClear();
             Assert.True(RunToEnd(mc, () => mc.Run(m_bn)));
             Assert.True(mc.m_bComplete);
-            Assert.Equal(new[] { "DCMD:PERM", "DCMD:MCLR", "DCMD:STAT" }, Received().ToArray());
+            Assert.Equal(new[] { "DCMD:PERM", "DCMD:MCLR", "DCMD:STAT" }, m_Rig.Received());
             Assert.Empty(Unit.m_lsPages);
             Assert.Equal("0", mc.m_sMemUsed);
         }
@@ -158,7 +138,7 @@ namespace LoggerExpress.Tests
             sc.SubscribeToLoggingStarted(() => bStarted = true);
             sc.StartLogging(m_bn);
             Assert.True(HubCommsTests.WaitFor(() => bStarted));
-            Assert.StartsWith("DCMD:SLOG", Received().Last());
+            Assert.StartsWith("DCMD:SLOG", m_Rig.Received().Last());
             Assert.Equal(TimeSpan.FromMinutes(30), Unit.LogPeriod());
             Assert.False(sc.m_bLoggingOff);
         }
@@ -176,7 +156,7 @@ namespace LoggerExpress.Tests
 
             SvpStatus ss = new SvpStatus();
             Assert.True(RunToEnd(ss, () => ss.Run(m_bn)));
-            Assert.Equal(new[] { "DCMD:SVPC,STOP", "DCMD:SVPC,STATUS" }, Received().ToArray());
+            Assert.Equal(new[] { "DCMD:SVPC,STOP", "DCMD:SVPC,STATUS" }, m_Rig.Received());
             Assert.Equal("2048", ss.m_sMemSize);
             Assert.Equal(Unit.m_lsPages.Count.ToString(), ss.m_sPage);
         }
@@ -194,7 +174,7 @@ namespace LoggerExpress.Tests
 
             SendModemData smd = new SendModemData();
             Assert.True(RunToEnd(smd, () => smd.Run(m_bn, "HELLO")));
-            Assert.StartsWith("MDFT:2010;W1,RS3|HELLO", Received().Last());
+            Assert.StartsWith("MDFT:2010;W1,RS3|HELLO", m_Rig.Received().Last());
             Assert.False(smd.m_bFailed);
         }
 
@@ -208,7 +188,7 @@ namespace LoggerExpress.Tests
             Assert.True(RunToEnd(cc, () => cc.Run(m_bn)));
             Assert.False(cc.hasFailed, cc.m_sError);
             Assert.True(cc.m_bConfigComplete);
-            Assert.Equal(new[] { "FS", "CS", "VS", "MS" }, Received().Select(s => s.TrimEnd(':')).ToArray());
+            Assert.Equal(new[] { "FS", "CS", "VS", "MS" }, m_Rig.Received().Select(s => s.TrimEnd(':')).ToArray());
 
             Unit.m_dicCS["TAT"] = "200";
             cc = new CheckConfig();
@@ -243,7 +223,7 @@ namespace LoggerExpress.Tests
             cc.CheckRange(m_bn, "1714");
             Assert.True(HubCommsTests.WaitFor(() => nDone == 4));
             Assert.Equal("", cc.m_sError);
-            Assert.Equal(new[] { "TIME:", "DCMD:STAT", "SENS:", "SI", "MR:1714;W1" }, Received().Select(s => s.StartsWith("SI:") ? "SI" : s).ToArray());
+            Assert.Equal(new[] { "TIME:", "DCMD:STAT", "SENS:", "SI", "MR:1714;W1" }, m_Rig.Received().Select(s => s.StartsWith("SI:") ? "SI" : s).ToArray());
         }
 
         [Fact]
@@ -268,7 +248,7 @@ namespace LoggerExpress.Tests
                 string sFile = Directory.GetFiles(m_ns.getDataPath(), string.Format("Data_2010_{0}_*.dat", nPage)).Single();
                 Assert.Equal(Unit.m_lsPages[nPage - 1], File.ReadAllBytes(sFile));
             }
-            Assert.Equal("DCMD:RPAG1,2", Received().Last());
+            Assert.Equal("DCMD:RPAG1,2", m_Rig.Received().Last());
         }
 
         [Fact]
@@ -317,7 +297,7 @@ namespace LoggerExpress.Tests
             // A logger is no iWand: it answers the list request with FAILED.
             GetWandList gwl = new GetWandList();
             Assert.True(RunToEnd(gwl, gwl.Run, 1500));
-            Assert.Equal("GWD:GIL", Received().Last());
+            Assert.Equal("GWD:GIL", m_Rig.Received().Last());
             Assert.Equal("Message Get iWand List received 'NO DATA'", gwl.m_sError);
             Assert.Equal(0, gwl.numDevices);
         }
@@ -328,7 +308,7 @@ namespace LoggerExpress.Tests
             Unit.m_dicFaults["RPAG"] = "SILENT";
             RetrievePages rp = new RetrievePages();
             rp.Run(m_bn, 1, 1);
-            Assert.True(HubCommsTests.WaitFor(() => Received().Contains("DCMD:RPAG1,1")));
+            Assert.True(HubCommsTests.WaitFor(() => m_Rig.Received().Contains("DCMD:RPAG1,1")));
             Assert.True(rp.isRunning());
             CommonHandling.AbortCommand();
             Assert.True(rp.m_bAborted);
@@ -345,7 +325,7 @@ namespace LoggerExpress.Tests
             Assert.True(RunToEnd(tc, tc.Test));
             Assert.Equal("No Dongle!", tc.m_sError);
             Assert.True(tc.isTransceiver);
-            Assert.Equal(new[] { "FS" }, Received().ToArray());
+            Assert.Equal(new[] { "FS" }, m_Rig.Received());
         }
 
         [Fact]
@@ -355,7 +335,7 @@ namespace LoggerExpress.Tests
             TestConnection tc = new TestConnection();
             Assert.True(RunToEnd(tc, tc.Test));
             Assert.Equal("Not MF!", tc.m_sError);
-            Assert.Equal(new[] { "FS" }, Received().ToArray());
+            Assert.Equal(new[] { "FS" }, m_Rig.Received());
 
             Unit.m_dicFaults["FS"] = "SILENT";
             tc = new TestConnection();
@@ -375,7 +355,7 @@ namespace LoggerExpress.Tests
             Unit.m_dicFaults["PERM"] = "%*1";
             MemoryClear mc = new MemoryClear();
             Assert.True(RunToEnd(mc, () => mc.Run(m_bn)));
-            Assert.DoesNotContain("DCMD:MCLR", Received());
+            Assert.DoesNotContain("DCMD:MCLR", m_Rig.Received());
             Assert.NotEmpty(Unit.m_lsPages);
 
             // A command that once timed out runs in full the next time.

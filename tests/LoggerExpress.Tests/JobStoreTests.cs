@@ -4,15 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using Ixmebex.CommsLib6G;
 using Ixmebex.DalneTo;
 using Ixmebex.DecodeData;
-using Ixmebex.Helpers;
 using Ixmebex.MessageHandler;
 using Ixmebex.Modem;
 using Ixmebex.NewJobWizard;
 using Xunit;
+using static LoggerExpress.Tests.UnitRig;
 
 namespace LoggerExpress.Tests
 {
@@ -33,8 +32,7 @@ namespace LoggerExpress.Tests
 
         public JobStoreTests()
         {
-            m_sFolder = Path.Combine(Path.GetTempPath(), "tjobstore_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sFolder);
+            m_sFolder = TempFolder("tjobstore");
             BaseNodeStore.HideMessageBoxesForTests();
             m_ns = BaseNodeStore.getNodeStore();
             // The finaliser saves the job and writes the registry, which brings Mono down at exit.
@@ -52,39 +50,20 @@ namespace LoggerExpress.Tests
             {
                 m_fm.Dispose();
             }
-            if (Directory.Exists(m_ns.getDataPath()))
-            {
-                Directory.Delete(m_ns.getDataPath(), true);
-            }
-            Directory.Delete(m_sFolder, true);
-        }
-
-        private static JobTemplate Template(string sResource)
-        {
-            XmlDocument doc = new XmlDocument();
-            using (Stream st = Assembly.Load("NewJobWizard").GetManifestResourceStream(sResource))
-            {
-                doc.Load(st);
-            }
-            return new JobTemplate(XmlSupport.XmlLoad(doc.DocumentElement));
+            DeleteFolders(m_ns, m_sFolder);
         }
 
         /// <summary>
         /// As fmMain.CreateJob: the store reset from the template into the job file, then saved.
         /// </summary>
-        private string CreateJob(string sResource, string sName)
+        private string CreateJob(string sTemplate, string sName)
         {
-            JobTemplate tpl = Template(sResource);
+            JobTemplate tpl = Template(sTemplate);
             tpl.Job.Apply(sName, "", m_sFolder);
             string sPath = Path.Combine(m_sFolder, sName + ".xml");
             m_ns.ResetConfiguration(sPath, tpl);
             m_ns.SaveXml();
             return sPath;
-        }
-
-        private static void Click(Control ctl, string sButton)
-        {
-            ((Button)ctl.Controls.Find(sButton, true)[0]).PerformClick();
         }
 
         /// <summary>
@@ -127,15 +106,15 @@ namespace LoggerExpress.Tests
         [Fact]
         public void NewJob_FromEachTemplate_SavesAndOpensAgain()
         {
-            string[] saTemplates = Assembly.Load("NewJobWizard").GetManifestResourceNames().Where(s => s.EndsWith("tpl.xml")).ToArray();
+            string[] saTemplates = Assembly.Load("NewJobWizard").GetManifestResourceNames().Where(s => s.EndsWith("tpl.xml")).Select(s => s.Substring("NewJobWizard.".Length)).ToArray();
             Assert.Equal(new[] { "Logger", "Modem", "SVP" }, saTemplates.Select(s => Template(s).JobType).OrderBy(s => s));
 
-            foreach (string sResource in saTemplates)
+            foreach (string sTemplate in saTemplates)
             {
-                string sType = Template(sResource).JobType;
-                string sPath = CreateJob(sResource, sType + "Job");
+                string sType = Template(sTemplate).JobType;
+                string sPath = CreateJob(sTemplate, sType + "Job");
                 // Another job open in between, as when the user opens this one later (J3).
-                CreateJob(saTemplates.First(s => s != sResource), "Other");
+                CreateJob(saTemplates.First(s => s != sTemplate), "Other");
 
                 m_ns.LoadXml(sPath);
 
@@ -151,7 +130,7 @@ namespace LoggerExpress.Tests
         [Fact]
         public void NewJob_SeveralBeacons_TakeAddressesFromCis()
         {
-            JobTemplate tpl = Template("NewJobWizard.Loggertpl.xml");
+            JobTemplate tpl = Template("Loggertpl.xml");
             tpl.Job.UpdateBeaconCount(3);
             tpl.Job.UpdateCIS(2);
             tpl.Job.Apply("Three", "", m_sFolder);
@@ -167,7 +146,7 @@ namespace LoggerExpress.Tests
         [Fact]
         public void SelectNode_ThenClearConfiguration_IsKeptInTheJobFile()
         {
-            string sPath = CreateJob("NewJobWizard.Loggertpl.xml", "Select");
+            string sPath = CreateJob("Loggertpl.xml", "Select");
             // J4: the list selects node 1; SelectTransponder saves the job.
             m_ns.setCurrentNode(1);
             IBaseNode bn = m_ns.findNodeFromId(m_ns.getCurrentNode());
@@ -192,7 +171,7 @@ namespace LoggerExpress.Tests
         [Fact]
         public void CommandHistory_IsKeptInTheJobFile()
         {
-            string sPath = CreateJob("NewJobWizard.Modemtpl.xml", "History");
+            string sPath = CreateJob("Modemtpl.xml", "History");
             // As fmMain takes the manual command window's list back into the job.
             m_ns.CmdHistoryCount = 2;
             m_ns.setCmdHistory(new[] { "VS", "FS", "CS" });
@@ -209,7 +188,7 @@ namespace LoggerExpress.Tests
         [Fact]
         public void SaveJob_IntoAMissingFolder_IsReported()
         {
-            CreateJob("NewJobWizard.Modemtpl.xml", "Lost");
+            CreateJob("Modemtpl.xml", "Lost");
             BaseNodeStore.HideMessageBoxesForTests();     // clears the messages collected so far
 
             m_ns.SaveXml(Path.Combine(m_sFolder, "gone", "Lost.xml"));
@@ -220,7 +199,7 @@ namespace LoggerExpress.Tests
         [Fact]
         public void ExportData_RetrievedPageIntoCsv()
         {
-            CreateJob("NewJobWizard.Loggertpl.xml", "Csv");
+            CreateJob("Loggertpl.xml", "Csv");
             IBaseNode bn = m_ns.NodeList()[0];
             string sCsv = Path.Combine(m_sFolder, "Data_1_2010.csv");
             using (UnitRig rig = new UnitRig())
@@ -249,7 +228,7 @@ namespace LoggerExpress.Tests
         [Fact]
         public void ExportData_KeepsNewestCopyOfEachPage_AndReportsBadPages()
         {
-            CreateJob("NewJobWizard.Loggertpl.xml", "Pages");
+            CreateJob("Loggertpl.xml", "Pages");
             IBaseNode bn = m_ns.NodeList()[0];
             CommonHandling.SetConnection(null);
             List<string> lsReports = CollectReports();
@@ -281,7 +260,7 @@ namespace LoggerExpress.Tests
         [Fact]
         public void ModemExport_WritesDatedLinesOldestFirst()
         {
-            CreateJob("NewJobWizard.Modemtpl.xml", "Modem");
+            CreateJob("Modemtpl.xml", "Modem");
             IBaseNode bn = m_ns.NodeList()[0];
             string sData = m_ns.getDataPath();
             Directory.CreateDirectory(sData);

@@ -4,15 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using Ixmebex.DalneTo;
-using Ixmebex.Helpers;
 using Ixmebex.LoggerExpress;
 using Ixmebex.MessageHandler;
 using Ixmebex.Pages;
 using Ixmebex.UIControls;
 using UnitStandIn;
 using Xunit;
+using static LoggerExpress.Tests.UnitRig;
 
 namespace LoggerExpress.Tests
 {
@@ -34,8 +33,7 @@ namespace LoggerExpress.Tests
         public PagesTests()
         {
             m_Rig = new UnitRig();
-            m_sFolder = Path.Combine(Path.GetTempPath(), "tpages_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sFolder);
+            m_sFolder = TempFolder("tpages");
             BaseNodeStore.HideMessageBoxesForTests();
             NewJob();
         }
@@ -46,17 +44,9 @@ namespace LoggerExpress.Tests
             {
                 CommonHandling.unsubscribeToDiagnostics(m_actDiag);
             }
-            if (m_fmHost != null)
-            {
-                m_fmHost.Close();
-                m_fmHost.Dispose();
-            }
+            CloseForm(m_fmHost);
             m_Rig.Dispose();
-            if (Directory.Exists(m_ns.getDataPath()))
-            {
-                Directory.Delete(m_ns.getDataPath(), true);
-            }
-            Directory.Delete(m_sFolder, true);
+            DeleteFolders(m_ns, m_sFolder);
         }
 
         private StandInUnit Unit
@@ -71,20 +61,8 @@ namespace LoggerExpress.Tests
         /// </summary>
         private void NewJob()
         {
-            XmlDocument doc = new XmlDocument();
-            using (Stream st = Assembly.Load("NewJobWizard").GetManifestResourceStream("NewJobWizard.Loggertpl.xml"))
-            {
-                doc.Load(st);
-            }
-            m_ns = Settings.getNodeStore();
-            // The finaliser saves the job and writes the registry, which brings Mono down at exit.
-            GC.SuppressFinalize(m_ns);
-            m_ns.ResetConfiguration(Path.Combine(m_sFolder, "Job.xml"), new JobTemplate(XmlSupport.XmlLoad(doc.DocumentElement)));
-            m_ns.UpdatePaths(m_sFolder);
-            m_ns.setCommandCfg(m_Rig.Config);
+            m_ns = m_Rig.NewJoinedJob(m_sFolder, "Loggertpl.xml");
             m_bn = m_ns.NodeList()[0];
-            m_ns.setCurrentNode(m_bn.Id);
-            CommonHandling.SetConnection(m_Rig.Comms);
             m_ns.setConnectedDevice(enumConnectionType.modem);
         }
 
@@ -93,35 +71,7 @@ namespace LoggerExpress.Tests
         /// </summary>
         private T Host<T>(T ctl) where T : Control
         {
-            m_fmHost = new Form();
-            m_fmHost.Size = new Size(900, 600);
-            ctl.Dock = DockStyle.Fill;
-            m_fmHost.Controls.Add(ctl);
-            m_fmHost.Show();
-            return ctl;
-        }
-
-        private static bool Pump(Func<bool> condition, int nTimeoutMS = 8000)
-        {
-            return HubCommsTests.WaitFor(() => { Application.DoEvents(); return condition(); }, nTimeoutMS);
-        }
-
-        private string[] Received()
-        {
-            lock (Unit)
-            {
-                return Unit.m_lsReceived.ToArray();
-            }
-        }
-
-        private static T Find<T>(Control ctl, string sName) where T : Control
-        {
-            return (T)ctl.Controls.Find(sName, true)[0];
-        }
-
-        private static void Click(Control ctl, string sButton)
-        {
-            Find<Button>(ctl, sButton).PerformClick();
+            return UnitRig.Host(ctl, out m_fmHost, new Size(900, 600));
         }
 
         /// <summary>
@@ -264,7 +214,7 @@ namespace LoggerExpress.Tests
 
             Assert.Equal("OK", CheckResult(uc, "btnRange", "pbRange"));
 
-            Assert.StartsWith("MR:1001", Received().Last());
+            Assert.StartsWith("MR:1001", m_Rig.Received().Last());
             Assert.Contains("1001=2920.00 m", Report(uc));
         }
 
@@ -420,38 +370,6 @@ namespace LoggerExpress.Tests
             return uc;
         }
 
-        /// <summary>
-        /// Opens a page's modal dialog with a click and drives it from the message loop it runs:
-        /// actDrive is called on each tick until it returns true, then the dialog is closed.
-        /// </summary>
-        private static T RunDialog<T>(Control page, string sButton, Func<T, bool> actDrive) where T : Form
-        {
-            T fm = null;
-            DateTime dtEnd = DateTime.Now.AddSeconds(15);
-            Timer tm = new Timer();
-            tm.Interval = 50;
-            tm.Tick += (s, e) =>
-            {
-                if (fm == null)
-                {
-                    fm = Application.OpenForms.OfType<T>().FirstOrDefault();
-                }
-                if ((fm != null && actDrive(fm)) || DateTime.Now > dtEnd)
-                {
-                    tm.Stop();
-                    if (fm != null)
-                    {
-                        fm.Close();
-                    }
-                }
-            };
-            tm.Start();
-            Click(page, sButton);
-            tm.Dispose();
-            Assert.NotNull(fm);
-            return fm;
-        }
-
         private static void TypeValue(NumericBox nb, string sText)
         {
             nb.Text = sText;
@@ -468,7 +386,7 @@ namespace LoggerExpress.Tests
 
             Assert.True(Pump(() => dl.On));
             Assert.Equal(new short[] { 12, 20, 40 }, new[] { dl.XC, dl.SNR, dl.DBV });
-            Assert.StartsWith("ALS", Received().Last());
+            Assert.StartsWith("ALS", m_Rig.Received().Last());
             Assert.NotEqual("", m_bn.getTest().getTime(eTimeType.eTestLink));
         }
 
@@ -501,7 +419,7 @@ namespace LoggerExpress.Tests
 
             ListViewItem lvi = Find<ListView>(fm, "m_lvTrack").Items.Cast<ListViewItem>().Single();
             Assert.Equal(new[] { "50 m", "2249 m", "2250 m" }, lvi.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Take(3).Select(si => si.Text).ToArray());
-            Assert.Equal(new[] { "SENS", "MR" }, Received().Select(s => s.Split(':')[0]).ToArray());
+            Assert.Equal(new[] { "SENS", "MR" }, m_Rig.Received().Select(s => s.Split(':')[0]).ToArray());
         }
 
         /// <summary>
@@ -531,7 +449,7 @@ namespace LoggerExpress.Tests
             Assert.Equal("OPEN", Unit.m_sRelease);
             Assert.Contains("OPEN", Find<Control>(uc, "tbStatus").Text);
             Assert.False(Find<Button>(uc, "btnRelease").Enabled);
-            Assert.Equal(new[] { "REL:U1A2B3C,ARM", "REL:U1A2B3C,OPEN" }, Received());
+            Assert.Equal(new[] { "REL:U1A2B3C,ARM", "REL:U1A2B3C,OPEN" }, m_Rig.Received());
         }
 
         [Fact]
@@ -562,7 +480,7 @@ namespace LoggerExpress.Tests
             fmNoisePlot fm = RunDialog<fmNoisePlot>(uc, "btnNoisePlot", f =>
             {
                 Button btnPlot = f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Button>().Single(b => b.Text == "Plot");
-                if (!Received().Any())
+                if (!m_Rig.Received().Any())
                 {
                     btnPlot.PerformClick();
                 }
@@ -570,7 +488,7 @@ namespace LoggerExpress.Tests
             });
 
             Assert.Contains("levels 40.0 to 40.0", fm.Text);
-            Assert.StartsWith("FFT", Received().Single());
+            Assert.StartsWith("FFT", m_Rig.Received().Single());
         }
 
         [Fact]
@@ -586,7 +504,7 @@ namespace LoggerExpress.Tests
             Click(uc, "btnPing");
 
             Assert.True(Pump(() => tbRange.Text == ""));
-            Assert.Equal(2, Received().Length);
+            Assert.Equal(2, m_Rig.Received().Length);
         }
 
         #endregion

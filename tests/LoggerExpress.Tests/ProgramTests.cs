@@ -1,15 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using Ixmebex.DalneTo;
-using Ixmebex.Helpers;
 using Ixmebex.LoggerExpress;
 using Ixmebex.MessageHandler;
 using UnitStandIn;
 using Xunit;
+using static LoggerExpress.Tests.UnitRig;
 
 namespace LoggerExpress.Tests
 {
@@ -28,24 +26,15 @@ namespace LoggerExpress.Tests
         public ProgramTests()
         {
             m_Rig = new UnitRig();
-            m_sFolder = Path.Combine(Path.GetTempPath(), "tprogram_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sFolder);
+            m_sFolder = TempFolder("tprogram");
             BaseNodeStore.HideMessageBoxesForTests();
         }
 
         public void Dispose()
         {
-            if (m_fmHost != null)
-            {
-                m_fmHost.Close();
-                m_fmHost.Dispose();
-            }
+            CloseForm(m_fmHost);
             m_Rig.Dispose();
-            if (m_ns != null && Directory.Exists(m_ns.getDataPath()))
-            {
-                Directory.Delete(m_ns.getDataPath(), true);
-            }
-            Directory.Delete(m_sFolder, true);
+            DeleteFolders(m_ns, m_sFolder);
         }
 
         /// <summary>
@@ -55,64 +44,15 @@ namespace LoggerExpress.Tests
         /// </summary>
         private IBaseNode NewJob(string sTemplate)
         {
-            XmlDocument doc = new XmlDocument();
-            using (Stream st = Assembly.Load("NewJobWizard").GetManifestResourceStream("NewJobWizard." + sTemplate))
-            {
-                doc.Load(st);
-            }
-            m_ns = Settings.getNodeStore();
-            m_ns.ResetConfiguration(Path.Combine(m_sFolder, "Job.xml"), new JobTemplate(XmlSupport.XmlLoad(doc.DocumentElement)));
-            m_ns.UpdatePaths(m_sFolder);
-            m_ns.setCommandCfg(m_Rig.Config);
-            IBaseNode bn = m_ns.NodeList()[0];
-            m_ns.setCurrentNode(bn.Id);
-            CommonHandling.SetConnection(m_Rig.Comms);
-            return bn;
-        }
-
-        /// <summary>
-        /// Hosts a page in a shown form, as the Device tab hosts it.
-        /// </summary>
-        private T Host<T>(T ctl) where T : Control
-        {
-            m_fmHost = new Form();
-            ctl.Dock = DockStyle.Fill;
-            m_fmHost.Controls.Add(ctl);
-            m_fmHost.Show();
-            return ctl;
-        }
-
-        private static bool Pump(Func<bool> condition, int nTimeoutMS = 8000)
-        {
-            return HubCommsTests.WaitFor(() => { Application.DoEvents(); return condition(); }, nTimeoutMS);
-        }
-
-        /// <summary>
-        /// The lines the unit has received so far, copied under its lock.
-        /// </summary>
-        private string[] Received()
-        {
-            lock (m_Rig.Unit)
-            {
-                return m_Rig.Unit.m_lsReceived.ToArray();
-            }
-        }
-
-        private static string[] Lines(Control ctl, string sList)
-        {
-            return ((ListBox)ctl.Controls.Find(sList, true)[0]).Items.Cast<string>().ToArray();
-        }
-
-        private static void Click(Control ctl, string sButton)
-        {
-            ((Button)ctl.Controls.Find(sButton, true)[0]).PerformClick();
+            m_ns = m_Rig.NewJoinedJob(m_sFolder, sTemplate);
+            return m_ns.NodeList()[0];
         }
 
         [Fact]
         public void DeviceTab_TestMarksNodeTestedAndFiresCompletion()
         {
             IBaseNode bn = NewJob("Loggertpl.xml");
-            ucNodeStatus uc = Host(new ucNodeStatus());
+            ucNodeStatus uc = Host(new ucNodeStatus(), out m_fmHost);
             int nComplete = 0;
             uc.RefreshPage();
             uc.SubscribeToComplete(() => nComplete++);
@@ -129,7 +69,7 @@ namespace LoggerExpress.Tests
         public void DeviceTab_ConfigureMarksNodeConfigured()
         {
             IBaseNode bn = NewJob("Loggertpl.xml");
-            ucNodeStatus uc = Host(new ucNodeStatus());
+            ucNodeStatus uc = Host(new ucNodeStatus(), out m_fmHost);
             int nComplete = 0;
             uc.RefreshPage();
             uc.SubscribeToComplete(() => nComplete++);
@@ -141,7 +81,7 @@ namespace LoggerExpress.Tests
             Assert.True(Pump(() => nComplete >= 2, 15000));
             Assert.True(Lines(uc, "lbResults").Contains("Configure: complete"), string.Join(" | ", Lines(uc, "lbResults")));
             // The settings were stored in the unit, the last step of a configuration.
-            Assert.EndsWith("STR;CS;MS", Received().Last());
+            Assert.EndsWith("STR;CS;MS", m_Rig.Received().Last());
             Assert.NotEqual("", bn.getTest().getTime(eTimeType.eTimeProgram));
         }
 
@@ -157,7 +97,7 @@ namespace LoggerExpress.Tests
                 m_Rig.Unit.m_lsModemBuffer.Clear();
                 m_Rig.Unit.m_lsModemBuffer.AddRange(abBuffer);
             }
-            ucModem uc = Host(new ucModem());
+            ucModem uc = Host(new ucModem(), out m_fmHost);
             int nComplete = 0;
             uc.RefreshPage();
             uc.SubscribeToComplete(() => nComplete++);
@@ -190,7 +130,7 @@ namespace LoggerExpress.Tests
             NewJob("Loggertpl.xml");
             // The unit on the cable, as Test leaves the store for a logger.
             m_ns.setConnectedDevice(enumConnectionType.modem);
-            ucNodeStatus uc = Host(new ucNodeStatus());
+            ucNodeStatus uc = Host(new ucNodeStatus(), out m_fmHost);
             uc.RefreshPage();
 
             Assert.Contains("Stop Logging: complete", RunButton(uc, "btnStopLog"));
@@ -210,7 +150,7 @@ namespace LoggerExpress.Tests
             Assert.Contains("Clear Memory: complete", RunButton(uc, "btnClear"));
             Assert.Empty(m_Rig.Unit.m_lsPages);
             RunButton(uc, "btnClear");
-            Assert.Equal(2, Received().Count(sLine => sLine == "DCMD:MCLR"));
+            Assert.Equal(2, m_Rig.Received().Count(sLine => sLine == "DCMD:MCLR"));
         }
 
         [Fact]
@@ -218,40 +158,24 @@ namespace LoggerExpress.Tests
         {
             NewJob("Loggertpl.xml");
             m_ns.setConnectedDevice(enumConnectionType.modem);
-            ucNodeStatus uc = Host(new ucNodeStatus());
+            ucNodeStatus uc = Host(new ucNodeStatus(), out m_fmHost);
             uc.RefreshPage();
-            Form fmAdv = null;
-            DateTime dtEnd = DateTime.Now.AddSeconds(8);
-            Timer tm = new Timer();
-            tm.Interval = 50;
-            tm.Tick += (s, e) =>
+            bool bRetrieved = false;
+
+            // The dialog is modal: it is driven from the message loop it runs.
+            RunDialog<Ixmebex.Pages.fmAdvCfg>(uc, "btnAdvanced", fmAdv =>
             {
-                // The dialog is modal: it is driven from the message loop it runs.
-                if (fmAdv == null)
+                if (!bRetrieved)
                 {
-                    fmAdv = Application.OpenForms.OfType<Ixmebex.Pages.fmAdvCfg>().FirstOrDefault();
-                    if (fmAdv != null)
-                    {
-                        // The Acoustics tab, then Get.
-                        TabControl tc = (TabControl)fmAdv.Controls.Find("tcAdvanced", true)[0];
-                        tc.SelectedTab = (TabPage)fmAdv.Controls.Find("tpAcoustics", true)[0];
-                        Click(fmAdv, "btnRetrieve");
-                    }
+                    // The Acoustics tab, then Get.
+                    Find<TabControl>(fmAdv, "tcAdvanced").SelectedTab = Find<TabPage>(fmAdv, "tpAcoustics");
+                    Click(fmAdv, "btnRetrieve");
+                    bRetrieved = true;
                 }
-                if ((fmAdv != null && Received().Any(sLine => sLine.StartsWith("PORT"))) || DateTime.Now > dtEnd)
-                {
-                    tm.Stop();
-                    if (fmAdv != null)
-                        fmAdv.Close();
-                }
-            };
-            tm.Start();
+                return m_Rig.Received().Any(sLine => sLine.StartsWith("PORT"));
+            }, 8000);
 
-            Click(uc, "btnAdvanced");
-
-            tm.Dispose();
-            Assert.NotNull(fmAdv);
-            Assert.Equal(new[] { "FS", "CS", "MS", "PORT" }, Received().Select(sLine => sLine.Split(':')[0]).ToArray());
+            Assert.Equal(new[] { "FS", "CS", "MS", "PORT" }, m_Rig.Received().Select(sLine => sLine.Split(':')[0]).ToArray());
         }
 
         [Fact]
@@ -259,7 +183,7 @@ namespace LoggerExpress.Tests
         {
             NewJob("SVPtpl.xml");
             m_ns.setConnectedDevice(enumConnectionType.modem);
-            ucNodeStatus uc = Host(new ucNodeStatus());
+            ucNodeStatus uc = Host(new ucNodeStatus(), out m_fmHost);
             uc.RefreshPage();
 
             string[] saLines = RunButton(uc, "btnSvp");
@@ -273,12 +197,12 @@ namespace LoggerExpress.Tests
         public void ModemPage_SendsTextAndChecksAndResetsBuffer()
         {
             NewJob("Modemtpl.xml");
-            ucModem uc = Host(new ucModem());
+            ucModem uc = Host(new ucModem(), out m_fmHost);
             uc.RefreshPage();
 
             uc.Controls.Find("tbMessage", true)[0].Text = "HELLO";
             Assert.Contains("Send: complete", RunButton(uc, "btnSend"));
-            Assert.Contains(Received(), s => s.StartsWith("MDFT:") && s.Contains("|HELLO"));
+            Assert.Contains(m_Rig.Received(), s => s.StartsWith("MDFT:") && s.Contains("|HELLO"));
 
             Assert.Contains("Check Buffer: complete", RunButton(uc, "btnCheckBuffer"));
             Assert.NotEmpty(m_Rig.Unit.m_lsModemBuffer);

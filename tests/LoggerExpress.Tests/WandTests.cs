@@ -1,16 +1,13 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Xml;
 using Ixmebex.BaseWand;
 using Ixmebex.Commands6G;
 using Ixmebex.DalneTo;
-using Ixmebex.Helpers;
 using Ixmebex.MessageHandler;
 using UnitStandIn;
 using Xunit;
+using static LoggerExpress.Tests.UnitRig;
 
 namespace LoggerExpress.Tests
 {
@@ -29,15 +26,9 @@ namespace LoggerExpress.Tests
         public WandTests()
         {
             m_Rig = new UnitRig();
-            m_sFolder = Path.Combine(Path.GetTempPath(), "twand_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_sFolder);
+            m_sFolder = TempFolder("twand");
             BaseNodeStore.HideMessageBoxesForTests();
-            XmlDocument doc = new XmlDocument();
-            using (Stream st = Assembly.Load("NewJobWizard").GetManifestResourceStream("NewJobWizard.Loggertpl.xml"))
-            {
-                doc.Load(st);
-            }
-            JobTemplate tpl = new JobTemplate(XmlSupport.XmlLoad(doc.DocumentElement));
+            JobTemplate tpl = Template("Loggertpl.xml");
             tpl.Job.Apply("WandJob", "", m_sFolder);
             m_ns = BaseNodeStore.getNodeStore();
             // The finaliser saves the job and writes the registry, which brings Mono down at exit.
@@ -53,24 +44,12 @@ namespace LoggerExpress.Tests
         {
             CommonHandling.setProgress(null, null);
             m_Rig.Dispose();
-            if (Directory.Exists(m_ns.getDataPath()))
-            {
-                Directory.Delete(m_ns.getDataPath(), true);
-            }
-            Directory.Delete(m_sFolder, true);
+            DeleteFolders(m_ns, m_sFolder);
         }
 
         private StandInUnit Unit
         {
             get { return m_Rig.Unit; }
-        }
-
-        private List<string> Received()
-        {
-            lock (Unit)
-            {
-                return new List<string>(Unit.m_lsReceived);
-            }
         }
 
         /// <summary>
@@ -87,7 +66,7 @@ namespace LoggerExpress.Tests
             Assert.True(tc.isIWand);
             Assert.Equal(enumConnectionType.iWand, m_ns.getConnectedDevice());
             // The test reads the wand's settings and clock before its configuration.
-            Assert.Equal(new[] { "FS", "SID", "WAND", "GWT", "CS", "MS", "DB", "DIAG" }, Received().Select(s => s.Split(':')[0]).ToArray());
+            Assert.Equal(new[] { "FS", "SID", "WAND", "GWT", "CS", "MS", "DB", "DIAG" }, m_Rig.Received().Select(s => s.Split(':')[0]).ToArray());
             lock (Unit)
             {
                 Unit.m_lsReceived.Clear();
@@ -110,7 +89,7 @@ namespace LoggerExpress.Tests
 
             wc.SetProperties(WandFlags.eLMF | WandFlags.eWBV1, 2);
             Assert.True(HubCommsTests.WaitFor(() => fRefreshes() == 1));
-            Assert.Equal(new[] { "WAND:LMF1,MF0,HMF0,WBV20,WB2P0,WBV11,CSCH2", "SC:U1A2B3C,STR;CS;MS", "GWT" }, Received().ToArray());
+            Assert.Equal(new[] { "WAND:LMF1,MF0,HMF0,WBV20,WB2P0,WBV11,CSCH2", "SC:U1A2B3C,STR;CS;MS", "GWT" }, m_Rig.Received());
             Assert.StartsWith("LMF1,MF0,HMF0,WBV20,WB2P0,WBV11,CSCH2,", Unit.m_sWand);
             Assert.Equal(WandFlags.eLMF | WandFlags.eWBV1, wc.fWand);
             Assert.Equal(WandColourScheme.eHighGreen, wc.wandColours);
@@ -138,7 +117,7 @@ namespace LoggerExpress.Tests
 
             wc.setTime();
             Assert.True(HubCommsTests.WaitFor(() => fRefreshes() == 2));
-            Assert.Equal(new[] { "GWT", "TIME", "GWT" }, Received().Select(s => s.Split(':')[0]).ToArray());
+            Assert.Equal(new[] { "GWT", "TIME", "GWT" }, m_Rig.Received().Select(s => s.Split(':')[0]).ToArray());
             Assert.InRange(Unit.m_tsClock.TotalSeconds, -5, 5);
             Assert.StartsWith("0 minutes, ", wc.offsetText);
         }
