@@ -236,6 +236,23 @@ namespace LoggerExpress.Tests
         }
 
         [Fact]
+        public void CommsDialog_IpTabRefusesANameThatDoesNotResolve_EmptyIsThisMachine()
+        {
+            NewJob("Loggertpl.xml");
+            fmComms fm = ShowComms();
+            Find<TabControl>(fm, "tcConnection").SelectedTab = Find<TabPage>(fm, "tpIP");
+            Find<TextBox>(fm, "tbSocketId").Text = "4001";
+
+            Find<TextBox>(fm, "tbIpAddress").Text = "no-such-unit.invalid";
+            Assert.ThrowsAny<SocketException>(() => Click(fm, "btnOK"));
+            Assert.Null(fm.m_NewPortCfg);
+
+            Find<TextBox>(fm, "tbIpAddress").Text = "";
+            Click(fm, "btnOK");
+            Assert.Contains(((INetClient)fm.m_NewPortCfg).GetIpAddress(), Dns.GetHostAddresses(Dns.GetHostName()));
+        }
+
+        [Fact]
         public void CommsDialog_OkWithNothingChangedIsCancel()
         {
             NetClient cfg = new NetClient();
