@@ -369,10 +369,19 @@ namespace LoggerExpress.Tests
         /// The job's node on the cable to the stand-in unit, and the advanced dialog the Device tab's
         /// Advanced... button opens for it.
         /// </summary>
-        private fmAdvCfg ShowAdvanced(out IBaseNode bn, enumConnectionType eDevice = enumConnectionType.modem)
+        private fmAdvCfg ShowAdvanced(out IBaseNode bn, enumConnectionType eDevice = enumConnectionType.modem, int nBeacons = 1)
         {
             m_Rig = new UnitRig();
             m_ns = m_Rig.NewJoinedJob(m_sFolder, "Loggertpl.xml");
+            if (nBeacons > 1)
+            {
+                // The job made again as the wizard's beacon count (ucJobDetails) sets the template.
+                JobTemplate tpl = Template("Loggertpl.xml");
+                tpl.Job.UpdateBeaconCount(nBeacons);
+                m_ns.ResetConfiguration(m_ns.GetFileName(), tpl);
+                m_ns.UpdatePaths(m_sFolder);
+                m_ns.setCommandCfg(m_Rig.Config);
+            }
             bn = m_ns.NodeList()[0];
             m_ns.setConnectedDevice(eDevice);
             // Set sends nothing while a command is busy: a command an earlier test sent with no
@@ -470,6 +479,30 @@ namespace LoggerExpress.Tests
             Assert.Equal("60", bn.FindParam(BaseNode.s_ParamLogPeriod));
             Assert.False(bn.getSensors().Single(sc => sc.m_sSensorName == "Temperature").m_bEnabled);
             Assert.True(bn.getSensors().Single(sc => sc.m_sSensorName == "Battery").m_bEnabled);
+        }
+
+        [Fact]
+        public void AdvancedConfig_SensorsConfigureSetsTheNodesBaselineRanges()
+        {
+            IBaseNode bn;
+            fmAdvCfg fm = ShowAdvanced(out bn, enumConnectionType.modem, 3);
+            string sBaseline = m_ns.getParam(bn, "Baseline");
+            // Node 1 ranges to the other two beacons (CIS 1: 1802, 1803).
+            Assert.EndsWith(",2,1802,1803", sBaseline);
+            Find<TabControl>(fm, "tcAdvanced").SelectedTab = Find<TabPage>(fm, "tpSensors");
+            Find<ListView>(fm, "lvSensors").Items.Cast<ListViewItem>().Single(lvi => lvi.Text == "Baselines").Selected = true;
+
+            // Configure opens the ranges of this node; beacon 3 is taken off, then OK.
+            RunDialog<fmRangesCfg>(fm, "btnCfgSensor", fmRanges =>
+            {
+                Click(fmRanges, "btn2");
+                Click(fmRanges, "btnOk");
+                return true;
+            });
+            Click(fm, "btnOk");
+
+            Assert.True(fm.IsDisposed);
+            Assert.Equal(sBaseline.Replace(",2,1802,1803", ",1,1802"), m_ns.getParam(bn, "Baseline"));
         }
 
         [Fact]
