@@ -282,8 +282,8 @@ namespace Ixmebex.HubComms
       }
 
       /// <summary>
-      /// Adds three InheritOnly rules: with no inheritance flags, with ContainerInherit and with
-      /// ObjectInherit. Does nothing when ds is null.
+      /// Adds three rules: one for the folder itself (no inheritance, so no propagation flags), and
+      /// InheritOnly rules with ContainerInherit and with ObjectInherit. Does nothing when ds is null.
       /// </summary>
       static public void AddFullControlToDirectorySecurity(DirectorySecurity ds, System.Security.Principal.SecurityIdentifier iAccount, FileSystemRights rights, AccessControlType controltype)
       {
