@@ -1,10 +1,12 @@
 // Stand-in for the logging transponder (a logger unit on the command link), a device that cannot
 // be had here; it is not part of the product. A TCP server on 127.0.0.1 that answers the
-// program's ASCII command lines (shared/analysis/protocol.md) as a logging transponder whose FS
-// flags are those of a logger (FL1058), from the state the commands set: CS/MS/SC/VS values, the
-// clock, logging on or off, the pages logged (512-byte pages of 007 DecodeFrame records), the
-// bookmarks (the first page of each logging run), the battery and the modem buffer (each logged
-// record is also queued there for the modem). Unknown commands get ">CMD:FAILED" (DAS: "%*1").
+// program's ASCII command lines (in the forms its Commands6G and CommandsDAS classes send and
+// parse) as a logging transponder whose FS flags are those of a logger (FL1058), from the state
+// the commands set: CS/MS/SC/VS values, the clock, logging on or off, the pages logged (512-byte
+// pages of 007 DecodeFrame records), the bookmarks (the first page of each logging run), the
+// battery and the modem buffer (each logged record is also queued there for the modem); as an
+// iWand, also the wand settings and the commands held for each instrument UID. Unknown commands
+// get ">CMD:FAILED" (DAS: "%*1").
 // Start: mono UnitStandIn.exe PORT    (in a test: new StandInUnit(0), Start(), nPort, Stop())
 using System;
 using System.Collections.Generic;
@@ -40,6 +42,8 @@ namespace UnitStandIn
         public string m_sWand = "LMF0,MF1,HMF0,WBV21,WB2P0,WBV10,CSCH0,SL0,GP0,SO0,KP0,IW1,OT0,BL3";
         public string m_sWandGps = "0";
         public string m_sStreamId = "1;RS232";
+        /// <summary>iWand data (SWD, GWD): for each instrument UID, the command lines held and this unit's reply to each.</summary>
+        public Dictionary<string, List<Tuple<string, string>>> m_dicWandData = new Dictionary<string, List<Tuple<string, string>>>();
         public Dictionary<string, string> m_dicCS = Parse("TAT200,BLK100,RXW4800,TXW100,LG26,NPL190,TPL190,SPL190,CIS0,DET48,EU1,EC1,ME0,RSP0,PPR0,TRP0,AT8,FS0");
         public Dictionary<string, string> m_dicMS = Parse("MV1.23,DD256,UD512,TS3,P1,MR1,SM1,THR0,ICT32,FQ0,MST0,B512/0.0");
         public Dictionary<string, string> m_dicSC = Parse("WKT1,HPR23,BT0,CAS0,OV0");
@@ -354,8 +358,65 @@ namespace UnitStandIn
                     return string.Format(">GWT:TD{0},{1}", Now().ToString("HH.mm.ss;dd/MM/yy", CultureInfo.InvariantCulture), m_sWandGps);
                 case "SID" when m_sTdr.Contains("IWAND"):
                     return ">SID:" + m_sStreamId;
+                case "SWD" when m_sTdr.Contains("IWAND"):
+                case "GWD" when m_sTdr.Contains("IWAND"):
+                    return WandData(sCmd + ":" + sParams.Substring(0, 3), sParams.Substring(3));
             }
             return string.Format(">{0}:FAILED", sCmd);
+        }
+
+        /// <summary>
+        /// iWand data, sOp one of SWD:SID, SWD:GID, GWD:GIL, GWD:GID, GWD:GRD and sArgs "&lt;uid&gt;[,&lt;cmd&gt;]".
+        /// SWD:SID clears the commands held for the UID or adds one, refused (ERR) when this unit refuses
+        /// it; GWD:GIL lists each UID held as 2 hex digits of command count, the UID and the instrument
+        /// and PC flags (sets pending; data and replies waiting), 4 hex digits each.
+        /// </summary>
+        private string WandData(string sOp, string sArgs)
+        {
+            string[] asArgs = sArgs.Split(new char[] { ',' }, 2);
+            string sUid = asArgs[0];
+            List<Tuple<string, string>> lsHeld;
+            if (!m_dicWandData.TryGetValue(sUid, out lsHeld))
+            {
+                lsHeld = new List<Tuple<string, string>>();
+            }
+            string sHead = string.Format(">{0}{1},", sOp, sUid);
+            switch (sOp)
+            {
+                case "SWD:SID":
+                    if (asArgs.Length == 1)
+                    {
+                        string sCleared = lsHeld.Count > 0 ? "ERASED" : "NOTFND";
+                        lsHeld.Clear();
+                        return sHead + sCleared;
+                    }
+                    string sReply = null;
+                    try
+                    {
+                        sReply = Modem(asArgs[1]);
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is KeyNotFoundException || ex is IndexOutOfRangeException || ex is ArgumentException)
+                    {
+                        // Arguments the unit cannot read: refused below.
+                    }
+                    if (sReply == null || sReply.EndsWith("FAILED"))
+                    {
+                        return sHead + "ERR";
+                    }
+                    lsHeld.Add(Tuple.Create(asArgs[1], sReply));
+                    m_dicWandData[sUid] = lsHeld;
+                    return sHead + "OK";
+                case "SWD:GID":
+                    return sHead + string.Concat(lsHeld.Select(t => "<" + t.Item1));
+                case "GWD:GID":
+                    return sHead + string.Concat(lsHeld.Select(t => ">" + t.Item1));
+                case "GWD:GRD":
+                    return sHead + string.Concat(lsHeld.Select(t => t.Item2));
+                case "GWD:GIL":
+                    return ">GWD:GIL" + (m_dicWandData.Count > 0 ? "," : "") + string.Concat(m_dicWandData.Select(kv => string.Format("{0:X2}{1}{2:X4}{3:X4}",
+                        kv.Value.Count, kv.Key.PadLeft(6, '0'), kv.Value.Count > 0 ? 1 : 0, kv.Value.Count > 0 ? 3 : 0)));
+            }
+            return string.Format(">{0}:FAILED", sOp.Remove(3));
         }
 
         /// <summary>

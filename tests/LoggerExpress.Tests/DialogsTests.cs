@@ -479,6 +479,29 @@ namespace LoggerExpress.Tests
             Assert.Equal("60", bn.FindParam(BaseNode.s_ParamLogPeriod));
             Assert.False(bn.getSensors().Single(sc => sc.m_sSensorName == "Temperature").m_bEnabled);
             Assert.True(bn.getSensors().Single(sc => sc.m_sSensorName == "Battery").m_bEnabled);
+
+            // A node without a log period (no Logging tab) or with a zero one (the box's minimum of
+            // 1 minute shows) still configures after OK: SLOG starts logging at a period above zero.
+            foreach (string sPeriod in new[] { "", "0" })
+            {
+                m_ns.setParam(bn, BaseNode.s_ParamLogPeriod, sPeriod);
+                m_fm = fm = new fmAdvCfg(bn);
+                fm.Show();
+                Application.DoEvents();
+                Click(fm, "btnOk");
+                lock (m_Rig.Unit)
+                {
+                    m_Rig.Unit.m_lsReceived.Clear();
+                }
+                SetConfig setCfg = new SetConfig(bn.getAddress());
+                bool bDone = false;
+                setCfg.SubscribeToComplete(() => bDone = true);
+                setCfg.Run(bn, true);
+                Assert.True(Pump(() => bDone), "Configure did not complete with LogPeriod '" + sPeriod + "'");
+                Assert.Equal("", setCfg.m_sError);
+                Assert.Contains(m_Rig.Received(), sLine => sLine.StartsWith("DCMD:SLOG"));
+                Assert.Equal(TimeSpan.FromMinutes(sPeriod == "" ? 3 * 60 : 1), m_Rig.Unit.LogPeriod());
+            }
         }
 
         [Fact]

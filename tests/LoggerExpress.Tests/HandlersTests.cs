@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Ixmebex.Commands6G;
 using Ixmebex.DalneTo;
 using Ixmebex.MessageHandler;
 using UnitStandIn;
@@ -300,6 +301,41 @@ namespace LoggerExpress.Tests
             Assert.Equal("GWD:GIL", m_Rig.Received().Last());
             Assert.Equal("Message Get iWand List received 'NO DATA'", gwl.m_sError);
             Assert.Equal(0, gwl.numDevices);
+        }
+
+        [Fact]
+        public void WandData_SetThenListThenGetReturnsTheCommandsAndReplies()
+        {
+            Unit.m_sFlags = "0088";
+            Unit.m_sTdr = "IWAND;MF;STD;166-208";
+            SetWandData swd = new SetWandData();
+            swd.AddCommands(new[] { "CS:TAT250", "MS:TS5" });
+            Assert.True(RunToEnd(swd, () => swd.Run("21D034")));
+            Assert.Equal(new[] { "SWD:SID21D034", "SWD:SID21D034,CS:TAT250", "SWD:SID21D034,MS:TS5" }, m_Rig.Received());
+
+            // A command line the unit refuses ends the queue: the commands after it are not sent.
+            swd = new SetWandData();
+            swd.AddCommands(new[] { "XYZ:1", "MS:TS2" });
+            Assert.True(RunToEnd(swd, () => swd.Run("21D035")));
+            Assert.Equal("SWD:SID21D035,XYZ:1", m_Rig.Received().Last());
+            Assert.Equal("", swd.m_sError);
+
+            GetWandList gwl = new GetWandList();
+            Assert.True(RunToEnd(gwl, gwl.Run));
+            Assert.Equal(new[] { "21D034" }, gwl.getDevices);
+            Tuple<string, string, string> tDevice = gwl.getDevice("21D034");
+            GetWandData.gwdActions eActions = GetWandData.ConvertWandDataOperations(CommandGWD_GIL.doesPcNeedUpdate(tDevice.Item3), CommandGWD_GIL.doesDeviceNeedUpdate(tDevice.Item2), false);
+            Assert.Equal(GetWandData.gwdActions.getAll, eActions);
+
+            GetWandData gwd = new GetWandData();
+            Assert.True(RunToEnd(gwd, () => gwd.Run(tDevice.Item1, eActions)));
+            Assert.Equal("", gwd.m_sError);
+            Assert.Equal(new[] { "CS:TAT250", "MS:TS5" }, gwd.m_lsCurrent);
+            Assert.Equal(new[] { "CS:TAT250", "MS:TS5" }, gwd.m_lsSet);
+            Assert.Equal(2, gwd.m_lsResponse.Count);
+            Assert.StartsWith("CS:" + Unit.m_sAddress + ",TAT250,", gwd.m_lsResponse[0]);
+            Assert.StartsWith("MS:" + Unit.m_sAddress + ",", gwd.m_lsResponse[1]);
+            Assert.Contains(",TS5,", gwd.m_lsResponse[1]);
         }
 
         [Fact]

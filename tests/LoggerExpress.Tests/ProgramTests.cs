@@ -106,9 +106,10 @@ namespace LoggerExpress.Tests
 
             Assert.True(Pump(() => nComplete >= 2), string.Join(" | ", Lines(uc, "lbResults")));
             Assert.Equal(new[] { "Read Buffer: running", "Read Buffer: complete", "256 bytes read", "Read Buffer: complete", "44 bytes read" }, Lines(uc, "lbResults"));
-            // The last read is in the newest data file.
-            string sNewest = Directory.GetFiles(m_ns.getDataPath(), "Data_" + bn.getAddress() + "_*.dat").OrderBy(s => s).Last();
-            Assert.Equal(abBuffer.Skip(256).ToArray(), File.ReadAllBytes(sNewest));
+            // Each read has a data file of its own, the last read in the newest.
+            string[] asFiles = Directory.GetFiles(m_ns.getDataPath(), "Data_" + bn.getAddress() + "_*.dat").OrderBy(s => s).ToArray();
+            Assert.Equal(abBuffer.Length, asFiles.Sum(s => new FileInfo(s).Length));
+            Assert.Equal(abBuffer.Skip(256).ToArray(), File.ReadAllBytes(asFiles.Last()));
         }
 
         /// <summary>

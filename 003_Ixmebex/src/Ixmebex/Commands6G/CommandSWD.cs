@@ -40,7 +40,7 @@ namespace Ixmebex.Commands6G
         {
 
             ParamSet ps = new ParamSet(
-                ">SWD:SID(?<Uid>[0-9A-F]+),(?<Reply>(NOTFND|ERASED|OK))",
+                ">SWD:SID(?<Uid>[0-9A-F]+),(?<Reply>(NOTFND|ERASED|OK|ERR))",
                 "Set iWand Data Response");
             ps.m_lsParams.Add(new ParseCfgParam("Reply"));
             m_lsRegEx.Add(ps);
@@ -57,7 +57,7 @@ namespace Ixmebex.Commands6G
                 sCommand += String.Format(",{0}", m_sCmd);
             }
             // Clears the previous reply before the send, so m_sParams holds only this exchange's
-            // result: NOTFND, ERASED or OK.
+            // result: NOTFND, ERASED, OK or ERR.
             resetParams();
             return sCommand;
         }

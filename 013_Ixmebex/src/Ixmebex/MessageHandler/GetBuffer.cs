@@ -162,9 +162,8 @@ namespace Ixmebex.MessageHandler
         {
             if (m_bn != null)
             {
-                // The file name holds the address and the UTC time to the second, so two saves in
-                // the same second overwrite each other.
-                string sFile = System.IO.Path.Combine(s_ns.getDataPath(), String.Format("Data_{0}_{1}.dat", m_bn.getAddress(), DateTime.UtcNow.ToString("yyMMddHHmmss")));
+                // The file name holds the address and the UTC time to the millisecond.
+                string sFile = System.IO.Path.Combine(s_ns.getDataPath(), String.Format("Data_{0}_{1}.dat", m_bn.getAddress(), DateTime.UtcNow.ToString("yyMMddHHmmssfff")));
                 // The data folder is created on first use.
                 if (System.IO.Directory.Exists(s_ns.getDataPath()) == false)
                 {

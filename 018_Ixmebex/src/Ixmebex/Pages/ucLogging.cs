@@ -33,7 +33,9 @@ namespace Ixmebex.Pages
             AddRow(tlp, "Sub-log Period (seconds)", m_nudSubLog);
             Controls.Add(tlp);
 
-            // Periods over 99 days and times over 240 s cannot be sent in SLOG.
+            // Periods over 99 days and times over 240 s cannot be sent in SLOG; a zero period
+            // would never let BaseNode.getStartTime find the first log time.
+            m_nudLogPeriod.Minimum = 1;
             m_nudLogPeriod.Maximum = 143999;
             m_nudJitter.Maximum = 240;
             m_nudSubLog.Maximum = 240;
@@ -52,13 +54,14 @@ namespace Ixmebex.Pages
         }
 
         /// <summary>
-        /// Missing or unreadable values show as 0, or the current time for the first log.
+        /// Missing or unreadable values show as 0, but the log period shows as getStartTime's
+        /// default of 3 hours and the first log as the current time.
         /// </summary>
         public void setConfig(IBaseNode bn)
         {
             int n;
             DateTime dt;
-            m_nudLogPeriod.Value = int.TryParse(bn.FindParam(BaseNode.s_ParamLogPeriod), out n) ? Math.Min(Math.Max(n, 0), 143999) : 0;
+            m_nudLogPeriod.Value = int.TryParse(bn.FindParam(BaseNode.s_ParamLogPeriod), out n) ? Math.Min(Math.Max(n, 1), 143999) : 3 * 60;
             m_dtpFirstLog.Value = DateTime.TryParse(bn.FindParam(BaseNode.s_ParamFirstLog), out dt) ? dt : DateTime.UtcNow;
             m_nudJitter.Value = int.TryParse(bn.FindParam(BaseNode.s_ParamJitter), out n) ? Math.Min(Math.Max(n, 0), 240) : 0;
             m_nudSubLog.Value = int.TryParse(bn.FindParam(BaseNode.s_ParamSubLogPeriod), out n) ? Math.Min(Math.Max(n, 0), 240) : 0;
