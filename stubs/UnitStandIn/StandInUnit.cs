@@ -220,7 +220,7 @@ namespace UnitStandIn
                         abReply = sReply == null ? null : Encoding.ASCII.GetBytes(sReply + "\r\n");
                     }
                 }
-                catch (Exception ex) when (ex is FormatException || ex is KeyNotFoundException || ex is IndexOutOfRangeException || ex is ArgumentException)
+                catch (Exception ex) when (IsUnreadable(ex))
                 {
                     // Arguments the unit cannot read: no reply.
                 }
@@ -395,7 +395,7 @@ namespace UnitStandIn
                     {
                         sReply = Modem(asArgs[1]);
                     }
-                    catch (Exception ex) when (ex is FormatException || ex is KeyNotFoundException || ex is IndexOutOfRangeException || ex is ArgumentException)
+                    catch (Exception ex) when (IsUnreadable(ex))
                     {
                         // Arguments the unit cannot read: refused below.
                     }
@@ -417,6 +417,14 @@ namespace UnitStandIn
                         kv.Value.Count, kv.Key.PadLeft(6, '0'), kv.Value.Count > 0 ? 1 : 0, kv.Value.Count > 0 ? 3 : 0)));
             }
             return string.Format(">{0}:FAILED", sOp.Remove(3));
+        }
+
+        /// <summary>
+        /// The exceptions a command line's unreadable arguments raise.
+        /// </summary>
+        private static bool IsUnreadable(Exception ex)
+        {
+            return ex is FormatException || ex is KeyNotFoundException || ex is IndexOutOfRangeException || ex is ArgumentException;
         }
 
         /// <summary>

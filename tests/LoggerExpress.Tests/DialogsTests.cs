@@ -494,10 +494,7 @@ namespace LoggerExpress.Tests
                     m_Rig.Unit.m_lsReceived.Clear();
                 }
                 SetConfig setCfg = new SetConfig(bn.getAddress());
-                bool bDone = false;
-                setCfg.SubscribeToComplete(() => bDone = true);
-                setCfg.Run(bn, true);
-                Assert.True(Pump(() => bDone), "Configure did not complete with LogPeriod '" + sPeriod + "'");
+                Assert.True(RunToEnd(setCfg, () => setCfg.Run(bn, true)), "Configure did not complete with LogPeriod '" + sPeriod + "'");
                 Assert.Equal("", setCfg.m_sError);
                 Assert.Contains(m_Rig.Received(), sLine => sLine.StartsWith("DCMD:SLOG"));
                 Assert.Equal(TimeSpan.FromMinutes(sPeriod == "" ? 3 * 60 : 1), m_Rig.Unit.LogPeriod());

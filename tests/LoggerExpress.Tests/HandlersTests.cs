@@ -64,17 +64,6 @@ namespace LoggerExpress.Tests
             get { return m_Rig.Unit; }
         }
 
-        /// <summary>
-        /// Starts a handler job and waits for its completion event.
-        /// </summary>
-        private static bool RunToEnd(CommonHandling h, Action actStart, int nTimeoutMS = 8000)
-        {
-            bool bDone = false;
-            h.SubscribeToComplete(() => bDone = true);
-            actStart();
-            return HubCommsTests.WaitFor(() => bDone, nTimeoutMS);
-        }
-
         [Fact]
         public void TestConnection_IdentifiesLoggerAndReadsStatus()
         {

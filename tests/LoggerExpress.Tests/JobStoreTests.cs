@@ -208,10 +208,7 @@ namespace LoggerExpress.Tests
                 CommonHandling.SetConnection(rig.Comms);
                 m_ns.setConnectedDevice(enumConnectionType.modem);
                 RetrievePages rp = new RetrievePages();
-                bool bDone = false;
-                rp.SubscribeToComplete(() => bDone = true);
-                rp.Run(bn, 1, 1);
-                Assert.True(HubCommsTests.WaitFor(() => bDone, 8000));
+                Assert.True(RunToEnd(rp, () => rp.Run(bn, 1, 1)));
 
                 // The Export button, with nothing connected.
                 CommonHandling.SetConnection(null);

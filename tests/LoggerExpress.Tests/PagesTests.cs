@@ -230,10 +230,7 @@ namespace LoggerExpress.Tests
             Unit.m_sFlags = "0819";
             m_ns.setConnectedDevice(enumConnectionType.eConnectAmt);
             TestConnection tc = new TestConnection();
-            bool bDone = false;
-            tc.SubscribeToComplete(() => bDone = true);
-            tc.Test();
-            Assert.True(HubCommsTests.WaitFor(() => bDone));
+            Assert.True(RunToEnd(tc, tc.Test, 5000));
             Assert.Equal("No Dongle!", tc.m_sError);
             uc.RefreshPage();
             Assert.False(Find<Control>(uc, "gbOperations").Enabled);

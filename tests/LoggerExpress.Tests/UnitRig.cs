@@ -167,6 +167,17 @@ namespace LoggerExpress.Tests
         }
 
         /// <summary>
+        /// Starts a handler job and waits for its completion event.
+        /// </summary>
+        public static bool RunToEnd(CommonHandling h, Action actStart, int nTimeoutMS = 8000)
+        {
+            bool bDone = false;
+            h.SubscribeToComplete(() => bDone = true);
+            actStart();
+            return HubCommsTests.WaitFor(() => bDone, nTimeoutMS);
+        }
+
+        /// <summary>
         /// Waits for a condition, running the message loop meanwhile.
         /// </summary>
         public static bool Pump(Func<bool> condition, int nTimeoutMS = 8000)

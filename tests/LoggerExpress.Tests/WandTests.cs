@@ -58,10 +58,7 @@ namespace LoggerExpress.Tests
         private logicWandCfg TestedWand(out Func<int> fRefreshes)
         {
             TestConnection tc = new TestConnection();
-            bool bDone = false;
-            tc.SubscribeToComplete(() => bDone = true);
-            tc.Test();
-            Assert.True(HubCommsTests.WaitFor(() => bDone, 8000));
+            Assert.True(RunToEnd(tc, tc.Test));
             Assert.Equal("", tc.m_sError);
             Assert.True(tc.isIWand);
             Assert.Equal(enumConnectionType.iWand, m_ns.getConnectedDevice());
