@@ -367,9 +367,9 @@ namespace UnitStandIn
 
         /// <summary>
         /// iWand data, sOp one of SWD:SID, SWD:GID, GWD:GIL, GWD:GID, GWD:GRD and sArgs "&lt;uid&gt;[,&lt;cmd&gt;]".
-        /// SWD:SID clears the commands held for the UID or adds one, refused (ERR) when this unit refuses
-        /// it; GWD:GIL lists each UID held as 2 hex digits of command count, the UID and the instrument
-        /// and PC flags (sets pending; data and replies waiting), 4 hex digits each.
+        /// SWD:SID alone drops the UID and its commands; with a command it adds it, refused (ERR) when
+        /// this unit refuses it; GWD:GIL lists each UID held as 2 hex digits of command count, the UID
+        /// and the instrument and PC flags (sets pending; data and replies waiting), 4 hex digits each.
         /// </summary>
         private string WandData(string sOp, string sArgs)
         {
@@ -387,7 +387,7 @@ namespace UnitStandIn
                     if (asArgs.Length == 1)
                     {
                         string sCleared = lsHeld.Count > 0 ? "ERASED" : "NOTFND";
-                        lsHeld.Clear();
+                        m_dicWandData.Remove(sUid);
                         return sHead + sCleared;
                     }
                     string sReply = null;

@@ -325,6 +325,12 @@ namespace LoggerExpress.Tests
             Assert.StartsWith("CS:" + Unit.m_sAddress + ",TAT250,", gwd.m_lsResponse[0]);
             Assert.StartsWith("MS:" + Unit.m_sAddress + ",", gwd.m_lsResponse[1]);
             Assert.Contains(",TS5,", gwd.m_lsResponse[1]);
+
+            // Run with no commands only erases: the UID then holds nothing and leaves the list.
+            swd = new SetWandData();
+            Assert.True(RunToEnd(swd, () => swd.Run("21D034")));
+            Assert.True(RunToEnd(gwl, gwl.Run));
+            Assert.Empty(gwl.getDevices);
         }
 
         [Fact]
