@@ -369,7 +369,8 @@ namespace UnitStandIn
         /// iWand data, sOp one of SWD:SID, SWD:GID, GWD:GIL, GWD:GID, GWD:GRD and sArgs "&lt;uid&gt;[,&lt;cmd&gt;]".
         /// SWD:SID alone drops the UID and its commands; with a command it adds it, refused (ERR) when
         /// this unit refuses it; GWD:GIL lists each UID held as 2 hex digits of command count, the UID
-        /// and the instrument and PC flags (sets pending; data and replies waiting), 4 hex digits each.
+        /// and the instrument and PC flags, 4 hex digits each: a UID is held only while it has commands,
+        /// so its sets are pending and its data and replies waiting.
         /// </summary>
         private string WandData(string sOp, string sArgs)
         {
@@ -413,8 +414,8 @@ namespace UnitStandIn
                 case "GWD:GRD":
                     return sHead + string.Concat(lsHeld.Select(t => t.Item2));
                 case "GWD:GIL":
-                    return ">GWD:GIL" + (m_dicWandData.Count > 0 ? "," : "") + string.Concat(m_dicWandData.Select(kv => string.Format("{0:X2}{1}{2:X4}{3:X4}",
-                        kv.Value.Count, kv.Key.PadLeft(6, '0'), kv.Value.Count > 0 ? 1 : 0, kv.Value.Count > 0 ? 3 : 0)));
+                    return ">GWD:GIL" + (m_dicWandData.Count > 0 ? "," : "") + string.Concat(m_dicWandData.Select(kv => string.Format("{0:X2}{1}00010003",
+                        kv.Value.Count, kv.Key.PadLeft(6, '0'))));
             }
             return string.Format(">{0}:FAILED", sOp.Remove(3));
         }
