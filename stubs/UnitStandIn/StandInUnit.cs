@@ -4,10 +4,10 @@
 // parse) as a logging transponder whose FS flags are those of a logger (FL1058), from the state
 // the commands set: CS/MS/SC/VS values, the clock, logging on or off, the pages logged (512-byte
 // pages of 007 DecodeFrame records), the bookmarks (the first page of each logging run), the
-// battery and the modem buffer (each logged record is also queued there for the modem); as an
-// iWand, also the wand settings and the commands held for each instrument UID. Unknown commands
-// get ">CMD:FAILED" (DAS: "%*1").
-// Start: mono UnitStandIn.exe PORT    (in a test: new StandInUnit(0), Start(), nPort, Stop())
+// battery and the modem buffer (each log time is also queued there, as a text line, for the
+// modem); as an iWand, also the wand settings and the commands held for each instrument UID.
+// Unknown commands get ">CMD:FAILED" (DAS: "%*1").
+// Start: mono UnitStandIn.exe PORT [iwand]    (in a test: new StandInUnit(0), Start(), nPort, Stop())
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -111,9 +111,17 @@ namespace UnitStandIn
         public static void Main(string[] asArgs)
         {
             StandInUnit unit = new StandInUnit(asArgs.Length > 0 ? int.Parse(asArgs[0]) : 4001);
+            bool bWand = asArgs.Length > 1 && asArgs[1] == "iwand";
+            if (bWand)
+            {
+                // An iWand, whose FS reply reports its release ahead of the sensors.
+                unit.m_sTdr = "IWAND;" + unit.m_sTdr;
+                unit.m_sFlags = "0088";
+                unit.m_sSensors = "RL;EN;TT;TF;RF;30;300," + unit.m_sSensors;
+            }
             unit.m_bEcho = true;
             unit.Start();
-            Console.WriteLine("Logging transponder stand-in {0} listening on 127.0.0.1:{1}", unit.m_sAddress, unit.nPort);
+            Console.WriteLine("{0} stand-in {1} listening on 127.0.0.1:{2}", bWand ? "iWand" : "Logging transponder", unit.m_sAddress, unit.nPort);
             Thread.Sleep(Timeout.Infinite);
         }
         #endregion
@@ -588,7 +596,8 @@ namespace UnitStandIn
         }
 
         /// <summary>
-        /// Logs one time record and one temperature record for every log time passed.
+        /// Logs one time record and one temperature record for every log time passed, and queues
+        /// both for the modem as one text line, "yyyy-MM-dd HH:mm:ss,&lt;temperature&gt;" and CR LF.
         /// </summary>
         private void UpdateLog()
         {
@@ -608,8 +617,9 @@ namespace UnitStandIn
                 }
                 abRecord.CopyTo(m_lsPages[m_lsPages.Count - 1], m_nPagePos);
                 m_nPagePos += abRecord.Length;
-                m_lsModemBuffer.AddRange(abRecord);
-                int nDrop = Math.Max(0, m_lsModemBuffer.Count - m_nModemSize);
+                m_lsModemBuffer.AddRange(Encoding.ASCII.GetBytes(string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss},{1}\r\n", m_dtNextLog, m_dicSens["T"])));
+                // Past its size, the buffer drops its oldest lines whole.
+                int nDrop = m_lsModemBuffer.Count > m_nModemSize ? m_lsModemBuffer.IndexOf((byte)'\n', m_lsModemBuffer.Count - m_nModemSize - 1) + 1 : 0;
                 m_lsModemBuffer.RemoveRange(0, nDrop);
                 m_nModemRead = Math.Max(0, m_nModemRead - nDrop);
                 m_dtNextLog += LogPeriod();
