@@ -54,9 +54,9 @@ namespace Ixmebex.Modem
                 if (lsFiles.Count() > 0)
                 {
                     List<Tuple<String,DateTime>> lsSorted = processFiles(lsFiles);
-                    // Oldest download first. OrderBy is stable, so files with equal timestamps
-                    // keep their directory order.
-                    var lsFiles2 = from m in lsSorted orderby m.Item2 ascending select m;
+                    // Oldest download first. Files with equal timestamps follow their names,
+                    // which carry the milliseconds.
+                    var lsFiles2 = from m in lsSorted orderby m.Item2 ascending, m.Item1 ascending select m;
 
                     String sNewFile = "";
                     foreach (Tuple<String,DateTime> file in lsFiles2)

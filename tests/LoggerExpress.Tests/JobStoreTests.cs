@@ -261,7 +261,10 @@ namespace LoggerExpress.Tests
             IBaseNode bn = m_ns.NodeList()[0];
             string sData = m_ns.getDataPath();
             Directory.CreateDirectory(sData);
-            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000.dat"), "C,3\r\n");
+            // The newest read saved three files within one second, named to the millisecond.
+            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000105.dat"), "C,3\r\n");
+            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000480.dat"), "D,4\r\n");
+            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000912.dat"), "E,5\r\n");
             File.WriteAllText(Path.Combine(sData, "Data_2010_240315083000.dat"), "A,1\r\nB,2\n");
             // A logger page of the same unit is not modem data.
             File.WriteAllBytes(Path.Combine(sData, "Data_2010_1_240315083000.dat"), Page(DateTime.Now, 1));
@@ -276,7 +279,7 @@ namespace LoggerExpress.Tests
             Click(fm, "btnOk");
 
             Assert.Equal(DialogResult.OK, fm.DialogResult);
-            Assert.Equal(new[] { "2024-03-15 08:30,A,1", "2024-03-15 08:30,B,2", "2024-03-16 09:00,C,3" }, File.ReadAllLines(sOut));
+            Assert.Equal(new[] { "2024-03-15 08:30,A,1", "2024-03-15 08:30,B,2", "2024-03-16 09:00,C,3", "2024-03-16 09:00,D,4", "2024-03-16 09:00,E,5" }, File.ReadAllLines(sOut));
         }
 
         [Fact]
