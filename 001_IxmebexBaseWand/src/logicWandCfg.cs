@@ -201,7 +201,7 @@ namespace Ixmebex.BaseWand
                 if (Math.Abs(tsOffset.TotalHours) < 1)
                     rc = string.Format("{0} minutes, {1} seconds", tsOffset.Minutes, tsOffset.Seconds);
                 else if (Math.Abs(tsOffset.TotalHours) < 24)
-                    rc = tsOffset.ToString(@"hh\:mm\:ss");
+                    rc = (tsOffset < TimeSpan.Zero ? "-" : "") + tsOffset.ToString(@"hh\:mm\:ss");
                 else rc = string.Format("{0} days", tsOffset.Days);
             }
             return rc;
