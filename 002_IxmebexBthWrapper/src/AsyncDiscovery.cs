@@ -70,7 +70,13 @@ namespace Ixmebex.BthWrapper
             AsyncDiscovery disc = (AsyncDiscovery)ar.AsyncState;
             if ((disc != null) && (disc.Client != null))
             {
-                BluetoothDeviceInfo[] devices = disc.Client.EndDiscoverDevices(ar);
+                BluetoothDeviceInfo[] devices;
+                try { devices = disc.Client.EndDiscoverDevices(ar); }
+                catch (Exception ex)
+                {
+                    Helpers.Report(String.Format("AsyncDiscovery failed: {0}", ex.Message));
+                    return;
+                }
                 Helpers.Report(String.Format("{0} devices found", devices.Length));
                 foreach (BluetoothDeviceInfo di in devices)
                     disc.UpdateDevice(di);
