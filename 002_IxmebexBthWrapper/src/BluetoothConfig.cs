@@ -82,7 +82,7 @@ namespace Ixmebex.BthWrapper
         {
             IXmlSave child = iSave.GetChild(s_Name);
             base.SetConfig(child);
-            child.Save("Address", btAddress.ToInt64().ToString());
+            child.Save("Address", btAddress != null ? btAddress.ToInt64().ToString() : "Not Set");
         }
 
         public override string ToString()
@@ -130,6 +130,7 @@ namespace Ixmebex.BthWrapper
                     btAddress = value;
                     m_bChanged = true;
                 }
+                isSet = (btAddress != null);
             }
         }
 
