@@ -72,6 +72,12 @@ namespace Ixmebex.BthWrapper
                     discovery.SubscribeToConnected(cbConnected);
                     discovery.SubscribeToException(OnException);
                     discovery.AsyncConnect(this, m_Config.Address);
+                    // A connect that fails at once closes this connection, which drops its handlers, before
+                    // the error is raised, so the error is taken up here.
+                    if (m_Connected == ConnectionStatus.IDLE)
+                    {
+                        OnException(new Exception(discovery.LastError));
+                    }
                 }
                 catch (Exception e)
                 {
@@ -95,6 +101,7 @@ namespace Ixmebex.BthWrapper
                     m_Port = null;
                 }
 
+                ClearConnection();
                 // Closes the shared client, so this also cancels a connect that is still in
                 // progress.
                 discovery.Close();
