@@ -60,8 +60,8 @@ namespace Ixmebex.BthWrapper
             try
             {
                 ClientStateObject rs = (ClientStateObject)asyncResult.AsyncState;
-                // EndRead returning 0 means the remote end closed. Nothing is passed on, but a new
-                // read is still started unless closing.
+                // EndRead returning 0 means the remote end closed. Nothing is passed on and no new
+                // read is started.
                 int read = m_Stream.EndRead(asyncResult);
                 if (read > 0)
                 {
@@ -75,7 +75,7 @@ namespace Ixmebex.BthWrapper
                 }
 
                 // don't start a new listen if we're trying to close
-                if (!m_bClose)
+                if (!m_bClose && read > 0)
                     m_Stream.BeginRead(m_readState.m_buffer, 0, ClientStateObject.BufferSize, new AsyncCallback(OnCompleteRead), m_readState);
 
             }
