@@ -121,7 +121,7 @@ namespace Ixmebex.BthWrapper
             BluetoothDeviceInfo device = null;
             // if the device list already contains this device remove it first
             foreach (BluetoothDeviceInfo dev in Devices)
-                if (dev.DeviceName == info.DeviceName)
+                if (dev.DeviceAddress.Equals(info.DeviceAddress))
                 {
                     device = dev;
                     break;
@@ -168,17 +168,16 @@ namespace Ixmebex.BthWrapper
         /// <param name="address"></param>
         public void AsyncConnect(IConnection connection, BluetoothAddress address)
         {
-            // A new client replaces the old one before the check, so Client.Connected is always
-            // false here. Only the connecting flag blocks a second connect.
-            Client = new BluetoothClient();
-            m_myConnection = connection;
-
-            if (Client.Connected || connecting)
+            // The existing client is checked before a new one replaces it.
+            if ((Client != null && Client.Connected) || connecting)
             {
                 sLastError = "Already connected";
                 FireException(new Exception("Already connected"));
                 return;
             }
+
+            Client = new BluetoothClient();
+            m_myConnection = connection;
 
             if (address != null)
             {
@@ -192,6 +191,7 @@ namespace Ixmebex.BthWrapper
                 }
                 catch (SocketException e)
                 {
+                    connecting = false;
                     SocketError error = (SocketError)e.ErrorCode;
                     switch (error)
                     {
