@@ -189,15 +189,16 @@ namespace Commands6G
                             m_lsCmds.AddRange(saCmds);
                             break;
                         case "State":
-                            // Only a State starting with TD carries a time; any other state leaves
-                            // the stored time and validity unchanged.
+                            // Only a State starting with TD carries a time; any other state clears
+                            // the stored time and validity.
                             if (String.IsNullOrEmpty(pcp.sValue) == true || !pcp.sValue.StartsWith("TD"))
                             {
+                                m_sTime = "";
+                                m_bTimeState = false;
                                 continue;
                             }
                             m_sTime = pcp.sValue.Substring(2);
-                            // m_bTimeState is never set back to false, so once a time has been
-                            // read it reports valid from then on.
+                            // m_bTimeState stays true until a later state arrives without a time.
                             m_bTimeState = true;
                             break;
                         case "GpsSet":
