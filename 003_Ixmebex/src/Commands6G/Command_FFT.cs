@@ -235,7 +235,7 @@ namespace Commands6G
             {
                 foreach (string p in sFields)
                 {
-                    if (Double.TryParse(p, out dblTmp))
+                    if (Double.TryParse(p, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out dblTmp))
                     {
                         points.Add(dblTmp);
                     }
