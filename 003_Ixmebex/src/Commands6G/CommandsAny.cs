@@ -89,7 +89,8 @@ namespace Commands6G
                         m_sCmd = pcp.sValue;
                         break;
                     case "Address":
-                        m_sAddress = pcp.sValue;
+                        if (!String.IsNullOrEmpty(pcp.sValue))
+                            m_sAddress = pcp.sValue;
                         break;
                     case "Params":
                         m_sParams = pcp.sValue;
