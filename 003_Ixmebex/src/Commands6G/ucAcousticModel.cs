@@ -19,7 +19,7 @@ namespace Commands6G
 		bool m_bGetPort = false;
 		/// <summary>
 		/// Set when CS was sent first; the MS send then waits for the CS reply before it goes out,
-		/// and the port send waits the same way for MS.
+		/// and the port send waits the same way for MS, or for CS when no MS send is pending.
 		/// </summary>
 		bool m_bSendMS = false; // chain of send functions MS CS Port
 		bool m_bGetMS = false;
@@ -258,8 +258,8 @@ namespace Commands6G
 		}
 
 		/// <summary>
-		/// After a CS reply, either continues the read chain or sends the MS changes that were held
-		/// back by SetCfg.
+		/// After a CS reply, either continues the read chain or sends the MS or port changes that
+		/// were held back by SetCfg.
 		/// </summary>
 		private void ProcessCS(CommandCS cmd)
 		{
@@ -278,6 +278,11 @@ namespace Commands6G
 				{
 					m_bSendMS = false;
 					setMS(true, out var mdlSendMS);
+				}
+				else if (m_bSendPort == true)
+				{
+					m_bSendPort = false;
+					setPort(true, out var mdlSendPort);
 				}
 			}
 		}
@@ -330,6 +335,10 @@ namespace Commands6G
 				// Any cfg other than "0" maps to index 1 (Modem).
 				oldValues.PortCfg0_Index = (cmd.m_sCfg0 == "0" ? 0 : 1);
 				oldValues.PortCfg1_Index = (cmd.m_sCfg1 == "0" ? 0 : 1);
+				newValues.Baud0 = oldValues.Baud0;
+				newValues.Baud1 = oldValues.Baud1;
+				newValues.PortCfg0_Index = oldValues.PortCfg0_Index;
+				newValues.PortCfg1_Index = oldValues.PortCfg1_Index;
 				FireShowPort();
 			}
 		}
