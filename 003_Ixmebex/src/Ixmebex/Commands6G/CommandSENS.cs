@@ -105,7 +105,7 @@ namespace Ixmebex.Commands6G
         public static Tuple<String,String,String>[] ProcessSensors(string sSens)
         {
             List<Tuple<string, string, string>> lsRes = new List<Tuple<string, string, string>>();
-            Regex regex = new Regex("(?<Sensor>[A-Z]+)(?<Value>[0-9\\-\\+.]+);(?<Error>[A-Z0-9]+)");
+            Regex regex = new Regex("(?<Sensor>[A-Z]+)(?<Value>[0-9\\-\\+.]+);(?<Error>[A-Z0-9]+?)(?=[A-Z]+[0-9\\-\\+.]|[^A-Z0-9]|$)");
             if (regex.IsMatch(sSens) == true)
             {
                 MatchCollection mc = regex.Matches(sSens);
