@@ -215,10 +215,13 @@ namespace Ixmebex.Commands6G
                             break;
 
                         case "State":
-                            // A State without the "TD" prefix skips the time update, so
-                            // m_bTimeState and m_sTime keep whatever values they had before.
+                            // A State without the "TD" prefix marks the time as not valid and
+                            // skips the time update.
                             if (pr.sValue == null || pr.sValue.StartsWith("TD") == false)
+                            {
+                                m_bTimeState = false;
                                 continue;
+                            }
 
                             // This drops the "TD" prefix. For example, "TD12.30;01/02" gives
                             // "12.30;01/02".
