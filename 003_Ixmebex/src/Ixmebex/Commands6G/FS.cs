@@ -163,19 +163,13 @@ namespace Ixmebex.Commands6G
 					int nHigh, nLow;
 					if (saTemp2.Length == 2 && int.TryParse(saTemp2[0], out nHigh) && int.TryParse(saTemp2[1], out nLow))
 					{
-						if (nLow < nHigh)
-						{
-							bThis = false;
-						}
-						else
-						{
-							int nCount = (int)((((long)nLow - nHigh) / 3) + 1);
-							m_an32_PowerLevels = new int[nCount];
+						// Either order, first to last in 3 dB steps: "166-208" ascends, "78-30" descends.
+						int nStep = (nLow < nHigh) ? -3 : 3;
+						int nCount = (int)((Math.Abs((long)nLow - nHigh) / 3) + 1);
+						m_an32_PowerLevels = new int[nCount];
 
-							// Ascending order
-							for (int n = 0; n < nCount; n++)
-								m_an32_PowerLevels[n] = nHigh + (3 * n);
-						}
+						for (int n = 0; n < nCount; n++)
+							m_an32_PowerLevels[n] = nHigh + (nStep * n);
 					}
 				}
 				else
@@ -190,6 +184,7 @@ namespace Ixmebex.Commands6G
 						}
 						else
 						{
+							Array.Resize(ref m_an32_PowerLevels, ib - 2);
 							bThis = false;
 							break;
 						}
