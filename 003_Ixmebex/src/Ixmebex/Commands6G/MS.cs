@@ -151,10 +151,11 @@ namespace Ixmebex.Commands6G
             // value reaches its parameter. The character ranges here (TS, P, MR and SM 0-7; FQ and
             // MST 0-1) match the min/max those parameters declare. B's value takes the form
             // count/used, e.g. ",B64/12.5".
-            m_pCmd = new ParamSet(@"(,MV(?<MV>[0-9.]+)|,DD(?<DD>[0-9]+)|,UD(?<UD>[0-9]+)|,TS(?<TS>[0-7])|,P(?<P>[0-7])|,MR(?<MR>[0-7])|,SM(?<SM>[0-7])|,THR(?<THR>[0-9]+)|,ICT(?<ICT>[0-9]+)|,FQ(?<FQ>[0-1])|,MST(?<MST>[0-1])|,B(?<B>[0-9]+/[0-9.]+))+", "Modem Parameters");
+            m_pCmd = new ParamSet(@"(,MV(?<MV>[0-9.]+)|,DD(?<DD>[0-9]+)|,MD(?<MD>[0-9]+)|,UD(?<UD>[0-9]+)|,TS(?<TS>[0-7])|,P(?<P>[0-7])|,MR(?<MR>[0-7])|,SM(?<SM>[0-7])|,THR(?<THR>[0-9]+)|,ICT(?<ICT>[0-9]+)|,FQ(?<FQ>[0-1])|,MST(?<MST>[0-1])|,B(?<B>[0-9]+/[0-9.]+))+", "Modem Parameters");
             // Only parameters registered here can receive a value from a decoded reply.
             AddParam(m_oMV);
             AddParam(m_oDD);
+            AddParam(m_oMD);
             AddParam(m_oUD);
             AddParam(m_oTS);
             AddParam(m_oP);
