@@ -329,7 +329,7 @@ namespace Ixmebex.Commands6G
                             }
                             // the information may be invalid, which is the case for a wand where there's no battery, so we still need to test for -1...
                             // but don't want to report anything if we didn't get a valid battery id.
-                            if (sSubCmd.StartsWith("DIS"))
+                            else if (sSubCmd.StartsWith("DIS"))
                             {
                                 m_bDisconnected = ConvertParamFlag(sSubCmd.Substring(3));
                             }
@@ -351,9 +351,9 @@ namespace Ixmebex.Commands6G
                             }
                             else if (sSubCmd.StartsWith("CAP"))
                             {
-                                // Gets the text after "CAP", so any "=" is still there when the
-                                // value is parsed.
-                                ParseCapacity(sSubCmd.Substring(3));
+                                // Gets the text after "CAP", with any leading "=" removed before
+                                // the value is parsed.
+                                ParseCapacity(sSubCmd.Substring(3).TrimStart('='));
                             }
                             else if(!string.IsNullOrEmpty(sSubCmd))         // the last value is the type
                             {
