@@ -182,9 +182,9 @@ namespace Ixmebex.Commands6G
         {
             bool bRes = true;
             string[] sPargs = sParams.Split(';');
-            // The first character is skipped before parsing. For example, "R150" gives 150. Text
-            // with a ';' fails to parse, so the range stays unchanged.
-            string sVal = sParams.Substring(1);
+            // The first character is skipped before parsing. For example, "R150" gives 150. Only
+            // the text before the first ';' is parsed as the range.
+            string sVal = sPargs[0].Substring(1);
 
             int nTemp;
             if (Int32.TryParse(sVal, out nTemp))
