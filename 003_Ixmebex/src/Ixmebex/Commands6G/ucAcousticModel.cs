@@ -270,7 +270,7 @@ namespace Ixmebex.Commands6G
             if (cmd != null)
             {
                 ((ucAcousticOperations)this).ProcessCS(cmd.m_sParams);
-                // A pending read takes priority over a held-back write. Only one of the two
+                // A pending read takes priority over a held-back write. Only one of these
                 // follows each CS reply.
                 if (m_bGetMS)
                 {
@@ -282,6 +282,12 @@ namespace Ixmebex.Commands6G
                     m_bSendMS = false;
                     String sParams;
                     setMS(true, out sParams);
+                }
+                else if (m_bSendPort)
+                {
+                    m_bSendPort = false;
+                    String sParams;
+                    setPort(true, out sParams);
                 }
             }
         }
@@ -321,8 +327,8 @@ namespace Ixmebex.Commands6G
         }
 
         /// <summary>
-        /// Resets the port values to their defaults, then overwrites them from the reply. This
-        /// writes only oldValues, not newValues.
+        /// Resets the port values to their defaults, then overwrites them from the reply. The
+        /// values read are copied into newValues as well.
         /// </summary>
         private void ProcessPort(CommandPORT cmd)
         {
@@ -334,6 +340,10 @@ namespace Ixmebex.Commands6G
                 // Any configuration code other than "0" is taken as index 1.
                 oldValues.PortCfg0_Index = cmd.m_sCfg0 == "0" ? 0 : 1;
                 oldValues.PortCfg1_Index = cmd.m_sCfg1 == "0" ? 0 : 1;
+                newValues.Baud0 = oldValues.Baud0;
+                newValues.Baud1 = oldValues.Baud1;
+                newValues.PortCfg0_Index = oldValues.PortCfg0_Index;
+                newValues.PortCfg1_Index = oldValues.PortCfg1_Index;
                 FireShowPort();
             }
         }
@@ -477,9 +487,8 @@ namespace Ixmebex.Commands6G
                 {
                     if (bSendCS)
                     {
-                        // PORT is sent from ProcessMS. This runs only if an MS reply is still to
-                        // come, so when CS was sent but MS did not change, the port change waits
-                        // until the next MS reply.
+                        // PORT is sent from ProcessMS when an MS reply is still to come, and
+                        // otherwise from ProcessCS once the CS reply arrives.
                         m_bSendPort = true;
                     }
                     else
