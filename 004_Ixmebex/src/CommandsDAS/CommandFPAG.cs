@@ -62,7 +62,7 @@ namespace CommandsDAS
 
         private void InitFPAG()
         {
-            ParamSet ps = new ParamSet("%FPAG,(?<First>[0-9]+),(?<Last>[0-9,]+)", "Find Page Response");
+            ParamSet ps = new ParamSet("%FPAG,(?<First>[0-9]+)(?:,(?<Last>[0-9,]+))?", "Find Page Response");
             ps.m_lsParams.Add(new ParseCfgParam("First"));
             ps.m_lsParams.Add(new ParseCfgParam("Last"));
             m_lsRegEx.Add(ps);
@@ -101,11 +101,12 @@ namespace CommandsDAS
                 {
                     case "First":
                         m_sFirstPage = p.sValue;
+                        bComplete = true;
                         break;
                     case "Last":
                         m_sLastPage = p.sValue;
-                        // The Last field is required by the pattern, so any FPAG match completes
-                        // here. Note that, unlike the other commands, this path does not call
+                        // The First field is required by the pattern, so any FPAG match completes.
+                        // Note that, unlike the other commands, this path does not call
                         // Completed.
                         bComplete = true;
                         break;
