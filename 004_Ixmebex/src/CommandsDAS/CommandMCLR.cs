@@ -92,10 +92,13 @@ namespace CommandsDAS
                     }
                 }
 
-                // Any message that is not a no-reply is notified and completed, including a
-                // framing header without MCLR fields. In that case bComplete stays false.
-                Notify();
-                Completed();
+                // Only a message carrying the MCLR fields is notified and completed. A framing
+                // header without them leaves bComplete false and the command keeps waiting.
+                if (bComplete)
+                {
+                    Notify();
+                    Completed();
+                }
             }
 
             return bComplete;
