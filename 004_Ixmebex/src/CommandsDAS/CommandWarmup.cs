@@ -54,7 +54,7 @@ namespace CommandsDAS
 		void InitWarmup()
 		{
 			// %6,36,258,.13,31,93,1.16575e+06,5.20533e+07,1.52067e+06,1.5367e+06,5.40575e+06,68505,49085,68787,49353,69043,49641,69307,\r
-			ParamSet ps = new ParamSet(@"%(?<Params>[0-9,.]+)\r", "Sensor Warmup Response");
+			ParamSet ps = new ParamSet(@"%(?<Params>[0-9,.eE+-]+)\r", "Sensor Warmup Response");
 			ps.m_lsParams.Add(new ParseCfgParam("Params"));
 			m_lsRegEx.Add(ps);
 		}
