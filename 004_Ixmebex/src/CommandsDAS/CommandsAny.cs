@@ -9,6 +9,7 @@ namespace CommandsDAS
 	{
 		public string m_sCmd;
 		static CommandsAny s_Command;
+		ParamSet m_psCustom;
 		CommandsAny()
 			: base()
 		{
@@ -57,6 +58,7 @@ namespace CommandsDAS
 			ParamSet ps = new ParamSet(@"(?<Percent>%)(?<Params>[0-9A-Z,;\-_/.]+)?", "Custom DAS Command Response");
 			ps.m_lsParams.Add(new ParseCfgParam("Percent"));
 			ps.m_lsParams.Add(new ParseCfgParam("Params"));
+			m_psCustom = ps;
 			m_lsRegEx.Add(ps);
 		}
 
@@ -84,6 +86,8 @@ namespace CommandsDAS
 		protected override bool SetParams(ParamSet ps)
 		{
 			Report(DbgLevel.Debug, string.Format("Command: {0} SetParams ({1})", m_sName, m_sData));
+			if (ps != m_psCustom)
+				return base.SetParams(ps);
 			foreach (ParseCfgParam pcp in ps.m_lsParams)
 			{
 				switch (pcp.m_sName)
