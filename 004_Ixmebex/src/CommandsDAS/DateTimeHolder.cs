@@ -64,7 +64,10 @@ namespace CommandsDAS
             newTime = applySecondCount(newTime);
             newTime = applyMinuteCount(newTime);
             newTime = applyHourCount(newTime);
-            newTime = applyDayCount(newTime);
+            if (!(newTime.Date > dt.Date && DayCount == (int)newTime.DayOfWeek + 1))
+            {
+                newTime = applyDayCount(newTime);
+            }
             return newTime;
         }
 
