@@ -39,18 +39,19 @@ namespace CommandsDAS
                 // While a message is expected but not complete, each tick extends that message's
                 // own timeout to 20 s and rearms this timer, so waiting goes on until it completes
                 // or StopTimer runs.
-                if (wrap.m_ExpectedMessage != null)
+                MDFTResp msg = wrap.m_ExpectedMessage;
+                if (msg != null)
                 {
-                    if (wrap.m_ExpectedMessage.isComplete())
+                    if (msg.isComplete())
                     {
                         wrap.StopTimer();
                         return;
                     }
                     else
                     {
-                        CommsLib.Report(DbgLevel.DBG_TRIVIAL, wrap.m_ExpectedMessage.sName, $"{DateTime.UtcNow.ToString("mm:ss")}, {wrap.m_nBytesToExpect} bytes - buffer contains {wrap.m_Buffer.Count} bytes");
-                        wrap.m_ExpectedMessage.nTimer = 20000;
-                        wrap.m_ExpectedMessage.StartTimer();
+                        CommsLib.Report(DbgLevel.DBG_TRIVIAL, msg.sName, $"{DateTime.UtcNow.ToString("mm:ss")}, {wrap.m_nBytesToExpect} bytes - buffer contains {wrap.m_Buffer.Count} bytes");
+                        msg.nTimer = 20000;
+                        msg.StartTimer();
                     }
                     wrap.StartTimer();
                 }
@@ -80,7 +81,8 @@ namespace CommandsDAS
             {
                 m_tm.Change(Timeout.Infinite, Timeout.Infinite);
             }
-            Report(DbgLevel.DBG_TRIVIAL, $"timer stopped for {(m_ExpectedMessage != null ? m_ExpectedMessage.sName : "null")}");
+            MDFTResp expected = m_ExpectedMessage;
+            Report(DbgLevel.DBG_TRIVIAL, $"timer stopped for {(expected != null ? expected.sName : "null")}");
             // Clearing the expected message here means a later Tick stops instead of rearming.
             m_ExpectedMessage = null;
         }
@@ -128,6 +130,7 @@ namespace CommandsDAS
         private void sendMsg()
         {
             string s = "";
+            MDFTResp expected = m_ExpectedMessage;
             // Binary data goes only to observers; text is decoded and parsed only if an expected
             // message is set, otherwise it is just shown and dropped.
             if (m_bBinary)
@@ -137,10 +140,10 @@ namespace CommandsDAS
                 Report(DbgLevel.DBG_TRIVIAL, $"{observers.Count} listeners");
                 Notify(m_Buffer.ToArray());
             }
-            else if (m_ExpectedMessage != null)
+            else if (expected != null)
             {
                 s = m_Encoding.GetString(m_Buffer.ToArray());
-                m_ExpectedMessage.ParseMsg(s);
+                expected.ParseMsg(s);
             }
             
             m_fmView.AddLine(m_sName, s, LineDisplayTypes.LDT_Incoming);
