@@ -91,7 +91,7 @@ namespace CommandsDAS
             //we want to accept further data from the timeout, so don't setComplete here.
 			m_bProcessed = false;
             //if we are retrieving from a modem (i.e. not direct where the Port is binary) - then we need the binary receiver to look out for a '&'
-            m_bRecording = !bDirect;
+            m_bRecording = bDirect;
             m_nCurrentPage = 0;
             m_nReceivedBytes = 0;
 
