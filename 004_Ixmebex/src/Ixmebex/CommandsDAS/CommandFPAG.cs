@@ -85,10 +85,11 @@ namespace Ixmebex.CommandsDAS
                         break;
                 }
             }
-            // Notify is called without Completed, unlike CABL and GBMK.
+            // Completed is called after Notify, as in CABL and GBMK.
             if (bRet)
             {
                 Notify();
+                Completed();
             }
             else
             {
