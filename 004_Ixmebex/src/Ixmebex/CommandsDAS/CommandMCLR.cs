@@ -27,6 +27,9 @@ namespace Ixmebex.CommandsDAS
                 Receiver6G.Add(s_Command);
             }
             s_Command.m_sAddress = sAddress;
+            s_Command.m_sAccepted = null;
+            s_Command.m_sErased = null;
+            s_Command.m_sPage0Init = null;
             return s_Command;
         }
 
