@@ -168,7 +168,7 @@ namespace Ixmebex.CommandsDAS
 		private void InitSCNF()
 		{
 			var msg = new ParamSet(@"%SNFG,(?<NumSensors>[0-9]+)" +
-									@"(?<SensorInfo>(,[0-9]+)+)", "Sensor Configuration Response");
+									@"(?<SensorInfo>(,[0-9]+)*)", "Sensor Configuration Response");
 			msg.m_lsParams.Add(new ParseCfgParam("NumSensors"));
 			msg.m_lsParams.Add(new ParseCfgParam("SensorInfo"));
 
@@ -211,7 +211,8 @@ namespace Ixmebex.CommandsDAS
 					m_sNumSensors = item.sValue;
 					break;
 				case "SensorInfo":
-					SNFGResp.AddSensor(item.sValue);
+					if (!string.IsNullOrEmpty(item.sValue))
+						SNFGResp.AddSensor(item.sValue);
 					isSet = true;
 					break;
 				}
