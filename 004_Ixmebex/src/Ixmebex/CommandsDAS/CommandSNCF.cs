@@ -48,7 +48,7 @@ namespace Ixmebex.CommandsDAS
 		private void InitSNCF()
 		{
 			var msg = new ParamSet(@"%SNFG,(?<NumSensors>[0-9]+)" +
-				@"(?<SensorInfo>(,[0-9]+)+)", "Sensor Configuration Response");
+				@"(?<SensorInfo>(,[0-9A-Za-z]+)*)", "Sensor Configuration Response");
 			msg.m_lsParams.Add(new ParseCfgParam("NumSensors"));
 			msg.m_lsParams.Add(new ParseCfgParam("SensorInfo"));
 
@@ -89,7 +89,8 @@ namespace Ixmebex.CommandsDAS
 					m_sNumSensors = item.sValue;
 					break;
 				case "SensorInfo":
-					SNFGResp.AddSensor(item.sValue);
+					if (!string.IsNullOrEmpty(item.sValue))
+						SNFGResp.AddSensor(item.sValue);
 					isSet = true;
 					break;
 				}
@@ -136,7 +137,7 @@ namespace Ixmebex.CommandsDAS
 					}
 				}
 			}
-			else if (m_sParams == "0")
+			else if (m_sNumSensors == "0")
 			{
 				bResult = true;
 			}
