@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Ixmebex.CommsLib6G;
 using Ixmebex.HubComms;
 
@@ -218,7 +219,7 @@ namespace Ixmebex.CommandsDAS
                         }
                         break;
                     case "Pressure":
-                        if (double.TryParse(p.sValue, out dValue))
+                        if (double.TryParse(p.sValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
                         {
                             m_dStartPressure = dValue;
                         }
