@@ -264,6 +264,7 @@ namespace Ixmebex.CommandsDAS
                     {
                         ASCIIEncoding ae = new ASCIIEncoding();
                         byte[] b2 = m_lsBinaryData.ToArray();
+                        m_lsBinaryData.Clear();
                         m_sData = ae.GetString(b2);
                         ParseMsg(m_sData);
                         // Recording stops only on a DAS failure; otherwise it goes on so the
