@@ -58,21 +58,22 @@ namespace Ixmebex.CommandsDAS
 
             if (modem != null)
             {
-                if (modem.m_ExpectedMessage != null)
+                MDFTResp expected = modem.m_ExpectedMessage;
+                if (expected != null)
                 {
                     // While the message is still incomplete, the timer is restarted with 20 s on
                     // the message, so waiting continues until it completes or is cleared.
-                    if (modem.m_ExpectedMessage.isComplete())
+                    if (expected.isComplete())
                     {
                         modem.StopTimer();
                     }
                     else
                     {
-                        CommsLib.Report(DbgLevel.DebugMsg, modem.m_ExpectedMessage.sName, string.Format("{2}, {0} bytes - buffer contains {1} bytes", 
+                        CommsLib.Report(DbgLevel.DebugMsg, expected.sName, string.Format("{2}, {0} bytes - buffer contains {1} bytes", 
                                         modem.m_nBytesToExpect, modem.m_Buffer.Count, GenericWriter.getNow().ToString("HH:mm:ss")));
 
-                        modem.m_ExpectedMessage.nTimer = 20000;
-                        modem.m_ExpectedMessage.StartTimer();
+                        expected.nTimer = 20000;
+                        expected.StartTimer();
 
                         modem.StartTimer();
                     }
@@ -112,7 +113,8 @@ namespace Ixmebex.CommandsDAS
                 m_tm.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             }
 
-            Report(DbgLevel.DebugMsg, string.Format("timer stopped for {0}", m_ExpectedMessage != null ? m_ExpectedMessage.sName : "null"));
+            MDFTResp expected = m_ExpectedMessage;
+            Report(DbgLevel.DebugMsg, string.Format("timer stopped for {0}", expected != null ? expected.sName : "null"));
             
             // Clearing the expected message means a later Tick reports "not Expecting" and stops
             // rather than restarting.
@@ -179,6 +181,7 @@ namespace Ixmebex.CommandsDAS
         private void sendMsg()
         {
             string sLine = "";
+            MDFTResp expected = m_ExpectedMessage;
             // Binary data goes only to the observers; text goes only to the expected message, and
             // is dropped when none is set.
             if (m_bBinary)
@@ -188,11 +191,11 @@ namespace Ixmebex.CommandsDAS
                 Report(DbgLevel.DebugMsg, string.Format("{0} listeners", observers.Count));
                 Notify(m_Buffer.ToArray());
             }
-            else if (m_ExpectedMessage != null)
+            else if (expected != null)
             {
                 sLine = m_Encoding.GetString(m_Buffer.ToArray());
 
-                m_ExpectedMessage.ParseMsg(sLine);
+                expected.ParseMsg(sLine);
             }
 
             m_fmView.AddLine(m_sName, sLine, LineDisplayTypes.Rx);
