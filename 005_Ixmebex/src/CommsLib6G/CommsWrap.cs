@@ -187,6 +187,7 @@ namespace CommsLib6G
             {
                 m_Connection.AddConnectionStatus(ConnectionHandler);
                 m_Connection.AddListener(DataHandler);
+                m_Connection.AddExceptionHandler(ExceptionHandler);
             }
             if (m_iView != null)
             {
