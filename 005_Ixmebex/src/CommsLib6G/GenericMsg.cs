@@ -114,24 +114,25 @@ namespace Ixmebex.CommsLib6G
 
         protected static void MsgTimeout(object state)
         {
-            // Reached on a thread-pool thread. s_CurrentMsg may change or become null between
-            // these checks.
-            CommsLib.Report(DbgLevel.DbgInfo3, "GenericMsg", string.Format("{0} message timed out ({1})", s_CurrentMsg != null ? s_CurrentMsg.sName : "no Msg", DateTime.UtcNow.ToString("mm:ss")));
-            if (s_CurrentMsg != null)
+            // Reached on a thread-pool thread. s_CurrentMsg may change or become null at any time,
+            // so it is read once and only the local copy is used.
+            GenericMsg msg = s_CurrentMsg;
+            CommsLib.Report(DbgLevel.DbgInfo3, "GenericMsg", string.Format("{0} message timed out ({1})", msg != null ? msg.sName : "no Msg", DateTime.UtcNow.ToString("mm:ss")));
+            if (msg != null)
             {
-                CommsLib.Report(DbgLevel.DbgInfo3, "GenericMsg", string.Format("Notifying is {0}", s_CurrentMsg.m_bNotifying));
+                CommsLib.Report(DbgLevel.DbgInfo3, "GenericMsg", string.Format("Notifying is {0}", msg.m_bNotifying));
             }
             // A message that is already notifying its subscribers is not failed by a late timeout.
-            if (s_CurrentMsg != null && !s_CurrentMsg.m_bNotifying)
+            if (msg != null && !msg.m_bNotifying)
             {
-                s_CurrentMsg.m_bTimedout = true;
+                msg.m_bTimedout = true;
                 // Subscribers are told of the error before Completed clears them, so OnError
                 // reaches them first.
-                s_CurrentMsg.OnError(new GenericMsgTimeoutException(s_CurrentMsg, "Timed Out"));
+                msg.OnError(new GenericMsgTimeoutException(msg, "Timed Out"));
                 try
                 {
-                    CommsLib.Report(DbgLevel.DbgInfo3, s_CurrentMsg.sName, string.Format("{0} message timed out", DateTime.UtcNow.ToString("mm:ss")));
-                    s_CurrentMsg.Completed();
+                    CommsLib.Report(DbgLevel.DbgInfo3, msg.sName, string.Format("{0} message timed out", DateTime.UtcNow.ToString("mm:ss")));
+                    msg.Completed();
                 }
                 catch (Exception) 
                 {
