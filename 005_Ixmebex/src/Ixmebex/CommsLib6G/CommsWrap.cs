@@ -219,6 +219,7 @@ namespace Ixmebex.CommsLib6G
                 m_Connection.RemoveListener(DataHandler);
                 m_Connection.RemoveConnectionStatus(ConnectionHandler);
                 m_Connection.RemoveExceptionHandler(ExceptionHandler);
+                m_Connection.Close();
                 m_Connection = null;
             }
 
@@ -229,6 +230,7 @@ namespace Ixmebex.CommsLib6G
             {
                 m_Connection.AddConnectionStatus(ConnectionHandler);
                 m_Connection.AddListener(DataHandler);
+                m_Connection.AddExceptionHandler(ExceptionHandler);
             }
             if( m_iView != null)
             {
