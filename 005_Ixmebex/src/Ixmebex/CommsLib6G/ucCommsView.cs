@@ -183,10 +183,9 @@ namespace Ixmebex.CommsLib6G {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void tsmiWrap_Click(object sender, EventArgs e) {
-            // Both Wrap menu items call this handler. While the status bar is shown, the toolbar
-            // item's checked state is taken as the setting and copied to the context-menu item.
-            // Otherwise the context-menu item is the source and the toolbar item is made to match.
-            if (m_bShowStatus) {
+            // Both Wrap menu items call this handler. The clicked item's checked state is taken
+            // as the setting and copied to the other item.
+            if (sender == tsmiWrap) {
                 m_bWrapLines = tsmiWrap.Checked;
                 tsmiWrapLines.Checked = m_bWrapLines;
             } else {
@@ -381,16 +380,16 @@ namespace Ixmebex.CommsLib6G {
         /// </summary>
         bool IMonitor.bLogging {
             // This reads the flag of the connection's own logger and returns false when there is
-            // no comm object. The setter likewise does nothing without one.
+            // no comm object or connection. The setter likewise does nothing without them.
             get {
                 bool b = false;
-                if (m_Comm != null) {
+                if (m_Comm != null && m_Comm.getConnection() != null) {
                     b = m_Comm.getConnection().bLogging;
                 }
                 return b;
             }
             set {
-                if (m_Comm != null) {
+                if (m_Comm != null && m_Comm.getConnection() != null) {
                     m_Comm.getConnection().bLogging = value;
                 }
             }
@@ -671,6 +670,7 @@ namespace Ixmebex.CommsLib6G {
             // tsmiWrapLines
             // 
             tsmiWrapLines.Checked = true;
+            tsmiWrapLines.CheckOnClick = true;
             tsmiWrapLines.CheckState = CheckState.Checked;
             tsmiWrapLines.Name = "tsmiWrapLines";
             tsmiWrapLines.Size = new Size(146, 22);
