@@ -255,6 +255,7 @@ namespace Ixmebex.CommsLib6G {
             // rtbView
             // 
             rtbView.BackColor = Color.Black;
+            rtbView.ContextMenuStrip = conCms;
             rtbView.Dock = DockStyle.Fill;
             rtbView.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             rtbView.ForeColor = Color.SteelBlue;
