@@ -139,10 +139,11 @@ namespace Ixmebex.DecodeData
             // The second byte is the payload length, so the whole record is that value plus the
             // type and length bytes. For example, a length byte of 8 gives nSize 10: two header
             // bytes, four setting bytes and two addresses.
-            int nSize = bData[nPos+1]+2; // size is byte 2 (0 based byte 1) of the record.
-			// If the record runs past the end of the buffer, nothing is added and s_bValid stays
-			// false, so the page loop stops. The returned position still moves on by nSize.
-			if((nPos+nSize)>bData.Length){
+            int nSize = (nPos+1 < bData.Length) ? bData[nPos+1]+2 : 2; // size is byte 2 (0 based byte 1) of the record.
+			// If the record runs past the end of the buffer or is shorter than the fixed fields,
+			// nothing is added and s_bValid stays false, so the page loop stops. The returned
+			// position still moves on by nSize.
+			if((nPos+nSize)>bData.Length || nSize < Size){
 				// error - not enough data to accurately decode. We already know it is a record so we need to ensure we have an accurate integer. 
 			} else {
 	
