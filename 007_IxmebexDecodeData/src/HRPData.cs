@@ -133,7 +133,7 @@ namespace Ixmebex.DecodeData
 				RecoveredData.Add(new HRPData(
 													RecoveredData.s_NodeId,
                                                     RecoveredData.s_RetrievalTime, RecoveredData.s_RecordTime,
-													stat, heading, roll, pitch));
+													stat, heading, pitch, roll));
             }
 
             // Always moves on by Size, even when no record was added.
