@@ -156,7 +156,7 @@ namespace Ixmebex.DecodeData
 				RecoveredData.Add(new HRPHSSData(
 													RecoveredData.s_NodeId,
                                                     RecoveredData.s_RetrievalTime, RecoveredData.s_RecordTime,
-													stat, heading, roll, pitch, heave, surge, sway));
+													stat, heading, pitch, roll, heave, surge, sway));
             }
 
             // Always moves on by Size, even when no record was added.
