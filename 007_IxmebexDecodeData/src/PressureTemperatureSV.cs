@@ -334,9 +334,9 @@ namespace Ixmebex.DecodeData
             }
             retString += string.Format("{0:G5},", SVPDerivedAmbientStartPressure);
             retString += string.Format("{0},", Samples);
-            // The number of columns here follows Samples, not the five pressure sample columns in
+            // The loop always writes five columns, matching the five pressure sample columns in
             // the header.
-            for (int i = 0; i < Samples; i++)
+            for (int i = 0; i < 5; i++)
             {
                 if (PressureSamples != null && PressureSamples.Length > i)
                     retString += string.Format("{0:G5},", PressureSamples[i]);
