@@ -197,8 +197,8 @@ namespace Ixmebex.DecodeData
         }
 
         /// <summary>
-        /// Each byte is written as its quotient and remainder by 16, both printed in decimal. For
-        /// example, 58 gives " 310" (3 and 10).
+        /// Each byte is written as its quotient and remainder by 16, each printed as one hex digit. For
+        /// example, 58 gives " 3A" (3 and 10).
         /// </summary>
         static string TranslateData(byte[] data)
         {
@@ -208,7 +208,7 @@ namespace Ixmebex.DecodeData
                 int lo = bDec % 16;
                 int hi = bDec / 16;
 
-                sRet += string.Format(" {0}{1}", hi, lo);
+                sRet += string.Format(" {0:X}{1:X}", hi, lo);
             }
             return sRet;
         }
