@@ -9,7 +9,7 @@ namespace Ixmebex.Helpers
 {
     public static class FileSecurityHelpers
     {
-        // Sets the security on a given File to allow Everyone to have full control over the file
+        // Sets the security on a given File to allow Users to have full control over the file
         public static void SetFileUserSecurity(string sFileName)
         {
             try
@@ -17,7 +17,7 @@ namespace Ixmebex.Helpers
                 // Allow 'NT Authority\System' and 'BUILTIN\Users' to have FullControl of the file
                 AddFileSecurity(sFileName, "SYSTEM", FileSystemRights.FullControl, AccessControlType.Allow);
                 AddFileSecurity(sFileName, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
-                AddFileSecurity(sFileName, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+                AddFileSecurity(sFileName, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.ReadAndExecute, AccessControlType.Allow);
             }
             catch (Exception e)
             {
@@ -31,7 +31,7 @@ namespace Ixmebex.Helpers
             {
                 AddDirectorySecurity(sFolder, "SYSTEM", FileSystemRights.FullControl, AccessControlType.Allow);
                 AddDirectorySecurity(sFolder, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
-                AddDirectorySecurity(sFolder, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+                AddDirectorySecurity(sFolder, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.ReadAndExecute, AccessControlType.Allow);
             }
             catch
             { }
@@ -42,7 +42,7 @@ namespace Ixmebex.Helpers
             // Ensure owner has full control and everyone else has access causing files to inherit permission
             AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.BuiltinSystemOperatorsSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
             AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
-            AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+            AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.ReadAndExecute, AccessControlType.Allow);
         }
 
         public static void CreateFolderWithSecurity(string sPath)
@@ -250,7 +250,7 @@ namespace Ixmebex.Helpers
             if (ds != null)
             {
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None,
-                                                          PropagationFlags.InheritOnly, controltype));
+                                                          PropagationFlags.None, controltype));
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ContainerInherit,
                                                           PropagationFlags.InheritOnly, controltype));
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ObjectInherit,
