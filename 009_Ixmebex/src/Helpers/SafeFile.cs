@@ -611,7 +611,9 @@ namespace Ixmebex.Helpers
                 // Check to see if they are equal.
                 if ((sOldCRCString == newCRC) || (bFailOnBadCRC == false))
                 {
-                    sOutputText = Encoding.ASCII.GetString(bytes);
+                    // Cut from the string, not decoded from the ASCII bytes, so characters outside
+                    // ASCII come back unchanged; the CRC stays taken over the ASCII bytes.
+                    sOutputText = sInputText.Substring(0, sInputText.Length - m_nTotalCRCStringLength);
 
                     bReturnResult = true;
                 }
@@ -652,7 +654,8 @@ namespace Ixmebex.Helpers
                             File.Move(m_sNewWriteFilePath, m_sFullFilePath);
                         }
                     }
-                    else if (File.Exists(m_sOldWriteFilePath) == true)
+
+                    if ((File.Exists(m_sFullFilePath) == false) && (File.Exists(m_sOldWriteFilePath) == true))
                     {
                         if (bUseCRC == true)
                         {
