@@ -434,8 +434,8 @@ namespace Ixmebex.Helpers
             try
             {
                 AddFileSecurity(sFileName, @"SYSTEM", FileSystemRights.FullControl, AccessControlType.Allow);
-                AddFileSecurity(sFileName, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
-                AddFileSecurity(sFileName, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+                AddFileSecurity(sFileName, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.Modify, AccessControlType.Allow);
+                AddFileSecurity(sFileName, new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.Modify, AccessControlType.Allow);
             }
             catch (System.Exception e)
             {
