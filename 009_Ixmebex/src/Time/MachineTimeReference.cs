@@ -435,7 +435,7 @@ namespace Ixmebex.Time
         }
 
         /// <summary>
-        /// This is set only by InitializeReferenceFieldsFromMachine and the copy constructor.
+        /// This is set only by InitializeReferenceFieldsFromMachine, LoadXML and the copy constructor.
         /// </summary>
         private long m_QPCOffset;
 
@@ -615,6 +615,10 @@ namespace Ixmebex.Time
                     this.TimeSource = tsrc;
                     // A missing PTPOff loads as -1 tick, while a new instance starts with 0.
                     this.PTPOffsetTicks = XMLHelper.LoadAttribute(node,"PTPOff", -1L);
+                    // Pre-compute QPC offset: utc = qpcTicks * 10^7/Freq + offset
+                    m_QPCOffset = (this.IsValid && this.FrequencyReference > 0)
+                        ? UTCReference.Ticks + MulDiv64(-CounterReference, 10000000, FrequencyReference)
+                        : 0;
                     success = true;
                 }
             }
