@@ -28,6 +28,7 @@ namespace Ixmebex.UsageCounters
                 // Adding an empty prefix and namespace stops the serializer from writing the
                 // default xsi and xsd namespace declarations into each counter file.
                 s_NoNameSpaces.Add("", "");
+                s_XmlSerializer = new XmlSerializer(typeof(UsageCounters));
 
                 String strBaseDir = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                 strBaseDir = strBaseDir + "\\Ixmebex\\Common\\Logs\\UsageCounters\\";
