@@ -303,7 +303,7 @@ namespace HubComms
             {
                 // m_bOpenInProgress is set only after a successful Open and cleared in
                 // OnCompleteOpen, so it marks the time between those two points.
-                if (m_bOpenInProgress == false && m_Connected != ConnectionStatus.Listening)
+                if (m_bOpenInProgress == false && !m_Port.IsOpen)
                 {
                     // RTS is raised and hardware handshake is turned off before Open, so the
                     // settings apply as the port opens.
