@@ -278,7 +278,7 @@ namespace HubComms
             // Split-on-pipe mode: the first write switches the file to hex. A later write that
             // holds '|' has its text up to the pipe written as a text line and the rest as hex,
             // and then the mode ends.
-            if (m_bSplitOnPipe && m_Type == EFileType.TextData)
+            if (m_bSplitOnPipe && (m_Type == EFileType.TextData || m_bSecondPipe))
             {
                 if (m_bSecondPipe)
                 {
@@ -342,7 +342,7 @@ namespace HubComms
         protected static string s_sApplication = "HubComms";
         private DateTime m_FileDateTime;
         private bool m_bLogging;    // Is logging enabled?
-        private string m_sSuffix;
+        private string m_sSuffix = "";
         private string m_sFilePath;
         private ushort m_MaxFileAgeMinutes = 10;
         #endregion
