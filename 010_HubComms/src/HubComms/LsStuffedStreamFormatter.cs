@@ -73,7 +73,14 @@ namespace HubComms
                                     if (m_bStarted)
                                     {
                                         //end of transmission
-                                        ConvertToTelegram();
+                                        try
+                                        {
+                                            ConvertToTelegram();
+                                        }
+                                        catch (Exception)
+                                        {
+                                            //malformed frame, drop it and carry on with the next
+                                        }
                                         m_TelegramData.Clear();
                                         m_bStarted = false;
                                     }
