@@ -206,6 +206,7 @@ namespace Ixmebex.HubComms
                     int nLen = sp.BytesToRead;
                     byte[] bRead = new byte[nLen];
                     sp.Read(bRead, 0, nLen);
+                    bp.m_totalReceivedBytes += nLen;
 
                     bp.DataReceived(ref bRead);
                 }
@@ -267,11 +268,11 @@ namespace Ixmebex.HubComms
         private delegate void delAsyncOpen();
         /// <summary>
         /// The open runs on a thread-pool delegate so a slow Open call does not block the caller.
-        /// It is skipped when the status is already Closed.
+        /// It is skipped when the port is already open.
         /// </summary>
         private void BeginOpen()
         {
-            if (m_Connected != ConnectionStatus.Closed)
+            if (!m_Port.IsOpen)
             {
                 delAsyncOpen dAsync = new delAsyncOpen(AsyncOpen);
                 dAsync.BeginInvoke(new AsyncCallback(OnCompleteOpen), this);
@@ -284,7 +285,7 @@ namespace Ixmebex.HubComms
                 // m_bOpenInProgress is set only after Open succeeds and is cleared in
                 // OnCompleteOpen, so it guards against a second concurrent open only between those
                 // two points.
-                if (m_bOpenInProgress == false && m_Connected != ConnectionStatus.Closed)
+                if (m_bOpenInProgress == false && !m_Port.IsOpen)
                 {
                     m_Port.Handshake = Handshake.None;
                     m_Port.RtsEnable = true;
