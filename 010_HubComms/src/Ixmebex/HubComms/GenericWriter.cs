@@ -282,6 +282,8 @@ namespace Ixmebex.HubComms
         private void WriteHex(Byte[] Data)
         {
             string strHex;
+            if (m_tw == null)
+                return;
             for (int i = 0; i < Data.Length; i += 16)
             {
                 strHex = GetLineHex(Data, i);
