@@ -72,9 +72,10 @@ namespace Ixmebex.HubComms
             switch (m_nConnectionStatus)
             {
                 
+                case 3:
                 case 2:
                 {
-                    //half duplex
+                    //half or full duplex
                     if (m_tx > 0 && m_rx > 0)
                         nImageIndex = sc_GreenLight;
                     else if (m_rx > 0)
@@ -299,7 +300,7 @@ namespace Ixmebex.HubComms
             switch (eMsg)
             {
                 case HubReportMsg.Stats:
-		            s_Report.Init(bData);
+		            GetReport().Init(bData);
                     break;
             }
         }
@@ -407,6 +408,8 @@ namespace Ixmebex.HubComms
                     }
                     iStep--;
                 }
+                if (bNew)
+                    m_lsPorts.Add(pReport);
             }
             else
             {
