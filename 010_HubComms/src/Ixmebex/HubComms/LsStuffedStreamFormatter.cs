@@ -58,7 +58,14 @@ namespace Ixmebex.HubComms
 							case TF_ETX:
 								if (m_bStarted)
 								{
-									ConvertToTelegram();
+									try
+									{
+										ConvertToTelegram();
+									}
+									catch(Exception)
+									{
+										//bad frame - discard it and carry on with the stream
+									}
 									m_TelegramData.Clear();
 									m_bStarted = false;
 								}
@@ -92,12 +99,16 @@ namespace Ixmebex.HubComms
 		{
 			Telegram l_NewTelegram = new Telegram();
 			
+			if (m_TelegramData.Count < 2)
+				return;
 			string sUid = string.Format("{0:X2}{1:X2}",m_TelegramData[0],m_TelegramData[1]);
 			l_NewTelegram.m_MsgTag = new TelegramUid(sUid);
 			l_NewTelegram.Timestamp = GenericWriter.getNow();
             int nIndexOfData = 2;
             if (l_NewTelegram.m_MsgTag.hasTimestamp())
                 nIndexOfData += 6; //Remove also the Timestamp.
+            if (m_TelegramData.Count < nIndexOfData + 1)
+                return;
 
             m_TelegramData.RemoveRange(0, nIndexOfData);    //Remove the tag + timestamp, if there is one.
             m_TelegramData.RemoveAt(m_TelegramData.Count - 1);//Remove the CRC too - be told when you need to check it
