@@ -15,6 +15,7 @@ namespace SerialPortTester
 
             using (SerialPort port = new SerialPort("COM1"))
             {
+                port.Open();
                 port.Write("test");
 
             } 
