@@ -59,6 +59,7 @@ namespace HubConfig
                 // The single-letter aliases accept the former short names still found in older
                 // files.
                 case "a5":
+                case "a55a":
                     sf = StreamFormat.A55A;
                     break;
                 case "ascii":
@@ -70,16 +71,19 @@ namespace HubConfig
                     sf = StreamFormat.ByteStuffed;
                     break;
                 case "lsstuff":
+                case "lsstuffed":
                 case "l":
                     sf = StreamFormat.LsStuffed;
                     break;
                 case "nshbinary":
+                case "binarynsh":
                     sf = StreamFormat.BinaryNSH;
                     break;
                 case "nshascii":
                     sf = StreamFormat.NshAscii;
                     break;
                 case "sfbinary":
+                case "binary":
                     sf = StreamFormat.Binary;
                     break;
                 default:
@@ -194,8 +198,9 @@ namespace HubConfig
             }
             #endregion
 
-            // Flags are never read back from the Flags attribute written by makeRoot, so only
-            // StripEmpty is restored on load, defaulting to set.
+            // Flags are read back from the Flags value written by makeRoot; StripEmpty is then
+            // restored on load, defaulting to set.
+            m_FormatFlags = ConvertLogFlags(GetXmlString(xEl, "Flags", "None"));
             bStripEmptyTelegrams = GetXmlVal(xEl, "StripEmptyTelegrams", true); 
         }
 
