@@ -952,6 +952,8 @@ namespace Ixmebex.LoggerExpress
 
                 m_Command.Disconnect();
 
+                DisconnectNSH();
+
                 IPortConfig cmdCfg = m_ns.getCommandCfg();
                 if (cmdCfg.IsType(StreamFormat.eSfNsh))
                 {
