@@ -40,11 +40,12 @@ namespace Ixmebex.MessageHandler
             // report values from the previous unit.
             Run();
             Reset();
-            // The chain only starts when no node is passed; with a node this returns after the
-            // reset and sends nothing.
+            // A passed node becomes the target of the chain; without one the current target is
+            // kept.
             if (bn != null)
             {
-                return;
+                m_bn = bn;
+                m_sAddress = bn.getAddress();
             }
 
             s_Command.setDirect(true);
