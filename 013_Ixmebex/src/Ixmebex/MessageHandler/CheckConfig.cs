@@ -530,7 +530,7 @@ namespace Ixmebex.MessageHandler
             {
                 m_BatteryStatus = eBattery.Good;
             }
-            else
+            else if (dRem >= 75)
             {
                 m_BatteryStatus = eBattery.Full;
             }
@@ -782,7 +782,7 @@ namespace Ixmebex.MessageHandler
         #region SETTIME
         private void setTime()
         {
-            string sCurrentTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy");
+            string sCurrentTime = DateTime.UtcNow.ToString("HH.mm.ss;dd'/'MM'/'yy");
             CommandTIME oTime = (CommandTIME)CommandTIME.getCommand(m_bn.getAddress(), sCurrentTime, true);
             oTime.Subscribe(this);
             oTime.setSpecificHandler(ProcessSetTime);
@@ -1096,7 +1096,7 @@ namespace Ixmebex.MessageHandler
                     foreach (Match oMatch in oRegex.Matches(oMsg.m_sParams))
                     {
                         sAddress = oMatch.Groups["Address"].Value;
-                        s_ns.findNodeFromAddress(oMatch.Groups["Address"].Value);
+                        IBaseNode bn = s_ns.findNodeFromAddress(oMatch.Groups["Address"].Value);
                         oSplit = oMatch.Groups["Return"];
                         if (oSplit != null && !string.IsNullOrEmpty(oSplit.Value))
                         {
@@ -1108,11 +1108,11 @@ namespace Ixmebex.MessageHandler
                             }
                             else if (double.TryParse(oSplit.Value, out double dRange))
                             {
-                                // This uses the fixed 320000 instead of the target's own TAT, so
-                                // the result matches the baseline figure only when that target's
-                                // TAT times 1000 equals 320000. For example, a count of 1000000 at
-                                // 1500 m/s gives (1000000-320000)*1500/2000000 = 510.0 m.
-                                double dAddrTAT = ((dRange - 320000)) * s_ns.dblSoundSpeed / 2000000;
+                                // This removes the target's own TAT times 1000, or the fixed 320000
+                                // when the target is not in the node store. For example, a count of
+                                // 1000000 at 1500 m/s with 320000 removed gives
+                                // (1000000-320000)*1500/2000000 = 510.0 m.
+                                double dAddrTAT = ((dRange - (bn != null ? bn.TAT * 1000 : 320000))) * s_ns.dblSoundSpeed / 2000000;
                                 sRange = string.Format("{0} m", dAddrTAT.ToString("F1"));
                             }
                             else
@@ -1212,6 +1212,7 @@ namespace Ixmebex.MessageHandler
                             // This probably means the unit requires power cycling.
                             // There is no fix for this currently.
                             m_sError = "SVP Logging failed - Sensor Error";
+                            m_bFailed = true;
                         }
                         FireInfo("Status", oResp.sState);
                         m_sMemSize = oResp.nSize.ToString();
