@@ -129,10 +129,12 @@ namespace Ixmebex.MessageHandler
                 }
                 s_NextCmd = null;
             }
-            else if(s_actProgressDone != null) s_actProgressDone("Command Aborted");
-            // The runner is cleared even when nothing was aborted, so a vetoed abort also detaches
-            // the running handler.
-            s_Running = null;
+            else if (s_NextCmd == null)
+            {
+                if(s_actProgressDone != null) s_actProgressDone("Command Aborted");
+                // The runner is cleared when no command is in flight.
+                s_Running = null;
+            }
         }
 
         private static void StartAbortTimer()
@@ -147,6 +149,7 @@ namespace Ixmebex.MessageHandler
         {
             // OnAbortTimer runs on a thread-pool thread, so progress callbacks from here are not
             // on the caller's thread.
+            if (!s_bAborting) return;
             s_bAborting = false;
             if (s_Running != null)
             {
