@@ -108,6 +108,7 @@ namespace Ixmebex.MessageHandler
                     bwFile = new BinaryReader(fs);
                     // Some saved pages start with an '&' marker byte. It is dropped so that the
                     // 512 bytes after it line up with the page buffer.
+                    Array.Clear(bFile, 0, bFile.Length);
                     byte bIn = bwFile.ReadByte();
                     char c = Convert.ToChar(bIn);
                     if (c != '&')
