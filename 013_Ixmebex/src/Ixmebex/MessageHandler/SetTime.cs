@@ -39,7 +39,7 @@ namespace Ixmebex.MessageHandler
         protected virtual void setTime()
         {
             // Sent as UTC, for example 14.05.09;03/07/24 for 14:05:09 on 3 July 2024.
-            string sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy");
+            string sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
 
             // With no node the address is empty, which Run allows through its default null
             // argument.
