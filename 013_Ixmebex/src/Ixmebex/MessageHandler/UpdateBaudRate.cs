@@ -89,11 +89,11 @@ namespace Ixmebex.MessageHandler
                     else
                     {
                         // Not yet connected: the change waits for a connection event, and a
-                        // port-list change is reported as success.
+                        // port-list change sends the baud command.
                         ctrl.SubscribeToConnected(OnNshConnectionChanged);
                         ctrl.SubscribeToChanged(OnNshPortListChanged);
-                        // UpdateNshBaudRate is not subscribed here, so after reconnecting the baud
-                        // command is not sent in this class.
+                        // The baud command is sent from OnNshPortListChanged once the line of this
+                        // link's port arrives after reconnecting.
                         ctrl.Connect(ctrl.IpAddress.ToString());
                     }
                 }
@@ -102,7 +102,12 @@ namespace Ixmebex.MessageHandler
 
         void OnNshPortListChanged()
         {
-            m_actOnBaudChangeComplete(true);
+            // Each port line raises the event, so this waits for the line of this link's port.
+            INetClient net = m_CommPort.getConfig() as INetClient;
+            if (net != null && Controller.getController().findPort(net.GetSocketId()) != null)
+            {
+                UpdateNshBaudRate();
+            }
         }
 
         void OnNshConnectionChanged(HubHelper.ConnectionStatus NshConnectionStatus)
