@@ -40,12 +40,14 @@ namespace MessageHandler
         public void Run(BaseNode bn)
         {
             Run();
-            // Results are cleared before the node check so a rejected call still leaves no old
-            // values.
             Reset();
-            // The chain runs only when bn is null; with a node it returns after clearing results.
+            // A passed node becomes the target of the chain; without one the unit on the cable is
+            // read.
             if (bn != null)
-                return;
+            {
+                m_bn = bn;
+                m_sAddress = bn.getAddress();
+            }
             s_Command.setDirect(true);
             m_nTimeout = s_ns.getTimeout();
             s_NextAction = getFS;
