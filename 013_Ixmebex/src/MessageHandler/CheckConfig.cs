@@ -502,13 +502,15 @@ namespace MessageHandler
             {
                 m_BatteryStatus = eBattery.Low;
             }
-            else if ((dRem < 50) && (m_BatteryStatus < eBattery.Used))
+            else if (dRem < 50)
             {
-                m_BatteryStatus = eBattery.Used;
+                if (m_BatteryStatus < eBattery.Used)
+                    m_BatteryStatus = eBattery.Used;
             }
-            else if ((dRem < 75) && (m_BatteryStatus < eBattery.Good))
+            else if (dRem < 75)
             {
-                m_BatteryStatus = eBattery.Good;
+                if (m_BatteryStatus < eBattery.Good)
+                    m_BatteryStatus = eBattery.Good;
             }
             else
             {
