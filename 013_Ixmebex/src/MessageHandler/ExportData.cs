@@ -95,6 +95,7 @@ namespace MessageHandler
                     dec.m_nNodeID = bn.Id;
                     fs = new FileStream(f.Item1, FileMode.Open);
                     br = new BinaryReader(fs);
+                    Array.Clear(rawFrame, 0, rawFrame.Length);
                     nPart = br.ReadByte();
                     cPart = Convert.ToChar(nPart);
                     // A leading '&' is treated as a marker and the following 512 bytes form the
