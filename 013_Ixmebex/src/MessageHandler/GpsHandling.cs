@@ -75,9 +75,11 @@ namespace MessageHandler
             {
                 s_actProgressDone.Invoke( "Command Aborted" );
             }
-            // s_Running is cleared here, so when the timer fires OnAbortTimer finds no running
-            // handler and skips ProgressDone.
-            s_Running = null;
+            // s_Running is kept while an abort is pending, so OnAbortTimer can report ProgressDone.
+            if ( !s_bAborting )
+            {
+                s_Running = null;
+            }
         }
 
         private static void StartAbortTimer()
@@ -927,9 +929,9 @@ namespace MessageHandler
                 bRet = true;
                 m_sParams = stripDiag( oCmd.m_sParams );
                 m_sParams = stripRange( m_sParams );
-                // The TS value is read from the raw reply, not from the stripped text. The two
-                // strip calls above still fire the diagnostic and range events.
-                m_sParams = getParam( oCmd.m_sParams, ',', "TS" );
+                // The TS value is read from the stripped text. The two strip calls above also
+                // fire the diagnostic and range events.
+                m_sParams = getParam( m_sParams, ',', "TS" );
                 if ( !String.IsNullOrEmpty( m_sParams ) )
                 {
                     CommsLib.Report( DbgLevel.INFO, "Set Telemetry Scheme", string.Format( "Telemetry Scheme now {0}", m_sParams ) );
