@@ -138,7 +138,7 @@ namespace MessageHandler
 			{
 				nMulti = nBatches;
 			}
-			if ( int.TryParse( sBatchParam, out nLimit) && nLimit > 0 &&  m_nMultipage > nLimit )
+			if ( int.TryParse( sBatchParam, out nLimit) && nLimit > 0 &&  nMulti > nLimit )
 			{
 				CommsLib.Report( DbgLevel.Info, m_sAddress, string.Format( "Limit Batch of records to {0} pages", nLimit));
 				nMulti = nLimit;
