@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Commands6G;
 using CommsLib6G;
 using DalneTo;
@@ -39,7 +40,7 @@ namespace MessageHandler
         private void setTime()
         {
             // Pattern gives e.g. "14.05.09;23/07/24" for 14:05:09 on 23 July 2024.
-            var sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy");
+            var sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy", CultureInfo.InvariantCulture);
             var cmd = CommandTIME.getCommand(m_bn == null ? "" : m_bn.getAddress(), sTime, true);
             cmd.Subscribe(this);
             cmd.setSpecificHandler(ProcessTime);
