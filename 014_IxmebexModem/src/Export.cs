@@ -75,6 +75,10 @@ namespace Ixmebex.Modem
                         }
                         br.Close();
                     }
+                    // A record that the buffer reads split across two files goes on into the next
+                    // file; one without a trailing newline at the end of the last file is still written.
+                    processLine();
+                    m_lsBuffer.Clear();
 
                     //report finished operations
                     msg = String.Format("Saved {0} records", m_nRecords);
