@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 
 using CommsLib6G;
@@ -84,7 +85,7 @@ namespace DalneTo
 
         public override string CsvData()
         {
-            return base.CsvData() + string.Format(",{0},{1}", this.UsedPercentage, this.Volts);
+            return base.CsvData() + string.Format(CultureInfo.InvariantCulture, ",{0},{1}", this.UsedPercentage, this.Volts);
         }
     }
 }
