@@ -136,6 +136,7 @@ namespace DalneTo
             m_MaxBaseLine = cfg.m_MaxBaseLine;
             m_VesselNoise = cfg.m_VesselNoise;
             m_bEnableBaselines = cfg.m_bEnableBaselines;
+            m_eTransponderType = cfg.m_eTransponderType;
         }
     }
 }
