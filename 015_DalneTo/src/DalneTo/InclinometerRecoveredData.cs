@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 
 using CommsLib6G;
 using HubHelper;
@@ -88,9 +89,9 @@ namespace DalneTo
 
         public override string CsvData()
         {
-            // Values use the current culture's default formatting, so a culture with a comma
-            // decimal separator would split each value across columns.
-            return base.CsvData() + string.Format(",{0},{1}", this.Pitch, this.Roll);
+            // Values use invariant-culture formatting, so the decimal separator is always a period
+            // and each value stays within its own column.
+            return base.CsvData() + string.Format(CultureInfo.InvariantCulture, ",{0},{1}", this.Pitch, this.Roll);
         }
     }
 }
