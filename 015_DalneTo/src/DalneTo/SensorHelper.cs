@@ -422,7 +422,7 @@ namespace DalneTo
                 {
                     isDone = true;
                     sCfg.m_bEnabled = (nSet>-1);
-                    sCfg.m_nWakeupLogBlock = nSet;
+                    if (nSet > -1) sCfg.m_nWakeupLogBlock = nSet;
                     break;
                 }
             }
