@@ -292,9 +292,9 @@ namespace DalneTo
                 }
             }
 
-            // A null Unused throws here, which is the case for a record built with the default
-            // constructor.
-            List<byte> idchiplist = new List<byte>(Unused);
+            // A null Unused, which is the case for a record built with the default constructor,
+            // is treated as empty.
+            List<byte> idchiplist = new List<byte>(Unused ?? new byte[0]);
             aCSV +=RecoveredData.ConvertToHex(idchiplist);
 
             return aCSV;
