@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using System.Globalization;
 using Ixmebex.Helpers;
 using System.Linq;
 using System.Collections.Generic;
@@ -108,7 +109,7 @@ namespace Ixmebex.DalneTo
                 {
                     string sPVval = sCommand.Substring(2);
                     double PV;
-                    if (double.TryParse(sPVval, out PV))
+                    if (double.TryParse(sPVval, NumberStyles.Float, CultureInfo.InvariantCulture, out PV))
                         bSupportPV111 = (PV >= 1.11);
                     break;
                 }
