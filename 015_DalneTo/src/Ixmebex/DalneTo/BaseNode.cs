@@ -140,9 +140,8 @@ namespace Ixmebex.DalneTo
 
         public bool CheckSensors(string[] saSensorsFromFS)
         {
-            // This assumes sensors were loaded or stored first. If m_lsSensors is still null,
-            // ToArray throws.
-            SensorChecking sCheckList = new SensorChecking(SensorCfg.SensorsRequiringDeviceSupport(m_lsSensors.ToArray()), saSensorsFromFS);
+            // If no sensors were loaded or stored yet, an empty list is checked.
+            SensorChecking sCheckList = new SensorChecking(SensorCfg.SensorsRequiringDeviceSupport(getSensors()), saSensorsFromFS);
             return (sCheckList.DoWeSupportTheRequiredSensors());
         }
 
@@ -363,7 +362,7 @@ namespace Ixmebex.DalneTo
             int nLogPeriod = 0;
             DateTime dtFirstLog = DateTime.UtcNow;
 
-            if (!int.TryParse(sLogPeriod, out nLogPeriod))
+            if (!int.TryParse(sLogPeriod, out nLogPeriod) || nLogPeriod <= 0)
                 nLogPeriod = 3 * 60;    //  3 hr periods by default
             if (!DateTime.TryParse(sFirstLog, out dtFirstLog))
                 dtFirstLog = DateTime.UtcNow;
@@ -374,7 +373,7 @@ namespace Ixmebex.DalneTo
             DateTime dtHalfTime = DateTime.UtcNow + new TimeSpan(0, 1, 0);
 
             dtFirstLog = dtFirstLog + new TimeSpan(0, m_nOffset, 0);
-            // A log period of zero or less would never advance this loop.
+            // The log period is always positive here, so this loop advances.
             while (dtFirstLog < dtHalfTime)
                 dtFirstLog += tsLogPeriod;
             sStart = DasHelper.ConvertTimeToString(dtFirstLog);
