@@ -62,7 +62,7 @@ namespace Ixmebex.DalneTo
             m_nHPR = xl.Load("HPR", 26);
             m_sDefaultAddress = xl.Load("DefaultAddress", "2010");
             // LogStart is neither loaded nor saved, so it is always today's date after loading.
-            m_nLogPeriod = xl.Load("LogPeriod", 30);
+            m_nLogPeriod = xl.Load("LogPeriod", 30.0);
             m_sTransducerType = xl.Load("TransducerType", "MF");
         }
 
@@ -209,7 +209,7 @@ namespace Ixmebex.DalneTo
             xs.Save("WKT", m_nWKT.ToString());
             xs.Save("HPR", m_nHPR.ToString());
             xs.Save("DefaultAddress", m_sDefaultAddress);
-            xs.Save("LogPeriod", m_nLogPeriod.ToString());
+            xs.Save("LogPeriod", m_nLogPeriod);
             xs.Save("TransducerType", m_sTransducerType);
         }
 
