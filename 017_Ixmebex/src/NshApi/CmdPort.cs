@@ -39,7 +39,7 @@ namespace Ixmebex.NshApi
             // data 4001 control 4002"; port ids are digits or A/B, data bits only 7 or 8, parity
             // n/o/e, stop bits 1 or 2.
             CommsLib6G.ParamSet ps = new Ixmebex.CommsLib6G.ParamSet
-                (@"serial port (?<Port>[0-9AB]+)[ ]+(?<Type>[a-z]+)[ ]+(?<Baud>[0-9]+),(?<Data>[78]),(?<Parity>[noe]),(?<Stop>[12])[ ]+tcp server data (?<DataPort>[0-9]+)[ ]+control (?<CtrlPort>[0-9]+)", "Port Response");
+                (@"serial port (?<Port>[0-9AB]+)[ ]+(?<Type>[a-z0-9]+)[ ]+(?<Baud>[0-9]+),(?<Data>[78]),(?<Parity>[noe]),(?<Stop>[12])[ ]+tcp server data (?<DataPort>[0-9]+)[ ]+control (?<CtrlPort>[0-9]+)", "Port Response");
             // Each name here must equal a named group in the pattern and a case in SetParams, or
             // that field stays at its previous value.
             ps.m_lsParams.Add(new Ixmebex.CommsLib6G.ParseCfgParam("Port"));
