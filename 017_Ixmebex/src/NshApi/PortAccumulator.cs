@@ -74,13 +74,16 @@ namespace Ixmebex.NshApi
         {
             InitList();
 
-            // Copy port list in case user tries to access it while we're searching.
-            s_OldListOfPorts = s_ListOfPorts.ToArray();
+            lock (s_lock)
+            {
+                // Copy port list in case user tries to access it while we're searching.
+                s_OldListOfPorts = s_ListOfPorts.ToArray();
 
-            // Clear the list before the new search.
-            s_ListOfPorts.Clear();
+                // Clear the list before the new search.
+                s_ListOfPorts.Clear();
 
-            m_searchState = SearchState.idle;
+                m_searchState = SearchState.idle;
+            }
             Report("FindPorts - search is idle");
             // The WMI query runs asynchronously; the USB and serial results arrive later in
             // results_Completed, possibly after the Bluetooth search has already finished.
@@ -89,19 +92,24 @@ namespace Ixmebex.NshApi
             // If available, this'll invoke the action on completion, otherwise it'll throw exception.
             try
             {
-                bluetoothSeeker.DiscoverDevicesAsync();
-                // The call is asynchronous; when no adapter is present the seeker only records the
-                // error, so completion is signalled here instead of waiting for a callback that
-                // will not come.
-                if (bluetoothSeeker.LastError.Contains("No suitable"))
+                // The call is asynchronous; when the search cannot start, or no adapter is present,
+                // the seeker only records the error, so completion is signalled here instead of
+                // waiting for a callback that will not come.
+                if (!bluetoothSeeker.DiscoverDevicesAsync() || (bluetoothSeeker.LastError != null && bluetoothSeeker.LastError.Contains("No suitable")))
                 {
-                    m_searchState |= SearchState.BtComplete;
+                    lock (s_lock) { m_searchState |= SearchState.BtComplete; }
                     Report(String.Format("BT unavailable: state is {0}", m_searchState));
                     FireSearchComplete();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // FireSearchComplete sets BtComplete before it calls the listeners, so an exception
+                // from a listener is not reported twice; only an earlier failure still needs completing.
+                if ((m_searchState & SearchState.BtComplete) == 0)
+                {
+                    OnException(ex);
+                }
             }
         }
 
@@ -128,32 +136,35 @@ namespace Ixmebex.NshApi
         /// </summary>
         private static void UpdatePortInfo(string sName, PortType portType, object oDetails)
         {
-            bool bAdd = true;
-            foreach (PortAccumulator pa in s_ListOfPorts)
+            lock (s_lock)
             {
-                // Names are matched exactly, so an existing entry is updated in place rather than
-                // duplicated when a name is reported by both searches.
-                if (pa.Name == sName)
+                bool bAdd = true;
+                foreach (PortAccumulator pa in s_ListOfPorts)
                 {
-                    pa.Type = portType;
-                    pa.Details = oDetails;
-                    bAdd = false;
-                    break;
+                    // Names are matched exactly, so an existing entry is updated in place rather than
+                    // duplicated when a name is reported by both searches.
+                    if (pa.Name == sName)
+                    {
+                        pa.Type = portType;
+                        pa.Details = oDetails;
+                        bAdd = false;
+                        break;
+                    }
                 }
-            }
-            // if we didn't find the object in our list, put it there.
-            if (bAdd)
-            {
-                if ((portType == PortType.Serial) || (portType == PortType.USB))
+                // if we didn't find the object in our list, put it there.
+                if (bAdd)
                 {
-                    Report(String.Format("found {0} of type {1}", sName, portType));
-                    // Wired ports go to the front and Bluetooth entries to the back, so wired
-                    // ports are listed first whichever search finishes first.
-                    s_ListOfPorts.Insert(0, new PortAccumulator(sName, portType, oDetails));
-                }
-                else
-                {
-                    s_ListOfPorts.Add(new PortAccumulator(sName, portType, oDetails));
+                    if ((portType == PortType.Serial) || (portType == PortType.USB))
+                    {
+                        Report(String.Format("found {0} of type {1}", sName, portType));
+                        // Wired ports go to the front and Bluetooth entries to the back, so wired
+                        // ports are listed first whichever search finishes first.
+                        s_ListOfPorts.Insert(0, new PortAccumulator(sName, portType, oDetails));
+                    }
+                    else
+                    {
+                        s_ListOfPorts.Add(new PortAccumulator(sName, portType, oDetails));
+                    }
                 }
             }
         }
@@ -163,11 +174,12 @@ namespace Ixmebex.NshApi
             // Listeners are told the list changed even though Bluetooth failed, so they can show
             // the wired ports already found.
             FireListUpdated();
-            m_searchState |= SearchState.BtComplete;
+            lock (s_lock) { m_searchState |= SearchState.BtComplete; }
             Report(String.Format("BT complete: state is {0}", m_searchState));
             FireSearchComplete();
         }
 
+        private static readonly object s_lock = new object();
         private static List<PortAccumulator> s_ListOfPorts = null;
         private static PortAccumulator[] s_OldListOfPorts = null;
         /// <summary>
@@ -178,18 +190,21 @@ namespace Ixmebex.NshApi
             get
             {
                 InitList();
-                // While a search is running the live list is empty, so the snapshot taken in
-                // FindPorts is handed out instead; an empty result is only possible before the
-                // first search or when no ports exist.
-                if ((s_ListOfPorts.Count == 0) && (s_OldListOfPorts != null))
+                lock (s_lock)
                 {
-                    Report(String.Format("PortAccumulator> List not ready, using old list {0} ports", s_OldListOfPorts.Length));
-                    return s_OldListOfPorts;
+                    // While a search is running the live list is empty, so the snapshot taken in
+                    // FindPorts is handed out instead; an empty result is only possible before the
+                    // first search or when no ports exist.
+                    if ((s_ListOfPorts.Count == 0) && (s_OldListOfPorts != null))
+                    {
+                        Report(String.Format("PortAccumulator> List not ready, using old list {0} ports", s_OldListOfPorts.Length));
+                        return s_OldListOfPorts;
+                    }
+                    Report(String.Format("Returning {0} ports", s_ListOfPorts.Count));
+                    // A copy is returned so that callers never enumerate the live list while callbacks
+                    // are inserting into it.
+                    return s_ListOfPorts.ToArray();
                 }
-                Report(String.Format("Returning {0} ports", s_ListOfPorts.Count));
-                // A copy is returned so that callers never enumerate the live list while callbacks
-                // are inserting into it.
-                return s_ListOfPorts.ToArray();
             }
         }
 
@@ -278,7 +293,7 @@ namespace Ixmebex.NshApi
             FireListUpdated();
             // Only the flag is ORed in, so the state reaches allDone only after both this and
             // BtComplete have been set, in either order.
-            m_searchState |= SearchState.UsbComplete;
+            lock (s_lock) { m_searchState |= SearchState.UsbComplete; }
             Report(String.Format("USB ports search complete, state is {0}", m_searchState));
             FireUsbSearchComplete();
         }
@@ -368,7 +383,7 @@ namespace Ixmebex.NshApi
         {
             // Setting BtComplete here means every Bluetooth completion path, success or failure,
             // marks that half of the search done. Setting a flag twice is harmless.
-            m_searchState |= SearchState.BtComplete;
+            lock (s_lock) { m_searchState |= SearchState.BtComplete; }
             Report(String.Format("BT complete: state is {0}, {1} devices", m_searchState, s_ListOfPorts.Count));
             if (actSearchComplete != null)
             {
