@@ -293,9 +293,10 @@ namespace Ixmebex.NshApi
                 cmbDataBits.AddRange(new Object[] { "7", "8" });
 
                 // Both USB and general search completions refresh the list. The subscriptions are
-                // removed in ucPortConfig_Leave.
+                // removed in ucPortConfig_Leave and restored in ucPortConfig_Enter.
                 PortAccumulator.SubscribeToUsbSearchComplete(OnSearchComplete);
                 PortAccumulator.SubscribeToSearchComplete(OnSearchComplete);
+                Enter += ucPortConfig_Enter;
 
                 PortAccumulator.FindPorts();
 
@@ -629,7 +630,7 @@ namespace Ixmebex.NshApi
                 if (!String.IsNullOrEmpty(m_sSocket))
                     tbSocketId.Text = m_sSocket;
 
-                // Saved indices of -1, as FindStringExact returns when no match is found, or
+                // Saved indices of -1, as FindIndex returns when no match is found, or
                 // indices past the list end leave the combo's selection untouched.
                 if (sPortList != null
                     && m_nSerialId < sPortList.Length
@@ -741,9 +742,9 @@ namespace Ixmebex.NshApi
                     if (sPortList != null
                         && !String.IsNullOrEmpty(sc.GetPortId()))
                     {
-                        // FindStringExact returns -1 when the saved port is not in the list. The
+                        // Array.FindIndex returns -1 when the saved port is not in the list. The
                         // range checks in PopulateDisplay then leave the combo unselected.
-                        m_nSerialId = cmbPortList.FindStringExact(sc.GetPortId());                        
+                        m_nSerialId = Array.FindIndex(sPortList, p => p.ToString() == sc.GetPortId());
                     }
 
                     if (sBaudList != null
@@ -788,15 +789,15 @@ namespace Ixmebex.NshApi
                 || m_Connection.getStatus() == ConnectionStatus.Down));
 
             // Clean out the old connection.
-            if (m_Connection != null)
+            if (m_Connection != null && bConnect)
             {
                 m_Connection.Close();
                 m_Connection.RemoveConnectionStatus(new Action<ConnectionStatus>(ConnectionStateHandler));
                 m_Connection = null;
             }
 
-            // The old connection was always cleared above, so a fresh stream is built from the
-            // current controls every time. Setting m_bConnectionChanged makes IsChanged report
+            // A down connection was cleared above, so a fresh stream is built from the
+            // current controls whenever there is none. Setting m_bConnectionChanged makes IsChanged report
             // true until Connection is assigned again.
             if (m_Connection == null)
             {
@@ -912,13 +913,32 @@ namespace Ixmebex.NshApi
         {
             CommsLib.Report(DbgLevel.SQL, "ucPortConfig", "control Leaving");
 
-            // After Leave, no further hub or port-search updates reach this control. Returning to
-            // it needs a new subscription.
+            // After Leave, no further hub or port-search updates reach this control until
+            // ucPortConfig_Enter subscribes again.
             if (m_NshCtrl != null)
                 m_NshCtrl.UnsubscribeToChanged(OnNshChanged);
 
             PortAccumulator.UnsubscribeToSearchComplete(OnSearchComplete);
             PortAccumulator.UnsubscribeUsbToSearchComplete(OnSearchComplete);
+            m_bListening = false;
+            m_bNshUnsubscribed = (m_NshCtrl != null);
+        }
+
+        private bool m_bListening = true;
+        private bool m_bNshUnsubscribed = false;
+
+        private void ucPortConfig_Enter(object sender, EventArgs e)
+        {
+            if (m_bListening)
+                return;
+            m_bListening = true;
+
+            if (m_bNshUnsubscribed && m_NshCtrl != null)
+                m_NshCtrl.SubscribeToChanged(OnNshChanged);
+            m_bNshUnsubscribed = false;
+
+            PortAccumulator.SubscribeToUsbSearchComplete(OnSearchComplete);
+            PortAccumulator.SubscribeToSearchComplete(OnSearchComplete);
         }
 
         private void m_btnRefresh_Click(object sender, EventArgs e)
