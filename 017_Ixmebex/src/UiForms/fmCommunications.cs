@@ -31,7 +31,7 @@ namespace Ixmebex.UiForms
     public bool Singleton
     {
       get { return m_bSingleton; }
-      set { m_bSingleton = true; }
+      set { m_bSingleton = value; }
     }
 
     public bool DirectActive
