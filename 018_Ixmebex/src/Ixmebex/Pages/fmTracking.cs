@@ -222,7 +222,10 @@ namespace Ixmebex.Pages
         private void m_nudUpdateRate_UnitAwareControlChangeEvent(object sender, UnitAwareControlChangeEventArgs args)
         {
             m_tmRefresh.Enabled = false;
-            StartTimer();
+            if (m_bn != null)
+            {
+                StartTimer();
+            }
         }
 
 
