@@ -229,13 +229,17 @@ namespace Ixmebex.Pages
 					if (rb != null && rb.Checked)
 					{
 						CfgLookupCS cfg;
-						if (cbDirectional.Checked)
-						{
-							cfg = m_Template.Directional[rb.TabIndex];
-						}
-						else if (m_Cfg.m_TransceiverType == eTransceiver.HPT)
+						if (m_Cfg.m_TransceiverType == eTransceiver.HPT)
 						{
 							cfg = m_Template.HPT[rb.TabIndex];
+						}
+						else if (m_Cfg.m_eTransponderType == EnvironmentCfg.eTransponderType.Directional)
+						{
+							cfg = m_Template.DirectionalTpdr[rb.TabIndex];
+						}
+						else if (cbDirectional.Checked)
+						{
+							cfg = m_Template.Directional[rb.TabIndex];
 						}
 						else
 						{
@@ -362,7 +366,7 @@ namespace Ixmebex.Pages
 						// disabled selection moves to the next button.
 						rb.Enabled = cfg.m_bDirectional || !cbDirectional.Checked;
 
-						if (rb.Enabled == false && rb.Checked)
+						if (rb.Enabled == false && rb.Checked && rb.TabIndex + 1 < gbDepth.Controls.Count)
 						{
 							selectedRb = gbDepth.Controls[rb.TabIndex + 1] as StandardRadioButton;
 							if (selectedRb != null)
