@@ -317,10 +317,12 @@ namespace Ixmebex.Pages
                         m_bRetrievalSuccessfulSoFar = !m_RetrievePages.m_bFailed;
                     }
 
-                    // Unless the run was aborted or got no reply, the next batch starts at the
-                    // page reached. Its retry count is reset, and the result icon is held back
-                    // until the whole range is done.
-                    if (!m_RetrievePages.m_bAborted && !m_RetrievePages.m_bNoReply && m_RetrievePages.m_nPage < nudFirstPage.MaxValue)
+                    // Unless the run was aborted, got no reply or failed without getting past its first
+                    // page, the next batch starts at the page reached. Its retry count is reset, and
+                    // the result icon is held back until the whole range is done.
+                    if (!m_RetrievePages.m_bAborted && !m_RetrievePages.m_bNoReply
+                        && (!m_RetrievePages.m_bFailed || m_RetrievePages.m_nPage > nudFirstPage.Value)
+                        && m_RetrievePages.m_nPage < nudFirstPage.MaxValue)
                     {
                         nudFirstPage.Value = m_RetrievePages.m_nPage;
 
