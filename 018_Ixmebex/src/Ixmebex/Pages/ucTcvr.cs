@@ -394,9 +394,9 @@ namespace Ixmebex.Pages
             m_ArmRelease.subscribeToProgress(OnProgress);
             m_ArmRelease.subscribeToNotify(OnNotify);
             
-            // The choice follows the status text last shown, not a fresh query. For the screw type
-            // Close is always sent.
-            if (tbStatus.Text.Contains("OPEN") || m_bReleaseScrewType)
+            // The choice follows the status text last shown, not a fresh query. The screw type
+            // follows the same rule, matching the button text set in OnArmed.
+            if (tbStatus.Text.Contains("OPEN"))
             {
                 m_ArmRelease.Close(m_bn);
             }
