@@ -201,9 +201,9 @@ namespace Pages
 
         private void tcAdvanced_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Index 1 is the sensors tab only while the logging tab is shown. The log period is
-            // copied across so the sensors tab matches the logging tab.
-            if( ucSensorCfg1.m_Job != null && tcAdvanced.SelectedIndex == 1 )
+            // The log period is copied across, while both the logging and sensors tabs are shown,
+            // so the sensors tab matches the logging tab.
+            if( ucSensorCfg1.m_Job != null && tcAdvanced.SelectedTab == tpSensors && tcAdvanced.TabPages.Contains(tpLogging) )
                 ucSensorCfg1.nLogPeriod = ucLogging1.m_nLogPeriod;
         }
 
