@@ -1263,10 +1263,12 @@ namespace Pages
                     cmbTS.AddRange(m_ns.getTelemetrySchemes());
                     // Each maximum is set before its value, and both are held at 1 or more to
                     // match MinValue.
+                    int nStoredLastPage = m_bn.m_Test.m_nCurrentLastPage;
+                    int nStoredFirstPage = m_bn.m_Test.m_nCurrentPage;
                     nudLastPage.MaxValue = Math.Max(m_bn.m_Test.m_nLastPage,1);
-                    nudLastPage.Value = Math.Max(m_bn.m_Test.m_nCurrentLastPage,1);
+                    nudLastPage.Value = Math.Max(nStoredLastPage,1);
                     nudFirstPage.MaxValue = Math.Max(m_bn.m_Test.m_nLastPage, 1);
-                    nudFirstPage.Value = Math.Max(m_bn.m_Test.m_nCurrentPage, 1);
+                    nudFirstPage.Value = Math.Max(nStoredFirstPage, 1);
                     // The first page date falls back to the last page date. A parseable FirstLog
                     // parameter overrides both.
                     if (!DateTime.TryParse(m_bn.m_Test.getTime(NodeTest.eTime.FirstPage), out dt))
