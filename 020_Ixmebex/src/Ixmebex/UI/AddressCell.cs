@@ -248,9 +248,11 @@ namespace Ixmebex.UI {
             // address with no number part.
             if ( Address == m_AODCAddresses[0] ) {
                 iResult = AODC_BASE;
+                bSuccess = true;
             }
             else if ( Address == m_AODCAddresses[1] ) {
                 iResult = AODC_BASE + 1;
+                bSuccess = true;
             }
             else if ( Address.StartsWith( "A" ) ) {
                 // A QuickSet "A4" gives QSA_BASE + 4. Prefixed DPTI addresses such as "MA" match
@@ -308,7 +310,7 @@ namespace Ixmebex.UI {
                 iResult = -1;
             }
 
-            // Covers the AODC branches too, because they never set bSuccess.
+            // Any branch that did not set bSuccess gives -1.
             if( !bSuccess ) {
                 iResult = -1;
             }
