@@ -173,8 +173,8 @@ namespace Ixmebex.UIControls
             Rect cellPadded = cell;
             cellPadded.X += 1;
             cellPadded.Y += 1;
-            cellPadded.Width -= 2;
-            cellPadded.Height -= 2;
+            cellPadded.Width = cell.Width > 2 ? cell.Width - 2 : 0;
+            cellPadded.Height = cell.Height > 2 ? cell.Height - 2 : 0;
             dc.DrawRectangle(bg, null, cellPadded);
 
             FormattedText addrText = new FormattedText(
