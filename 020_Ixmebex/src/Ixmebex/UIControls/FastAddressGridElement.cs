@@ -28,13 +28,13 @@ namespace Ixmebex.UIControls
             set
             {
                 m_BandType = value;
-                // The size passed here is a placeholder; it runs before CreateAllVisuals has set
-                // the row and column counts for the new band, so the cached sizes use the previous
-                // band's counts until the next SizeChanged or Loaded recalculates them.
-                CalculateTableParameters(new Size(200, 200));
                 // Rebuilds every visual, so all cell states and the m_SelectedCells list are not
                 // carried over to the new band.
+                m_SelectedCells.Clear();
                 CreateAllVisuals();
+                // Runs after CreateAllVisuals has set the row and column counts for the new band.
+                CalculateTableParameters(new Size(ActualWidth, ActualHeight));
+                UpdateExistingVisuals();
             }
         }
 
@@ -94,6 +94,7 @@ namespace Ixmebex.UIControls
                                 else if (m_bAllowHPR300 == false)
                                 {
                                     cdv.AddressCellState = Status.Invalid;
+                                    m_SelectedCells.Remove(cdv.AddressCell);
                                 }
                                 cdv.Update();
                             }
@@ -488,6 +489,10 @@ namespace Ixmebex.UIControls
                         // Each cell works out its own address from its row, column and band; the
                         // HPR300 flag is passed so creation can mark those addresses as blocked.
                         AddressCell asc = new AddressCell(R,C,m_BandType, this.AllowHPR300);
+                        if (asc.State == Status.Unused && IsAddressRestricted(asc.Address))
+                        {
+                            asc.State = Status.Invalid;
+                        }
                         CellDrawingVisual cdv = new CellDrawingVisual(asc, this);
                         m_VisualCollection.Add(cdv);
                     }
@@ -545,9 +550,10 @@ namespace Ixmebex.UIControls
 
         protected override Size MeasureOverride(Size availableSize)
         {
-            // Takes all space offered; an infinite available size, such as inside a ScrollViewer
-            // or StackPanel, is not handled here.
-            return availableSize;
+            // Takes all space offered; an infinite available dimension, such as inside a
+            // ScrollViewer or StackPanel, takes the grid's own size.
+            return new Size(double.IsInfinity(availableSize.Width) ? GridRect.Width : availableSize.Width,
+                            double.IsInfinity(availableSize.Height) ? GridRect.Height : availableSize.Height);
         }
 
         protected override Size ArrangeOverride(Size finalSize)
