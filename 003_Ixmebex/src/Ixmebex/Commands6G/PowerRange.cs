@@ -182,7 +182,7 @@ namespace Ixmebex.Commands6G
             //Legacy transponder support
             if (powerRange.Count == 0)
             {
-                // This handles replies that give a range such as "169-208", and only the first
+                // This handles replies that give a range such as "169-208" or "78-30", and only the first
                 // match is used. Stepping by 3 can stop short of End; for example, "169-176"
                 // yields 169, 172 and 175. The list is reversed to descending, and setPowerLevels
                 // reverses it again, so the arrays end up ascending.
@@ -206,6 +206,12 @@ namespace Ixmebex.Commands6G
                             }
 
                             powerRange.Reverse();
+
+                            // A descending range such as "78-30" is stepped down from its start.
+                            for (int i = nStart; i >= nEnd && nStart > nEnd; i -= 3)
+                            {
+                                powerRange.Add(i);
+                            }
                         }
                     }
                 }
