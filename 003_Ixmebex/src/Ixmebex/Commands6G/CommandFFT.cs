@@ -261,7 +261,7 @@ namespace Ixmebex.Commands6G
             {
                 foreach (string result in myresults)
                 {
-                    if (double.TryParse(result, out dbl))
+                    if (double.TryParse(result, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out dbl))
                     {
                         oData.Add(dbl);
                     }
