@@ -98,7 +98,7 @@ namespace Ixmebex.Commands6G
                 switch (pi.m_sName)
                 {
                     case "Cmd": m_sCmd = pi.sValue; break;
-                    case "Address": m_sAddress = pi.sValue; break;
+                    case "Address": if (!String.IsNullOrEmpty(pi.sValue)) m_sAddress = pi.sValue; break;
                     case "Params": m_sParams = pi.sValue; break;
                 }
             }
