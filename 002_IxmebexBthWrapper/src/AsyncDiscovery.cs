@@ -84,15 +84,14 @@ namespace Ixmebex.BthWrapper
         }
 
         /// <summary>
-        /// Devices are matched by name, not by address. Two devices with the same name keep only
-        /// the latest, and a renamed device shows up twice.
+        /// Devices are matched by address, so a renamed device replaces its earlier entry.
         /// </summary>
         private void UpdateDevice(BluetoothDeviceInfo info)
         {
             BluetoothDeviceInfo device = null;
             // if the device list already contains this device remove it first
             foreach (BluetoothDeviceInfo dev in Devices)
-                if (dev.DeviceName == info.DeviceName)
+                if (dev.DeviceAddress.Equals(info.DeviceAddress))
                 {
                     device = dev;
                     break;
