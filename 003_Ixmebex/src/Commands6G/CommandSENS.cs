@@ -108,7 +108,7 @@ namespace Commands6G
         public static Tuple<string,string,string>[] ProcessSensors(string sSens)
         {
             List<Tuple<string, string, string>> lsRet = new List<Tuple<string, string, string>>();
-            Regex re = new Regex(@"(?<Sensor>[A-Z]+)(?<Value>[0-9\-\+.]+);(?<Error>[A-Z0-9]+)");
+            Regex re = new Regex(@"(?<Sensor>[A-Z]+)(?<Value>[0-9\-\+.]+);(?<Error>[A-Z0-9]+?)(?=[A-Z]+[0-9\-\+.]|[^A-Z0-9]|$)");
             if (re.IsMatch(sSens) == true)
             {
                 MatchCollection mc = re.Matches(sSens);
