@@ -573,10 +573,13 @@ namespace Ixmebex.Pages
                 dtpLastPage.Value = mtlTime;
                 // Clamped to at least 1, the boxes' minimum. MaxValue is set before Value on each
                 // box so the value is not capped by an old maximum.
+                // The stored pages are read first: setting the last page stores both boxes' pages.
+                int nStoredLastPage = nt.nCurrentLastPage;
+                int nStoredFirstPage = nt.nCurrentPage;
                 nudLastPage.MaxValue = Math.Max(nt.nLastPage, 1);
-                nudLastPage.Value = Math.Max(nt.nCurrentLastPage, 1);
+                nudLastPage.Value = Math.Max(nStoredLastPage, 1);
                 nudFirstPage.MaxValue = Math.Max(nt.nLastPage, 1);
-                nudFirstPage.Value = Math.Max(nt.nCurrentPage, 1);
+                nudFirstPage.Value = Math.Max(nStoredFirstPage, 1);
 
                 // Below sets the date time of the first page box via recovered page time
                 if (!DateTime.TryParse(nt.getTime(eTimeType.First), out mtlTime))
