@@ -269,9 +269,8 @@ namespace Ixmebex.Pages
         private void tcAdvanced_SelectedIndexChanged(object sender, EventArgs e)
         {
             // when swapping to sensors
-            if (m_ISensorCfg.IsActive && (tcAdvanced.SelectedIndex == 1))
+            if (m_ISensorCfg.IsActive && tcAdvanced.SelectedTab == tpSensors && tcAdvanced.TabPages.Contains(tpLogging))
             {
-                // Index 1 is the sensors page only while the logging page sits at index 0.
                 m_ISensorCfg.nLogPeriod = ucLogging1.m_nLogPeriod;
             }
         }
