@@ -17,7 +17,7 @@ namespace Ixmebex.HubComms
     public class FileWriter : GenericWriter, IFileLogger, ILogging
     {
         private System.DateTime m_FileDateTime = new DateTime();
-        private string m_sSuffix;
+        private string m_sSuffix = "";
         private string m_sFilePath;
         static ushort s_DefaultPeriod = 10;
         public static IErrorReport s_ErrorLogging;
