@@ -63,9 +63,7 @@ namespace HubComms
                 HubReportMsg nType = (HubReportMsg)bData[0];
                 if (nType != HubReportMsg.Stats)
                     return;
-                // s_Report is only created by GetReport, so that must have been called before a
-                // report arrives.
-                s_Report.Init(bData);   
+                GetReport().Init(bData);   
                 
             }
 
@@ -180,8 +178,8 @@ namespace HubComms
             }
 
             /// <summary>
-            /// Searches from the end and updates only the first match. An unknown id is ignored
-            /// once a list exists, and nobody is notified when the list is first created.
+            /// Searches from the end and updates only the first match. An unknown id is added, and
+            /// nobody is notified when the list is first created.
             /// </summary>
             public void UpdatePort(HubPortReport pReport)
             {
@@ -199,6 +197,8 @@ namespace HubComms
                             FireStat(); 
                         }                               
                     }
+                    if (boole)
+                        m_lsPorts.Add(pReport);
                 }
                 else
                 {
