@@ -256,6 +256,8 @@ namespace HubComms
         {
             // First do the hex bytes
             {
+                if (m_tw == null)
+                    return;
                 string result;
                 for (var i = 0; i < Data.Length; i += 16)
                 {
