@@ -743,7 +743,7 @@ namespace MessageHandler
         {
             // UTC time is sent in the device's "HH.mm.ss;dd/MM/yy" form; setTime and setDasTime
             // must use the same field order.
-            string sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy");
+            string sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
             CommandTIME oTime = CommandTIME.getCommand(m_bn.getAddress(), sTime, true);
             oTime.Subscribe(this);
             oTime.setSpecificHandler(new GenericMsg.ProcessMessageHandler(ProcessSetTime));

@@ -276,7 +276,7 @@ namespace MessageHandler
 
             // Time is sent in UTC in the format "HH.mm.ss;dd/MM/yy". For example, 14:05:09 on 3
             // March 2024 gives "14.05.09;03/03/24".
-            string sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy");
+            string sTime = DateTime.UtcNow.ToString("HH.mm.ss;dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
             CommandTIME cmd = CommandTIME.getCommand(m_bn.getAddress(), sTime, true);
             cmd.Subscribe(this);
             cmd.setSpecificHandler(ProcessTime);

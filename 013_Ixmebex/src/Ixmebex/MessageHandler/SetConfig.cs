@@ -288,7 +288,7 @@ namespace Ixmebex.MessageHandler
 
             // The UTC clock is sent as "HH.mm.ss;dd/MM/yy". For example, 14:05:09 on 3 March 2024
             // becomes "14.05.09;03/03/24".
-            string sDateTime = System.DateTime.UtcNow.ToString(@"HH.mm.ss;dd/MM/yy");
+            string sDateTime = System.DateTime.UtcNow.ToString(@"HH.mm.ss;dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
             var cmdTime = CommandTIME.getCommand(m_bn.getAddress(), sDateTime, true);
             cmdTime.Subscribe(this);
             cmdTime.setSpecificHandler(ProcessTime);
