@@ -177,6 +177,7 @@ namespace CommsLib6G
                 m_Connection.RemoveListener(DataHandler);
                 m_Connection.RemoveConnectionStatus(ConnectionHandler);
                 m_Connection.RemoveExceptionHandler(ExceptionHandler);
+                m_Connection.Close();
                 m_Connection = null;
             }
             // Subscribers added through SubscribeToData are lost, as they were registered on the
