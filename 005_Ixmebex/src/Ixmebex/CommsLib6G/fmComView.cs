@@ -81,7 +81,7 @@ namespace Ixmebex.CommsLib6G
             {
                 bool bLogging = false;
                 // With no link attached, logging reads as off.
-                if (m_Comm != null)
+                if (m_Comm != null && m_Comm.getConnection() != null)
                 {
                     bLogging = m_Comm.getConnection().bLogging;
                 }
@@ -90,7 +90,7 @@ namespace Ixmebex.CommsLib6G
             set
             {             
                 // With no link attached, the value is dropped.
-                if (m_Comm != null)
+                if (m_Comm != null && m_Comm.getConnection() != null)
                 {
                     m_Comm.getConnection().bLogging = value;
                 }

@@ -56,13 +56,13 @@ namespace Ixmebex.CommsLib6G
         public bool bLogging { 
             get { 
                 bool bRet = false;
-                if( m_Comm != null) {
+                if( m_Comm != null && m_Comm.getConnection() != null) {
                     bRet = m_Comm.getConnection().bLogging;
                 }
                 return bRet;
             } 
             set { 
-                if( m_Comm != null) {
+                if( m_Comm != null && m_Comm.getConnection() != null) {
                     m_Comm.getConnection().bLogging = value;
                 }
             } }
