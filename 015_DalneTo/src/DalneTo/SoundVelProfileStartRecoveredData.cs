@@ -275,10 +275,8 @@ namespace DalneTo
             aCSV += String.Format("{0},",
                      Samples);
 
-            // The number of sample cells follows Samples, not the fixed five header columns;
-            // Samples of 3 gives three cells, and 7 gives seven, the last two empty when the array
-            // holds five.
-            for (nIdx = 0; nIdx < Samples; nIdx++)
+            // The loop always writes five sample cells, matching the five header columns.
+            for (nIdx = 0; nIdx < 5; nIdx++)
             {
                 if (PressureSamples != null &&
                     PressureSamples.Length > nIdx)
