@@ -132,8 +132,7 @@ namespace Ixmebex.DecodeData
         public override int Decode(byte[] bData, int nPos)
         {
             RecoveredData.s_bValid = false; //need to reset
-            // This byte is read before any bounds check, so nPos + 1 must be inside the buffer.
-            byte size = bData[nPos + 1];
+            byte size = (nPos + 1 < bData.Length) ? bData[nPos + 1] : (byte)0;
 
             if ((nPos + 2 + size) <= bData.Length)
             {

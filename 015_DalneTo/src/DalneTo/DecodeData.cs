@@ -846,9 +846,7 @@ namespace DalneTo
         {
             RecoveredData ret_recData = null;
 
-            // This reads bData[nPos + 1] before any length check, so a type byte in the last
-            // position throws and ends DecodeFrame through its catch.
-            int mLen = bData[nPos + 1] + 2;
+            int mLen = (nPos + 1 < bData.Length) ? bData[nPos + 1] + 2 : 2;
 
             if (nPos + mLen <= bData.Length)
             {
