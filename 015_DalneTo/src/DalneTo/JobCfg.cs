@@ -133,7 +133,7 @@ namespace DalneTo
             m_nWKT = GetXmlVal(cEl, "WKT", 1);
             m_nHPR = GetXmlVal(cEl, "HPR", 26);
             m_sDefaultAddress = GetXmlString(cEl, "DefaultAddress", "2010");
-            m_nLogPeriod = GetXmlVal(cEl, "LogPeriod", 30);
+            m_nLogPeriod = GetXmlVal(cEl, "LogPeriod", 30.0);
         }
         public override void SetConfig(XmlDocument doc, XmlElement cEl)
         {
