@@ -256,9 +256,13 @@ namespace Ixmebex.DecodeData
         {
             bool bRetn = false;
             StreamWriter swFile = null;
+            // The records format their values with the current culture; the invariant culture
+            // keeps a period as the decimal separator, so no value splits across two columns.
+            System.Globalization.CultureInfo ciOld = System.Threading.Thread.CurrentThread.CurrentCulture;
             
             try
             {
+                System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 // false overwrites any existing file.
                 swFile = new StreamWriter(sFileName, false/* file append option */);
                 // The header lines come first, then the "# Data" marker, then one line per record.
@@ -281,6 +285,7 @@ namespace Ixmebex.DecodeData
             }
             finally
             {
+                System.Threading.Thread.CurrentThread.CurrentCulture = ciOld;
                 // Closing in finally releases the file even when writing fails.
                 if (swFile != null)
                     swFile.Close();
