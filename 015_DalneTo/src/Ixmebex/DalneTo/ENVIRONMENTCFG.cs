@@ -117,8 +117,7 @@ namespace Ixmebex.DalneTo
 		}
 
 		/// <summary>
-		/// TransponderType is saved here but never copied by Update, and ReadOnly is never written,
-		/// so it only comes from a hand-edited file.
+		/// ReadOnly is never written, so it only comes from a hand-edited file.
 		/// </summary>
 		public void SetConfig(IXmlSave xs)
 		{
@@ -137,8 +136,8 @@ namespace Ixmebex.DalneTo
 		}
 
 		/// <summary>
-		/// Copies everything except the transponder type and the read-only flag, which keep the
-		/// values this instance already had.
+		/// Copies everything except the read-only flag, which keeps the value this instance
+		/// already had.
 		/// </summary>
 		public void Update(EnvironmentCfg cfg)
 		{
@@ -148,6 +147,7 @@ namespace Ixmebex.DalneTo
 			m_MaxBaseLine = cfg.m_MaxBaseLine;
 			m_VesselNoise = cfg.m_VesselNoise;
 			m_bEnableBaselines = cfg.m_bEnableBaselines;
+			m_eTransponderType = cfg.m_eTransponderType;
 		}
 
 		public bool AreBaselinesEnabled { get { return m_bEnableBaselines;}}
