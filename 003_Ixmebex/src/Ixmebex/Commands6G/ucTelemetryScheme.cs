@@ -119,7 +119,7 @@ namespace Ixmebex.Commands6G
             m_bWarnPv111 = true;
             double dPV = 0.0;
             // Compared as a double, so "1.2" counts as 1.20 and passes, and "1.9" passes too.
-            if (Double.TryParse(sPV, out dPV) && dPV >= 1.11 && m_bTransceiverSupportsPV111)
+            if (Double.TryParse(sPV, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dPV) && dPV >= 1.11 && m_bTransceiverSupportsPV111)
                 m_bWarnPv111 = false;
             return m_bWarnPv111;
 
