@@ -343,8 +343,9 @@ namespace Ixmebex.DecodeData
                 else
                     retString += string.Format(",");
             }
-            // Unused must be non-null here. The decoding path always sets it to 11 bytes.
-            retString += ConvertToHex(Unused.ToList<byte>());
+            // A null Unused, which is the case for a record built with the default constructor,
+            // is treated as empty.
+            retString += ConvertToHex((Unused ?? new byte[0]).ToList<byte>());
 
             return retString;
         }
