@@ -70,9 +70,9 @@ namespace Ixmebex.MessageHandler
                 m_sParams = this.stripDiag(cMS.m_sParams);
                 m_sParams = this.stripRange(m_sParams);
 
-                // Read from the raw reply, so the stripped value from the two lines above is
-                // overwritten and not used.
-                m_sParams = CommonHandling.getParam(cMS.m_sParams, ',', "TS");
+                // The TS value is read from the stripped text. The two strip calls above also
+                // fire the diagnostic and range events.
+                m_sParams = CommonHandling.getParam(m_sParams, ',', "TS");
 
                 if (!string.IsNullOrEmpty(m_sParams))
                 {
