@@ -1089,10 +1089,10 @@ namespace MessageHandler
                             }
                             else if (double.TryParse(g.Value, out dTemp))
                             {
-                                // Same conversion as the baseline check, but with a fixed 320,000
-                                // subtracted instead of the target's TAT. A reply of 520,000 at
-                                // 1500 m/s gives 200000*1500/2000000 = 150.0 m.
-                                dRange = ((dTemp - 320000) * s_ns.dblSoundSpeed) / 2000000;
+                                // Same conversion as the baseline check: the target's TAT times 1000,
+                                // or a fixed 320,000 when it is not in the node store, is subtracted.
+                                // A reply of 520,000 at 1500 m/s with 320,000 gives 150.0 m.
+                                dRange = ((dTemp - (bn != null ? bn.TAT * 1000 : 320000)) * s_ns.dblSoundSpeed) / 2000000;
                                 sRange = string.Format("{0} m", dRange.ToString("F1"));
                             }
                             else
