@@ -42,9 +42,9 @@ namespace Ixmebex.CommandsDAS
 
         private void InitFPAG()
         {
-            // The Last group may contain commas, so everything after the first page can be
-            // captured as a single string.
-            ParamSet ps = new ParamSet(@"%FPAG,(?<First>[0-9]+),(?<Last>[0-9,]+)", "Find Page Response");
+            // The Last group is optional and may contain commas, so everything after the first
+            // page can be captured as a single string.
+            ParamSet ps = new ParamSet(@"%FPAG,(?<First>[0-9]+)(?:,(?<Last>[0-9,]+))?", "Find Page Response");
             ps.m_lsParams.Add(new ParseCfgParam("First"));
             ps.m_lsParams.Add(new ParseCfgParam("Last"));
             m_lsRegEx.Add(ps);
