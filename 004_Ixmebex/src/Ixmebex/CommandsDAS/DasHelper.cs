@@ -139,7 +139,10 @@ namespace Ixmebex.CommandsDAS
             dtResult = applySecondCount(dtResult);
             dtResult = applyMinuteCount(dtResult);
             dtResult = applyHourCount(dtResult);
-            dtResult = applyDayCount(dtResult);
+            if (!(dtResult.Date > dt.Date && DayCount == (int)dtResult.DayOfWeek + 1))
+            {
+                dtResult = applyDayCount(dtResult);
+            }
 
             return dtResult;
         }
