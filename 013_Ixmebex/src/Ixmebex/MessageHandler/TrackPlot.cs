@@ -34,7 +34,7 @@ namespace Ixmebex.MessageHandler
                 double dDepth = -1;
                 double dBar;
 
-                if (string.IsNullOrEmpty(m_sPressure) == false && double.TryParse(m_sPressure, out dBar) == true)
+                if (string.IsNullOrEmpty(m_sPressure) == false && double.TryParse(m_sPressure, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dBar) == true)
                 {
                     // Offset of 110 and scale of 10, for example 610 gives (610-110)/10 = 50.
                     dDepth = (dBar - 110) / 10.0;
