@@ -87,7 +87,7 @@ namespace Ixmebex.CommandsDAS
         {
             // The reply must end with a carriage return, so a reply cut off before it does not
             // match.
-            ParamSet ps = new ParamSet("%(?<Params>[0-9,.]+)\r",
+            ParamSet ps = new ParamSet("%(?<Params>[0-9,.eE+-]+)\r",
                            "Sensor Warmup Response");
             ps.m_lsParams.Add(new ParseCfgParam("Params"));
             m_lsRegEx.Add(ps);
