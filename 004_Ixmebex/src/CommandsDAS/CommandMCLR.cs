@@ -29,6 +29,9 @@ namespace CommandsDAS
             }
 
             s_Command.m_sAddress = sAddress;
+            s_Command.m_sAccepted = null;
+            s_Command.m_sErased = null;
+            s_Command.m_sPage0Init = null;
             return s_Command;
         }
 

@@ -273,6 +273,7 @@ namespace CommandsDAS
                         //process the data and return
                         ASCIIEncoding enc = new ASCIIEncoding();
                         m_sData = enc.GetString(m_lsBinaryData.ToArray());
+                        m_lsBinaryData.Clear();
                         ParseMsg(m_sData);
                     }
                     else
