@@ -488,7 +488,7 @@ namespace Ixmebex.MessageHandler
                     {
                         // CAP is given as total capacity and percent remaining, for example
                         // CAP20/80. Only a well-formed pair updates the battery status.
-                        string[] sParts = sBat.Substring(3).Split(new char[] { '/' });
+                        string[] sParts = sBat.Substring(3).TrimStart('=').Split(new char[] { '/' });
                         decimal dAh;
                         decimal dRemaining;
                         if ((sParts.Length == 2) && (decimal.TryParse(sParts[0], out dAh)) && (decimal.TryParse(sParts[1], out dRemaining)))
