@@ -102,6 +102,14 @@ namespace LoggerExpress.Tests
                 Assert.False(fs.FS.FL.HasFlag(EFunctionFlags.flTransceiver));
                 Assert.Equal("MF", fs.FS.TdcrBand);
                 Assert.Equal(15, fs.FS.PowerLevels.Length);
+
+                // A range from highest to lowest, and a list that the release descriptor follows.
+                rig.Unit.m_sTdr = "MF;STD;78-30";
+                Exchange(rig, fs, 3);
+                Assert.Equal(new[] { 17, 78, 30 }, new[] { fs.FS.PowerLevels.Length, fs.FS.PowerLevels.First(), fs.FS.PowerLevels.Last() });
+                rig.Unit.m_sTdr = "MF;STD;199;196;193;RRL;30;300";
+                Exchange(rig, fs, 3);
+                Assert.Equal(new[] { 199, 196, 193 }, fs.FS.PowerLevels);
             }
         }
 
@@ -349,6 +357,8 @@ namespace LoggerExpress.Tests
                     Tuple.Create<Func<GenericMsg>, string>(() => CommandSC.getCommand("1714", "1A2B3C", CommandSC.cmdVariants.vSTORE), "SC:U1A2B3C,STR;CS;MS"),
                     Tuple.Create<Func<GenericMsg>, string>(() => CommandSVPC.getCommand("1714", SvpcCommands.eSVPOFF, false), "DCMD:SVPC,STOP"),
                     Tuple.Create<Func<GenericMsg>, string>(() => CommandSVPC.getCommand("1714", SvpcCommands.GoInit, true), "DCMD:SVPC,START,INC"),
+                    // SetConfig: a node with no sensor enabled; the unit answers with no sensors.
+                    Tuple.Create<Func<GenericMsg>, string>(() => CommandSCNF.getCommand("1714", "0", true), "DCMD:SCNF0"),
                 };
                 foreach (Tuple<Func<GenericMsg>, string> t in atCases)
                 {

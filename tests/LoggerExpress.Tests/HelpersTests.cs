@@ -49,14 +49,21 @@ namespace LoggerExpress.Tests
         {
             string sPath = Path.Combine(Path.GetTempPath(), "safefile_" + Guid.NewGuid().ToString("N") + ".xml");
             SafeFile sf = new SafeFile(sPath, SafeFile.DataType.XML);
-            Assert.True(sf.Write(sb => { sb.Clear(); sb.Append("<Job Name=\"A\"/>"); return true; }, true));
+            Assert.True(sf.Write(sb => { sb.Clear(); sb.Append("<Job Name=\"Ø\"/>"); return true; }, true));
 
             string sRead = null;
             Assert.True(sf.Read(s => { sRead = s; return true; }));
-            Assert.Equal("<Job Name=\"A\"/>", sRead);
+            Assert.Equal("<Job Name=\"Ø\"/>", sRead);
             Assert.Contains("CRC=<", File.ReadAllText(sPath));
 
-            File.WriteAllText(sPath, File.ReadAllText(sPath).Replace("Name=\"A\"", "Name=\"B\""));
+            // A write cut off after the old file was set aside: the .OLD copy is put back.
+            File.Move(sPath, sPath + ".OLD");
+            File.WriteAllText(sPath + ".NEW", "<Job");
+            Assert.True(sf.DoRecovery(true));
+            Assert.True(sf.Read(s => { sRead = s; return true; }));
+            Assert.Equal("<Job Name=\"Ø\"/>", sRead);
+
+            File.WriteAllText(sPath, File.ReadAllText(sPath).Replace("Name=\"Ø\"", "Name=\"B\""));
             Assert.False(sf.Read(s => true));
             Assert.True(sf.Read(s => { sRead = s; return true; }, false));
             Assert.Equal("<Job Name=\"B\"/>", sRead);

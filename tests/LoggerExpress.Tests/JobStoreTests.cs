@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Ixmebex.CommsLib6G;
 using Ixmebex.DalneTo;
@@ -210,9 +212,18 @@ namespace LoggerExpress.Tests
                 RetrievePages rp = new RetrievePages();
                 Assert.True(RunToEnd(rp, () => rp.Run(bn, 1, 1)));
 
-                // The Export button, with nothing connected.
+                // The Export button, with nothing connected, on a PC that writes a decimal comma.
                 CommonHandling.SetConnection(null);
-                new ExportData().ProcessData(bn, sCsv, false);
+                CultureInfo ciOld = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    new ExportData().ProcessData(bn, sCsv, false);
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = ciOld;
+                }
 
                 string[] saTemps = DataLines(sCsv).Where(s => s.StartsWith("TMP,")).ToArray();
                 // A page number record, then 62 time + temperature records of 8 bytes.
@@ -261,10 +272,11 @@ namespace LoggerExpress.Tests
             IBaseNode bn = m_ns.NodeList()[0];
             string sData = m_ns.getDataPath();
             Directory.CreateDirectory(sData);
-            // The newest read saved three files within one second, named to the millisecond.
+            // The newest read saved three files within one second, named to the millisecond; a line
+            // runs on from one file into the next, and the last one ends without a newline.
             File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000105.dat"), "C,3\r\n");
-            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000480.dat"), "D,4\r\n");
-            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000912.dat"), "E,5\r\n");
+            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000480.dat"), "D,");
+            File.WriteAllText(Path.Combine(sData, "Data_2010_240316090000912.dat"), "4\r\nE,5");
             File.WriteAllText(Path.Combine(sData, "Data_2010_240315083000.dat"), "A,1\r\nB,2\n");
             // A logger page of the same unit is not modem data.
             File.WriteAllBytes(Path.Combine(sData, "Data_2010_1_240315083000.dat"), Page(DateTime.Now, 1));

@@ -331,6 +331,17 @@ namespace LoggerExpress.Tests
             Assert.True(Pump(() => Result(uc, "pbRetrieve") != ""));
             Assert.Equal("Failed", Result(uc, "pbRetrieve"));
             Assert.False(Directory.Exists(m_ns.getDataPath()) && Directory.GetFiles(m_ns.getDataPath()).Any());
+
+            // A first page that times out on its retry too ends the range as failed.
+            int nPages = UnitPages();
+            Click(uc, "btnBookmarks");
+            Assert.True(Pump(() => Page(uc, "nudLastPage") == nPages));
+            m_ns.nRetry = 1;
+            Unit.m_dicFaults["RPAG"] = "SILENT";
+            Click(uc, "btnRetrieve");
+            Assert.True(Pump(() => Result(uc, "pbRetrieve") != "", 20000));
+            Assert.Equal("Failed", Result(uc, "pbRetrieve"));
+            Assert.Equal(2, m_Rig.Received().Count(s => s == "DCMD:RPAG1," + nPages));
         }
 
         [Fact]

@@ -117,6 +117,12 @@ namespace LoggerExpress.Tests
             Assert.Equal(new[] { "GWT", "TIME", "GWT" }, m_Rig.Received().Select(s => s.Split(':')[0]).ToArray());
             Assert.InRange(Unit.m_tsClock.TotalSeconds, -5, 5);
             Assert.StartsWith("0 minutes, ", wc.offsetText);
+
+            // A wand clock ahead of UTC shows a negative offset.
+            Unit.m_tsClock = TimeSpan.FromHours(2);
+            wc.GetTime();
+            Assert.True(HubCommsTests.WaitFor(() => fRefreshes() == 3));
+            Assert.StartsWith("-01:59:5", wc.offsetText);
         }
     }
 }
