@@ -346,8 +346,8 @@ namespace LoggerExpress.Tests
         {
             using (UnitRig rig = new UnitRig())
             {
-                // ArmRelease (J37): OPEN_CHANNEL / CLOSED_CHANNEL / JIGGLE; SetConfig (J15): SC store;
-                // StopLogging (J19) and SetConfig (J15): SVPC stop and start.
+                // ArmRelease: OPEN_CHANNEL / CLOSED_CHANNEL / JIGGLE; SetConfig: SC store;
+                // StopLogging and SetConfig: SVPC stop and start.
                 // The commands are singletons: each is made just before it is sent.
                 Tuple<Func<GenericMsg>, string>[] atCases =
                 {

@@ -25,10 +25,10 @@ using static LoggerExpress.Tests.UnitRig;
 namespace LoggerExpress.Tests
 {
     /// <summary>
-    /// The dialogs of "The pages and dialogs": the Comms dialog (J7) as fmMain.tsmiComms_Click shows and
+    /// The dialogs: the Comms dialog as fmMain.tsmiComms_Click shows and
     /// applies it, the NSH hub controller behind its NSH tab (against the stand-in hub, started in-process
     /// on a free control port, which Controller.s_nControlSocket lets the program dial), and the advanced
-    /// node configuration (J16) as the Device tab opens it.
+    /// node configuration as the Device tab opens it.
     /// </summary>
     [Collection("Command link")]
     public class DialogsTests : IDisposable
@@ -209,7 +209,7 @@ namespace LoggerExpress.Tests
 
         #endregion
 
-        #region Comms dialog (J7)
+        #region Comms dialog
 
         [Fact]
         public void CommsDialog_IpTabGivesTheJobTheLinkTheProgramOpens()
@@ -363,7 +363,7 @@ namespace LoggerExpress.Tests
 
         #endregion
 
-        #region Advanced node configuration (J16)
+        #region Advanced node configuration
 
         /// <summary>
         /// The job's node on the cable to the stand-in unit, and the advanced dialog the Device tab's

@@ -18,7 +18,7 @@ using static LoggerExpress.Tests.UnitRig;
 namespace LoggerExpress.Tests
 {
     /// <summary>
-    /// The job store and the data (issue 6): jobs made from the NewJobWizard templates, saved and
+    /// The job store and the data: jobs made from the NewJobWizard templates, saved and
     /// loaded back, a node selected and cleared, retrieved pages exported to CSV, modem data
     /// exported, and the job wizard dialog, each as fmMain drives them. The store is the program's
     /// singleton, so these run in the command-link collection, not beside the other store users.
@@ -115,7 +115,7 @@ namespace LoggerExpress.Tests
             {
                 string sType = Template(sTemplate).JobType;
                 string sPath = CreateJob(sTemplate, sType + "Job");
-                // Another job open in between, as when the user opens this one later (J3).
+                // Another job open in between, as when the user opens this one later.
                 CreateJob(saTemplates.First(s => s != sTemplate), "Other");
 
                 m_ns.LoadXml(sPath);
@@ -149,7 +149,7 @@ namespace LoggerExpress.Tests
         public void SelectNode_ThenClearConfiguration_IsKeptInTheJobFile()
         {
             string sPath = CreateJob("Loggertpl.xml", "Select");
-            // J4: the list selects node 1; SelectTransponder saves the job.
+            // The list selects node 1; SelectTransponder saves the job.
             m_ns.setCurrentNode(1);
             IBaseNode bn = m_ns.findNodeFromId(m_ns.getCurrentNode());
             bn.setUID("X");
@@ -159,7 +159,7 @@ namespace LoggerExpress.Tests
             Assert.NotNull(m_ns.findNodeFromUID("X"));
             Assert.NotEqual("", m_ns.findNodeFromUID("X").getTest().getTime(eTimeType.eTimeTest));
 
-            // J5: fmMain.cmsNodeList_Click on the current node; the next save keeps it.
+            // fmMain.cmsNodeList_Click on the current node; the next save keeps it.
             Assert.True(m_ns.isCurrentNodeSelected());
             m_ns.findNodeFromId(m_ns.getCurrentNode()).setUID("");
             m_ns.SaveXml();

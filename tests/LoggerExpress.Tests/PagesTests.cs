@@ -114,7 +114,7 @@ namespace LoggerExpress.Tests
             return ((Bitmap)pb.Image).GetPixel(8, 8).ToArgb() == Color.Green.ToArgb() ? "OK" : "Failed";
         }
 
-        #region Check page (J23-J27)
+        #region Check page
 
         /// <summary>
         /// The Check page as fmMain's Check tab holds it, refreshed for the current node.
@@ -238,7 +238,7 @@ namespace LoggerExpress.Tests
 
         #endregion
 
-        #region Retrieve Data page (J28-J31)
+        #region Retrieve Data page
 
         /// <summary>
         /// The Retrieve Data page as fmMain joins it: diagnostics from the command link, refreshed
@@ -362,7 +362,7 @@ namespace LoggerExpress.Tests
 
         #endregion
 
-        #region Link page (J34-J38, J40)
+        #region Link page
 
         /// <summary>
         /// The Link page as fmMain joins it: the command link handed over, refreshed for the
