@@ -12,7 +12,7 @@ using static LoggerExpress.Tests.UnitRig;
 namespace LoggerExpress.Tests
 {
     /// <summary>
-    /// The message handlers (013) against the stand-in unit: a job from the program's own Logger
+    /// The message handlers against the stand-in unit: a job from the program's own Logger
     /// template, the rig's Comms6G as the handlers' shared connection, as fmMain joins them.
     /// They share the node store and the handlers' static link, so they run in the serial
     /// "Command link" collection.

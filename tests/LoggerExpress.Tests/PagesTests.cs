@@ -16,7 +16,7 @@ using static LoggerExpress.Tests.UnitRig;
 namespace LoggerExpress.Tests
 {
     /// <summary>
-    /// The pages the main window hosts (018): Check (ucCheckCfg), Retrieve Data (ucRetrieveData) and
+    /// The pages the main window hosts: Check (ucCheckCfg), Retrieve Data (ucRetrieveData) and
     /// Link (ucTcvr), each hosted in a shown form and joined as fmMain joins it, driven by their
     /// buttons against the stand-in unit on the cable.
     /// </summary>

@@ -12,7 +12,7 @@ using static LoggerExpress.Tests.UnitRig;
 namespace LoggerExpress.Tests
 {
     /// <summary>
-    /// The program (012): the Device tab pages, the manual command window, the timeout dialog and the
+    /// The program: the Device tab pages, the manual command window, the timeout dialog and the
     /// start-up window, each driven as fmMain joins it (fmMain itself cannot be created under Mono).
     /// </summary>
     [Collection("Command link")]
