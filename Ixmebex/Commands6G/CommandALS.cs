@@ -46,8 +46,7 @@ namespace Ixmebex.Commands6G
         {
             // Always built in the addressed form with a wakeup value, whether or not bDirect is
             // set.
-            string sCmd = String.Format("ALS:{0};W{1}", m_sAddress, GenericMsg.s_sWakeupValue);
-            return sCmd;
+            return String.Format("ALS:{0};W{1}", m_sAddress, GenericMsg.s_sWakeupValue);
         }
 
         protected override bool SetParams(ParamSet ps)

@@ -26,10 +26,10 @@ namespace Ixmebex.Commands6G
         protected override void InitCommandResponses()
         {
             InitNoReply("CKHW");
-            InitFVI();
+            InitCKHW();
         }
 
-        private void InitFVI()
+        private void InitCKHW()
         {
             // The colon after CKHW is optional, so both ">CKHW:x" and ">CKHWx" match.
             ParamSet ps = new ParamSet(@">CKHW:?(?<Params>.+)", "CKHW Response");

@@ -42,8 +42,7 @@ namespace Ixmebex.Commands6G
         protected override string PrepareCommand(bool bDirect)
         {
             // Always sent in the direct form, regardless of bDirect.
-            string sCmd = String.Format("DB:{0}", m_sParams);
-            return sCmd;
+            return String.Format("DB:{0}", m_sParams);
         }
         protected override bool SetParams(ParamSet ps)
         {

@@ -44,8 +44,7 @@ namespace Ixmebex.Commands6G
         protected override string PrepareCommand(bool bDirect)
         {
             // The address is not part of the request, even when bDirect is false.
-            string sCmd = String.Format("DIAG:{0}", m_sParams);
-            return sCmd;
+            return String.Format("DIAG:{0}", m_sParams);
         }
         protected override bool SetParams(ParamSet ps)
         {

@@ -229,12 +229,11 @@ namespace Ixmebex.Commands6G
         }
         protected void ProcessArray(string sParams)
         {
-            string sSrc = sParams;
             double dbl;
-            string [] myresults;
+            string [] saFields;
 
             // Samples are separated by semicolons; the count must equal the point size exactly.
-            myresults = sSrc.Split(';');
+            saFields = sParams.Split(';');
 
             List<double> oData = null;  
             switch (m_ePoints) 
@@ -253,13 +252,13 @@ namespace Ixmebex.Commands6G
 	        }
             // Capacity is the requested size, e.g. 256 for Medium; on a mismatch m_dblPoints
             // becomes an empty array.
-            if (myresults.Length != oData.Capacity)
+            if (saFields.Length != oData.Capacity)
             {
-                CommsLib.Report(DbgLevel.dbgNormal, m_sName, string.Format("Number of returned fields doesn't match expected {0}", myresults.Length));
+                CommsLib.Report(DbgLevel.dbgNormal, m_sName, string.Format("Number of returned fields doesn't match expected {0}", saFields.Length));
             }
             else
             {
-                foreach (string result in myresults)
+                foreach (string result in saFields)
                 {
                     if (double.TryParse(result, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out dbl))
                     {

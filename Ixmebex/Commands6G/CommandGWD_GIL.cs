@@ -185,8 +185,7 @@ namespace Ixmebex.Commands6G
 			try
 			{
 				ushort ushVal = ushort.Parse(sFlag, System.Globalization.NumberStyles.HexNumber);
-				EInstrumentSyncFlags efTmp = (EInstrumentSyncFlags)ushVal;
-				iRetVal = efTmp;
+				iRetVal = (EInstrumentSyncFlags)ushVal;
 			}
 			catch (Exception ex)
 			{
@@ -204,8 +203,7 @@ namespace Ixmebex.Commands6G
 			try
 			{
 				ushort ushVal = ushort.Parse(sFlag, System.Globalization.NumberStyles.HexNumber);
-				EPCSyncFlags efTmp = (EPCSyncFlags)ushVal;
-				iRetVal = efTmp;
+				iRetVal = (EPCSyncFlags)ushVal;
 			}
 			catch (Exception ex)
 			{

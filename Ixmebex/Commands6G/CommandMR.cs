@@ -68,11 +68,7 @@ namespace Ixmebex.Commands6G
 
 		protected override string PrepareCommand(bool bDirect)
 		{
-			string sCmd = "";
-
-			sCmd = string.Format("MR:{0};W{1}", m_sAddress, s_sWakeupValue);
-
-			return sCmd;
+			return string.Format("MR:{0};W{1}", m_sAddress, s_sWakeupValue);
 		}
 		/// <summary>This method is called to receive Response message</summary>
 		/// <param name="ps">Class instance with the message parameters</param>

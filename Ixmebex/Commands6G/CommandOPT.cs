@@ -59,11 +59,11 @@ namespace Ixmebex.Commands6G
 		protected override void InitCommandResponses()
 		{
 			base.InitNoReply("OPT");
-			InitSC();
+			InitOPT();
 		}
 		#region Parameter Sets
 		/// <summary>Response to OPT command</summary>
-		private void InitSC()
+		private void InitOPT()
 		{
 			// The pattern needs a trailing carriage return, so a reply without \r does not match.
 			ParamSet ps = new ParamSet(@">OPT:(?<Address>[0-9]+),U(?<Uid>[0-9A-F]+),(?<Params>.+)\r", @"Advanced Options Response");

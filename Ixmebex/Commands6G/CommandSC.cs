@@ -129,9 +129,8 @@ namespace Ixmebex.Commands6G
                 case cmdVariants.eAddress:
                     // E.g. old 5, new 7, uid 1A, remote: "SC:5;W<wakeup>,U1A,AD7,<params>". The
                     // trailing comma is still sent when Params is empty.
-                    string sReNew = String.Format(
+                    sCommand = String.Format(
                          "{0}U{1},AD{2},{3}", sCommand, m_sUID, m_sAddress, m_sParams);
-                    sCommand = sReNew;
                     break;
 
                 default:

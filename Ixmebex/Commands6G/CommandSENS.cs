@@ -59,20 +59,20 @@ namespace Ixmebex.Commands6G
         protected override string PrepareCommand(bool bDirect)
         {
             string sCommand = "SENS:";
-            string sSync = "";
+            string sComma = "";
             if (bDirect == false)
             {
                 //SENS:<Info>;W<Wakeup>,<params>              where info is the rci
                 sCommand += String.Format("{0};W{1}", m_sAddress, s_sWakeupValue);
                 // The comma is needed only after the wakeup; in direct mode the params follow
                 // "SENS:" straight away.
-                sSync = ",";
+                sComma = ",";
             }
 
 
             if (m_bSet)
             {
-                sCommand = sCommand + sSync + m_sParams;
+                sCommand = sCommand + sComma + m_sParams;
             }
             m_sParams = "";
             return sCommand;

@@ -30,8 +30,7 @@ namespace Ixmebex.Commands6G
         {
             
 
-            string sCommand = "SID";
-            return sCommand;
+            return "SID";
         }
         protected override bool SetParams(ParamSet ps)
         {

@@ -68,8 +68,8 @@ namespace Ixmebex.Commands6G
         }
         protected override bool SetParams(ParamSet ps)
         {
-            bool bRet = HandleNoDataOrReply(ps);
-            if (!bRet)
+            bool bNACK = HandleNoDataOrReply(ps);
+            if (!bNACK)
             {
                 foreach (ParseCfgParam pi in ps.m_lsParams)
                 {

@@ -210,8 +210,7 @@ namespace Ixmebex.Commands6G
                                 continue;
                             // A leading separator produces an empty first entry in the list. For
                             // example, ">A>B" gives "", "A" and "B".
-                            string[] sCmds = pr.sValue.Trim('\r').Split(chStart);
-                            m_lsCmds.AddRange(sCmds);
+                            m_lsCmds.AddRange(pr.sValue.Trim('\r').Split(chStart));
                             break;
 
                         case "State":

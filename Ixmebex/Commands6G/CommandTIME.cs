@@ -68,14 +68,12 @@ namespace Ixmebex.Commands6G
         {
             // A relayed command has the form "TIME:addr;Wwake[,TDtime]". A direct command has the
             // form "TIME:[TDtime]" and needs no comma.
-            string sCommand = string.Format(
+            return string.Format(
                 @"TIME:{0}{1}{2}{3}"
                 , bDirect ? "" : string.Format("{0};W{1}", m_sAddress, s_sWakeupValue),
                 !bDirect && m_bSet ? "," : "",
                 m_bSet ? "TD" : "",
                 m_bSet ? m_sTime : "");
-
-            return sCommand;
         }
 
         /// <summary>

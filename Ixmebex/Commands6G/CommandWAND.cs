@@ -164,7 +164,7 @@ namespace Ixmebex.Commands6G
             bool bRes = HandleNoDataOrReply(ps);
             if (!bRes)
             {
-                ushort sVal;
+                ushort nVal;
                 foreach (ParseCfgParam pr in ps.m_lsParams)
                 {
                     switch (pr.m_sName)
@@ -198,9 +198,9 @@ namespace Ixmebex.Commands6G
                             break;
                         case "Csch":
                             {
-                                if (ushort.TryParse(pr.sValue, out sVal))
+                                if (ushort.TryParse(pr.sValue, out nVal))
                                 {
-                                    switch (sVal)
+                                    switch (nVal)
                                     {
                                         // Reply codes map onto enum names here rather than being
                                         // cast, so any unlisted code falls back to the default
@@ -215,9 +215,9 @@ namespace Ixmebex.Commands6G
                             }
                         case "Sl":
                             {
-                                if (UInt16.TryParse(pr.sValue, out sVal))
+                                if (UInt16.TryParse(pr.sValue, out nVal))
                                 {
-                                    switch (sVal)
+                                    switch (nVal)
                                     {
                                         case 0x01: m_SleepTime = SleepTime.e2Minutes; break;
                                         case 0x02: m_SleepTime = SleepTime.e5Minutes; break;
@@ -230,9 +230,9 @@ namespace Ixmebex.Commands6G
                             }
                         case "So":
                         {
-                            if (ushort.TryParse(pr.sValue, out sVal))
+                            if (ushort.TryParse(pr.sValue, out nVal))
                             {
-                                switch (sVal)
+                                switch (nVal)
                                 {
                                     case 0x01: m_ScreenOrientation = ScreenOrientation.e180Rotate; break;
                                     case 0x02: m_ScreenOrientation = ScreenOrientation.e90Rotate; break;
@@ -251,9 +251,9 @@ namespace Ixmebex.Commands6G
 
                         case "Ot":
                             {
-                                if (UInt16.TryParse(pr.sValue, out sVal))
+                                if (UInt16.TryParse(pr.sValue, out nVal))
                                 {
-                                    switch (sVal)
+                                    switch (nVal)
                                     {
                                         case 0x01: m_StayOn = StayOn.e30Minutes; break;
                                         case 0x02: m_StayOn = StayOn.e1Hour; break;
@@ -272,9 +272,9 @@ namespace Ixmebex.Commands6G
 
                         case "Bl":
                             {
-                                if (UInt16.TryParse(pr.sValue, out sVal))
+                                if (UInt16.TryParse(pr.sValue, out nVal))
                                 {
-                                    switch (sVal)
+                                    switch (nVal)
                                     {
                                         case 0x01: m_BacklightIntensity = BacklightIntensity.e50Percent; break;
                                         case 0x02: m_BacklightIntensity = BacklightIntensity.e75Percent; break;

@@ -147,8 +147,7 @@ namespace Ixmebex.Commands6G
 		/// <returns></returns>
 		protected bool ProcessTdr(string sP)
 		{
-			string sThis = sP;
-			string[] saTemp = sThis.Split(';');
+			string[] saTemp = sP.Split(';');
 			bool bThis = saTemp.Length > 2;
 
 			if (bThis)
@@ -205,8 +204,7 @@ namespace Ixmebex.Commands6G
 		protected bool ProcessParams(string sP)
 		{
 			m_lsSensors.Clear();
-			string sThis = sP;
-			string[] saTemp = sThis.Split(',');
+			string[] saTemp = sP.Split(',');
 			foreach (string sTemp in saTemp)
 			{
 				if (sTemp.StartsWith("RL;"))

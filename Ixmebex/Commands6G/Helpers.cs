@@ -27,8 +27,7 @@ namespace Ixmebex.Commands6G
 		// For the selectedIndexChanged of a Transceiver comboBox.
 		public static eTransceiver CvtIndexToTransceiver(int n)
 		{
-			eTransceiver tcvr = (eTransceiver)n;
-			return tcvr;
+			return (eTransceiver)n;
 		}
 
 		public static string TransceiverToString(eTransceiver tcvr)

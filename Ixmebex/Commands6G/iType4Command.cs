@@ -166,14 +166,14 @@ namespace Ixmebex.Commands6G
         protected void DecodeParam(string s, Regex rg, IType4Parameter param)
         {
             int nVal;
-            Match matche = null;
+            Match match = null;
          
             if (rg.IsMatch(s))
             {
-                matche = rg.Match(s);
+                match = rg.Match(s);
                 // Group 0 is the whole match, so the pattern must match only the digits for the
                 // parse to succeed.
-                if (Int32.TryParse(matche.Groups[0].Value, out nVal))
+                if (Int32.TryParse(match.Groups[0].Value, out nVal))
                     param.ParameterValue = nVal;
             }
         }
@@ -181,10 +181,10 @@ namespace Ixmebex.Commands6G
         protected bool ProcessRange(string sParams)
         {
             bool bRes = true;
-            string[] sPargs = sParams.Split(';');
+            string[] saParts = sParams.Split(';');
             // The first character is skipped before parsing. For example, "R150" gives 150. Only
             // the text before the first ';' is parsed as the range.
-            string sVal = sPargs[0].Substring(1);
+            string sVal = saParts[0].Substring(1);
 
             int nTemp;
             if (Int32.TryParse(sVal, out nTemp))
@@ -193,13 +193,13 @@ namespace Ixmebex.Commands6G
             }
 
             m_lsDiagnostics.Clear();
-            if (sPargs.Length > 1)
+            if (saParts.Length > 1)
             {
                 // Everything after the first ';' becomes a diagnostic entry. For example, "R1;a;b"
                 // gives "a" and "b".
-                for (int i = 1; i < sPargs.Length; i++)
+                for (int i = 1; i < saParts.Length; i++)
                 {
-                    m_lsDiagnostics.Add(sPargs[i]);
+                    m_lsDiagnostics.Add(saParts[i]);
                 }
             }
 

@@ -65,7 +65,7 @@ namespace Ixmebex.Commands6G
             // built together in this block.
             if (s_saHptRxGain == null)
             {
-                String S = "400";
+                String sRxw = "400";
 
                 // Gain steps 0 to 70 inclusive, 71 entries in all.
                 s_saHptRxGain = new string[71];
@@ -74,11 +74,11 @@ namespace Ixmebex.Commands6G
                     s_saHptRxGain[i] = i.ToString();
                 }
 
-                // Adds 800, 1200 and so on up to 25200 after the starting 400, so splitting S
+                // Adds 800, 1200 and so on up to 25200 after the starting 400, so splitting sRxw
                 // gives 63 window values.
                 for (int i = 800; i <= 25200; i += 400)
                 {
-                    S += string.Format(",{0}", i);
+                    sRxw += string.Format(",{0}", i);
                 }
 
                 s_saC6RxGain = new string[] { "0", "6", "14", "20", "26", "34", "40" };
@@ -93,7 +93,7 @@ namespace Ixmebex.Commands6G
                 s_saPortCfg = new string[] { "Command", "Modem" };
                 s_saBaud = new string[] { "2400", "4800", "9600", "14400", "19200", "28800", "38400", "57600", "115200" };
                 // Gives "400", "800", ... "25200"; each value is held as text, not as a number.
-                s_saRxw = S.Split(',');
+                s_saRxw = sRxw.Split(',');
                 s_saModemPackets = new string[] { "0", "1", "2", "3", "4", "5", "6", "7" };
                 s_saPorts = new string[] { "0", "1", "2", "3", "4", "5", "6", "7" };
                 s_saMasterRetries = new string[] { "0", "1", "2", "3", "4", "5", "6", "7" };

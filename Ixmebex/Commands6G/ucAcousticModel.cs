@@ -191,10 +191,10 @@ namespace Ixmebex.Commands6G
                 {
                     if (null == GenericMsg.isBusy())
                     {
-                        CommandMS cs = CommandMS.getCommand(sAddress, sParams, true);
-                        cs.Subscribe(this);
-                        cs.clearSpecificHandler();
-                        bSendMS = m_Command.sendCmd(cs, nTimeout);
+                        CommandMS ms = CommandMS.getCommand(sAddress, sParams, true);
+                        ms.Subscribe(this);
+                        ms.clearSpecificHandler();
+                        bSendMS = m_Command.sendCmd(ms, nTimeout);
                     }
                 }
             }
@@ -458,26 +458,26 @@ namespace Ixmebex.Commands6G
         bool ucAcousticOperations.SetCfg(bool bSend, out string CS, out string MS, out string Port)
         {
             bool bSetCfg = (null != m_Command);
-            bool bSendCS = false;
+            bool bSent = false;
             if (bSetCfg)
             {
                 if (CompareCS() || !bSend)
                 {
-                    bSendCS = setCS(bSend, out sCS);
+                    bSent = setCS(bSend, out sCS);
                 }
             }
             if (bSetCfg)
             {
                 if (CompareMS() || !bSend)
                 {
-                    if (bSendCS)
+                    if (bSent)
                     {
                         // MS is sent from ProcessCS once the CS reply arrives.
                         m_bSendMS = true;
                     }
                     else
                     {
-                        bSendCS = setMS(bSend, out sMS);
+                        bSent = setMS(bSend, out sMS);
                     }
                 }
             }
@@ -485,7 +485,7 @@ namespace Ixmebex.Commands6G
             {
                 if (ComparePort() || !bSend)
                 {
-                    if (bSendCS)
+                    if (bSent)
                     {
                         // PORT is sent from ProcessMS when an MS reply is still to come, and
                         // otherwise from ProcessCS once the CS reply arrives.
@@ -493,7 +493,7 @@ namespace Ixmebex.Commands6G
                     }
                     else
                     {
-                        bSendCS = setPort(bSend, out sPort);
+                        bSent = setPort(bSend, out sPort);
                     }
                 }
             }
@@ -675,8 +675,7 @@ namespace Ixmebex.Commands6G
         {
             get
             {
-                bool diff = (CompareCS() || CompareMS() || ComparePort());
-                return diff;
+                return (CompareCS() || CompareMS() || ComparePort());
             }
         }
 

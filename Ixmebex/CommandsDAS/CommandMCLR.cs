@@ -95,8 +95,7 @@ namespace Ixmebex.CommandsDAS
         }
         public bool CheckResponse()
         {
-            bool bRet = (m_sAccepted == "1" && m_sErased == "1" && m_sPage0Init == "1");
-            return bRet;
+            return (m_sAccepted == "1" && m_sErased == "1" && m_sPage0Init == "1");
         }
     }
 }

@@ -93,16 +93,16 @@ namespace Ixmebex.CommandsDAS
 			}
 			// Bytes that arrive after the last page is complete are counted but not stored.
 			if (m_bRecording && !bStartFrame && m_nCurrentPage < m_dMultiPage) {
-				var bRD = m_bMultiBuffer [m_nCurrentPage];
+				var rdCurrent = m_bMultiBuffer [m_nCurrentPage];
 				// A full page takes the next byte as its checksum, so each page consumes its data
 				// bytes plus one.
-				if (bRD.isFull ()) {
-					bRD.setChecksum (b);
+				if (rdCurrent.isFull ()) {
+					rdCurrent.setChecksum (b);
 					Report (DbgLevel.MINOR, string.Format("ReceiveBinary: Current Page processed {0}", m_nCurrentPage));
 					// completed a page!
 					++m_nCurrentPage;
 				} else {
-					bRD.addByte (b);
+					rdCurrent.addByte (b);
 				}
 
 				// carry on until all bytes received

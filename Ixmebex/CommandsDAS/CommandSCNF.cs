@@ -53,10 +53,10 @@ namespace Ixmebex.CommandsDAS
 		{
 			s_lsSlogs.Clear();
 		}
-		static public SNFGResp AddSensor(string sId)
+		static public SNFGResp AddSensor(string sSensorInfo)
 		{
 			SNFGResp rtn = null;
-			var aSensors = sId.Split(',');
+			var aSensors = sSensorInfo.Split(',');
 			// Reads the flat list in groups of four fields: id, first log, log count, samples. The
 			// "- 3" bound stops a trailing partial group from reading past the end. Empty fields
 			// are skipped one at a time; in ",2,1,3,4" the leading empty field is skipped and the

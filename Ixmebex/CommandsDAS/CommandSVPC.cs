@@ -296,7 +296,6 @@ namespace Ixmebex.CommandsDAS
                 if (sVal2.Length < 5)
                 {
                     bRet = true;
-                    int n = 0;
                     for (int i=0; i < sVal2.Length; i++)
                     {
                         nInd = c_sHex.IndexOf(sVal2[i]);
@@ -304,8 +303,7 @@ namespace Ixmebex.CommandsDAS
                         // nVal holds only the valid digits, so check the return value.
                         if (nInd>-1)
                         {
-                            n= nRet * 16;
-                            nRet = n + nInd;
+                            nRet = nRet * 16 + nInd;
                         }
                         else
                         {

@@ -21,9 +21,7 @@ namespace Ixmebex.CommandsDAS
             // 5 June 2024 10:20:30 gives "05062404102030".
             string sFormat = string.Format("ddMMyy{0:D2}HHmmss", nDow);
 
-            string sTime = dt.ToString(sFormat);
-
-            return sTime;
+            return dt.ToString(sFormat);
         }
 
         /// <summary>
@@ -72,9 +70,7 @@ namespace Ixmebex.CommandsDAS
             string MinuteWhen = nDays==0 && nHrs==0 && nMins==0 ? "-1" : nMins.ToString("D2");
             string SecondWhen = nDays==0 && nHrs==0 && nMins==0 && nSecs==0 ? "-1" : nSecs.ToString("D2");
 
-            string sTime = string.Format("-1-1-1{0}{1}{2}{3}",DayWhen,HourWhen,MinuteWhen,SecondWhen);
-
-            return sTime;
+            return string.Format("-1-1-1{0}{1}{2}{3}",DayWhen,HourWhen,MinuteWhen,SecondWhen);
         }
     }
 
@@ -162,7 +158,7 @@ namespace Ixmebex.CommandsDAS
                     nDayCount += 7;
                 }
 
-                dtResult = dtResult.AddDays((double)nDayCount);
+                dtResult = dtResult.AddDays(nDayCount);
             }
 
             return dtResult;

@@ -238,8 +238,7 @@ namespace Ixmebex.CommandsDAS
         }
         public override string TranslateData()
         {
-            string sRet = m_sData;
-            return sRet;
+            return m_sData;
         }
         public override bool ReceiveBinary(byte b)
         {
