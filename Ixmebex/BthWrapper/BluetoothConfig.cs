@@ -136,8 +136,7 @@ namespace Ixmebex.BthWrapper
 
         public override IConnection CreateConnection()
         {
-            IConnection conn = new BluetoothConnection(this);
-            return conn;
+            return new BluetoothConnection(this);
         }
 
         /// <summary>

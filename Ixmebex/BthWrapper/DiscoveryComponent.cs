@@ -36,7 +36,7 @@ namespace Ixmebex.BthWrapper
         private string sLastError = "";
         public string LastError
         {
-            get { string sRet = sLastError; return sRet; }
+            get { return sLastError; }
         }
 
         /// <summary>

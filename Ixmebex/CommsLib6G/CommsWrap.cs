@@ -251,9 +251,7 @@ namespace Ixmebex.CommsLib6G
         /// <returns>Interface of Py Config</returns>
         protected IConnection CreateConnection(IPortConfig pc)
         {
-            IConnection icRet = pc.CreateConnection();
-            
-            return icRet;
+            return pc.CreateConnection();
         }
 
         /// <summary>

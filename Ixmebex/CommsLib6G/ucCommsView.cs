@@ -116,8 +116,7 @@ namespace Ixmebex.CommsLib6G {
             // fixed 23 pixels. This only happens while it is not expanded, so an expanded width
             // survives resizing.
             if (m_bExpandDesc == false) {
-                int width = lv.Width - colTime.Width - 23;
-                colDescription.Width = width;
+                colDescription.Width = lv.Width - colTime.Width - 23;
             }
 
         }
@@ -132,8 +131,7 @@ namespace Ixmebex.CommsLib6G {
             if (m_bExpandDesc) {
                 // Collapsing restores the same fitted width that the layout handler uses.
                 m_bExpandDesc = false;
-                int width = lv.Width - colTime.Width - 23;
-                colDescription.Width = width;
+                colDescription.Width = lv.Width - colTime.Width - 23;
                 return;
             }
             // Expand

@@ -114,8 +114,8 @@ namespace Ixmebex.CommsLib6G
         {            
             if( FormHelper.InvokeRequired(this))
             {
-                IMonitor x = this as IMonitor;
-                FormHelper.BeginInvoke(this, new Action<ConnectionStatus>(x.ConnectionHandler), conn );
+                IMonitor monitor = this;
+                FormHelper.BeginInvoke(this, new Action<ConnectionStatus>(monitor.ConnectionHandler), conn );
                 return;
             }
             tssStatus.Text = conn.ToString();

@@ -18,7 +18,7 @@ namespace Ixmebex.Communication
         /// Running total of received bytes handed to reception subscribers. It is never reset and
         /// is only printed in port error messages.
         /// </summary>
-        private ulong __NumberOfBytesWritten = 0;
+        private ulong m_nTotalBytesReceived = 0;
 
         #region Events
         public event DataReceivedEvent m_ReceiveDataEvent;
@@ -145,7 +145,7 @@ namespace Ixmebex.Communication
 
         void Serialport_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
         {
-            System.Console.WriteLine(String.Format("Port {0} - {1} Error Found @ {2}", this.PortName, e.EventType.ToString(), __NumberOfBytesWritten));
+            System.Console.WriteLine(String.Format("Port {0} - {1} Error Found @ {2}", this.PortName, e.EventType.ToString(), m_nTotalBytesReceived));
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace Ixmebex.Communication
                             // BeginRead. Each handler gets its own array.
                             Array.Copy(m_ReceiveBuffer, data, nReadBytes);
 
-                            __NumberOfBytesWritten += (ulong)data.Length;
+                            m_nTotalBytesReceived += (ulong)data.Length;
 
                             // Handlers run on the completion thread, and the next read is issued
                             // only after they return, so a slow handler delays reception.

@@ -200,15 +200,15 @@ namespace Ixmebex.HubComms
             {
                 // The indexer throws if the port has no entry in s_dicPorts, for example after
                 // finalisation removed it.
-                BthSerial bp = s_dicPorts[sp];
-                if (bp != null)
+                BthSerial bthSer = s_dicPorts[sp];
+                if (bthSer != null)
                 {
                     int nLen = sp.BytesToRead;
                     byte[] bRead = new byte[nLen];
                     sp.Read(bRead, 0, nLen);
-                    bp.m_totalReceivedBytes += nLen;
+                    bthSer.m_totalReceivedBytes += nLen;
 
-                    bp.DataReceived(ref bRead);
+                    bthSer.DataReceived(ref bRead);
                 }
             }
         }

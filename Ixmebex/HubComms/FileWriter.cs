@@ -445,8 +445,7 @@ namespace Ixmebex.HubComms
         public void WriteLn(String sMsg)
         {
             ASCIIEncoding enc = new ASCIIEncoding();
-            Byte[] bMsg = enc.GetBytes(sMsg+"\r\n");
-            Write(bMsg);
+            Write(enc.GetBytes(sMsg + "\r\n"));
         }
     };
 

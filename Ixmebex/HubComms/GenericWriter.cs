@@ -139,8 +139,7 @@ namespace Ixmebex.HubComms
             else
             {
                 TextWriter tw = new StreamWriter(fs);
-                TextWriter sync = TextWriter.Synchronized(tw);
-                m_tw = sync;
+                m_tw = TextWriter.Synchronized(tw);
                 bReturn = (m_tw!=null);
             }
             m_nLength = 0;
@@ -227,9 +226,8 @@ namespace Ixmebex.HubComms
         {
             string strHex = "";
             string hex = "0123456789ABCDEF";
-            byte b, hi;
+            byte lo, hi;
             string ascii = " ";
-            ASCIIEncoding asen=new ASCIIEncoding();
             int nIndex;
             string sAscii = "";
             char c = '.';
@@ -238,9 +236,9 @@ namespace Ixmebex.HubComms
                 nIndex = nOffset + j;
                 if (Data.Length > nIndex)
                 {
-                    b = (byte)(Data[nIndex] & 0x0F);
+                    lo = (byte)(Data[nIndex] & 0x0F);
                     hi = (byte)(Data[nIndex] >> 4);
-                    strHex += String.Format("{0}{1}", hex[hi], hex[b]);
+                    strHex += String.Format("{0}{1}", hex[hi], hex[lo]);
                     c = (Char)(Data[nIndex]);
                     if (Char.IsLetterOrDigit(c))
                         sAscii = String.Format("{0}", c);
@@ -267,12 +265,10 @@ namespace Ixmebex.HubComms
         /// </summary>
         public static string[] ConvertToHex(Byte[] Data, int nLen)
         {
-            string strHex;
             List<string> lstrHex = new List<string>();
             for (int i = 0; i < Data.Length; i += nLen)
             {
-                strHex = GetLineHex(Data, i);
-                lstrHex.Add(strHex);
+                lstrHex.Add(GetLineHex(Data, i));
             }
             return lstrHex.ToArray();
         }

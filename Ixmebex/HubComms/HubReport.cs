@@ -143,8 +143,7 @@ namespace Ixmebex.HubComms
             
             bConvert.AddRange(HelperFunctions.ConvertToBytes((short)m_dicTags.Count));
 
-            Dictionary<ushort, TelegramUid>.KeyCollection kcTmp = m_dicTags.Keys;
-            foreach (ushort usKey in kcTmp)
+            foreach (ushort usKey in m_dicTags.Keys)
             {
                 bConvert.AddRange(HelperFunctions.ConvertToBytes((short)usKey));
             }            
@@ -161,11 +160,11 @@ namespace Ixmebex.HubComms
             m_nConnectionStatus = bData[nIndex++];
             m_rx = HelperFunctions.GetUInt16(bData[nIndex++],bData[nIndex++]);
             m_tx = HelperFunctions.GetUInt16(bData[nIndex++],bData[nIndex++]);
-            byte bData0 = (byte)bData[nIndex++];
-            int nLogs = (bData0 == 3) ? 2 : ((bData0 == 1 || bData0 == 2) ? 1 : 0);
+            byte bLogFlags = bData[nIndex++];
+            int nLogs = (bLogFlags == 3) ? 2 : ((bLogFlags == 1 || bLogFlags == 2) ? 1 : 0);
             if (nIndex > bData.Length - (8 * nLogs) - 2)
                 return bData.Length;
-            switch (bData0)
+            switch (bLogFlags)
             {
                 case 1:
                     m_nInLog = BitConverter.ToUInt64(bData, nIndex);
@@ -239,15 +238,13 @@ namespace Ixmebex.HubComms
 
         public override bool Equals(object obj)
         {
-            HubReportTagItem tmp = obj as HubReportTagItem;
-            bool bRtn = (tmp != null && tmp.m_PortId == m_PortId && tmp.m_Tag.Equals(m_Tag));
-            return bRtn;
+            HubReportTagItem other = obj as HubReportTagItem;
+            return other != null && other.m_PortId == m_PortId && other.m_Tag.Equals(m_Tag);
         }
 
         public override int GetHashCode()
         {
-            int tag = (m_PortId << 16) + m_Tag.m_TgType;
-            return tag;
+            return (m_PortId << 16) + m_Tag.m_TgType;
         }
     }
     
@@ -402,8 +399,7 @@ namespace Ixmebex.HubComms
                     if (m_lsPorts[iStep].m_Id == pReport.m_Id)
                     {
                         bNew = false;
-                        HubPortReport pOld = m_lsPorts[iStep];
-                        pOld.Update(pReport);
+                        m_lsPorts[iStep].Update(pReport);
                         FireStat();
                     }
                     iStep--;

@@ -127,24 +127,24 @@ namespace Ixmebex.HubComms
 
             List<byte> lOut = new List<byte>((tg.Packet.Count()) + 12);
             
-            List<byte> lTmp = new List<byte>((tg.Packet.Count()) + 12);
+            List<byte> lUnstuffed = new List<byte>((tg.Packet.Count()) + 12);
 
             lOut.Add((byte)TF_DLE);
             lOut.Add((byte)TF_STX);
             
             //Add the Tag and scan back and add 0x10 twice to the o/p string incase the payload contains 0x10
-            lTmp.AddRange(tg.m_MsgTag.GetBytes());
+            lUnstuffed.AddRange(tg.m_MsgTag.GetBytes());
 
             if (tg.m_MsgTag.hasTimestamp())
             {
-                lTmp.AddRange(m_EmptyTimestamp);
+                lUnstuffed.AddRange(m_EmptyTimestamp);
             }
 
-            lTmp.AddRange(tg.Packet);
+            lUnstuffed.AddRange(tg.Packet);
 
-            lTmp.Add(Ixmebex.HubHelper.HelperFunctions.CalculateChecksum(lTmp));
+            lUnstuffed.Add(Ixmebex.HubHelper.HelperFunctions.CalculateChecksum(lUnstuffed));
 
-            foreach (byte b in lTmp)
+            foreach (byte b in lUnstuffed)
             {
                 if (b == TF_DLE)
                     lOut.Add((byte)TF_DLE);

@@ -139,11 +139,11 @@ namespace Ixmebex.HubConfig
             // With no children the list stays empty, and no default terminator is added on this
             // path.
             IXmlLoad[] axl = xl.GetArray("Terminator");
-            Byte bD = 0x0A;
+            Byte bTerminator = 0x0A;
 
             foreach (IXmlLoad xlc in axl) {
-                bD = xlc.Load("Terminator", (Byte)0x0A);
-                m_lsTerminators.Add(bD);
+                bTerminator = xlc.Load("Terminator", (Byte)0x0A);
+                m_lsTerminators.Add(bTerminator);
             }
 
             // Only this flag is read back from XML. makeRoot never saves it, so after a save and
@@ -184,28 +184,28 @@ namespace Ixmebex.HubConfig
         /// without a range check. A name not found in s_FormatFlags gives None. In a comma list,
         /// each part is parsed through this same method.
         /// </summary>
-        public FormatFlags ConvertLogFlags(String sFlag) {
+        public FormatFlags ConvertFormatFlags(String sFlag) {
 
-            FormatFlags lf = FormatFlags.None;
+            FormatFlags ff = FormatFlags.None;
             String[] asFlag = sFlag.Split(',');
 
             if (asFlag.Count() > 1) {
                 foreach (String s in asFlag) {
-                    lf |= ConvertLogFlags(s);
+                    ff |= ConvertFormatFlags(s);
                 }
             } else {
                 int nFlag;
 
                 if (Int32.TryParse(sFlag, out nFlag))
-                    lf = (FormatFlags)nFlag;
+                    ff = (FormatFlags)nFlag;
                 else {
                     foreach (FormatFlags flag in s_FormatFlags) {
                         if (flag.ToString() == sFlag.Trim())
-                            lf = flag;
+                            ff = flag;
                     }
                 }
             }
-            return lf;
+            return ff;
         }
 
         #region IBaseFormat

@@ -49,17 +49,17 @@ namespace Ixmebex.HubConfig
             InitConfigurations();
 
             PortConfig pcfg = null;
-            IXmlLoad xlc2;
+            IXmlLoad xlc;
 
             foreach(string s in s_dicPortConfigLoaders.Keys) {
-                if (xl.TryGetChild(s,out xlc2)) {
+                if (xl.TryGetChild(s,out xlc)) {
 
                     Func<IXmlLoad,PortConfig> func = s_dicPortConfigLoaders[s];
 
                     if (func == null)
                         break;
 
-                    pcfg = func.Invoke(xlc2);
+                    pcfg = func.Invoke(xlc);
 
                     break;
                 }
@@ -640,12 +640,12 @@ namespace Ixmebex.HubConfig
             m_bChanged = base.UpdateDetails(pc);
 
             try {
-                INetClient d = (INetClient)pc;
-                SocketId = d.GetSocketId();
-                IpAddress = d.GetIpAddress();
+                INetClient nc = (INetClient)pc;
+                SocketId = nc.GetSocketId();
+                IpAddress = nc.GetIpAddress();
 
-                Udp = d.GetUdp();
-                bRetry = d.GetRetry();
+                Udp = nc.GetUdp();
+                bRetry = nc.GetRetry();
 
             }
             catch (Exception ) {
@@ -654,8 +654,7 @@ namespace Ixmebex.HubConfig
         }
 
         public override IConnection CreateConnection() {
-            IConnection conn = new ClientStream((INetClient)this);
-            return conn;
+            return new ClientStream(this);
         }
    
     }

@@ -133,8 +133,7 @@ namespace Ixmebex.HubConfig
         }
         public override IConnection CreateConnection()
         {
-            IConnection retValue = new ServerStream(this);
-            return retValue;
+            return new ServerStream(this);
         }
     }
 }

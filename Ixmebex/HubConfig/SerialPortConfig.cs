@@ -325,8 +325,7 @@ namespace Ixmebex.HubConfig
         /// </summary>
         public override IConnection CreateConnection()
         {
-            IConnection retVal = new SerialStream(this);
-            return retVal;
+            return new SerialStream(this);
         }
     }
 }

@@ -322,7 +322,7 @@ namespace Ixmebex.NshApi
         /// <param name="sPort">COM1...COM99</param>
         private static bool IsPortAvailable(string sPort)
         {
-            bool isMaster = false;
+            bool isAvailable = false;
 
             // The using block disposes the port even when Open throws.
             using (Serialport port = new Serialport(sPort))
@@ -332,16 +332,16 @@ namespace Ixmebex.NshApi
                     port.Open();
                     // A port counts as available only if it opens and reports Connected; any
                     // exception while opening counts as unavailable.
-                    isMaster = port.Connected == ConnectionStatus.Connected;
+                    isAvailable = port.Connected == ConnectionStatus.Connected;
                     port.Close();
                 }
                 catch (Exception)
                 {
-                    isMaster = false;
+                    isAvailable = false;
                 }
             }
 
-            return isMaster;
+            return isAvailable;
         }
 
         #region Callbacks

@@ -302,7 +302,7 @@ namespace Ixmebex.NshApi
 
                 // The list read here may still be filling. OnSearchComplete replaces it when the
                 // search ends.
-                sPortList = PortAccumulator.portList.Cast<PortAccumulator>().ToArray();
+                sPortList = PortAccumulator.portList;
                 m_btnRefresh.Enabled = false;
             }
 
@@ -319,7 +319,7 @@ namespace Ixmebex.NshApi
                 }
 
                 CommsLib.Report(DbgLevel.SQL, "ucPortConfig", PortAccumulator.PortSearchStatus());
-                sPortList = PortAccumulator.portList.Cast<PortAccumulator>().ToArray();
+                sPortList = PortAccumulator.portList;
 
                 PopulateDisplay();
 
@@ -695,7 +695,7 @@ namespace Ixmebex.NshApi
 
                         // select the first item in the list by default.
                         if (cmbNshPorts.SelectedIndex == -1
-                            && ((object[])cmbNshPorts.Items).Count() > 0)
+                            && cmbNshPorts.Items.Count() > 0)
                         {
                             cmbNshPorts.SelectedIndex = 0;
                         }
@@ -723,8 +723,8 @@ namespace Ixmebex.NshApi
                     // Port choice is only enabled once a hub controller exists and has reported at
                     // least one port.
                     cmbNshPorts.Enabled = (m_NshCtrl != null
-                        && (object[])cmbNshPorts.Items != null
-                        && ((object[])cmbNshPorts.Items).Count() > 0);
+                        && cmbNshPorts.Items != null
+                        && cmbNshPorts.Items.Count() > 0);
                 }
                 catch (Exception ex)
                 {

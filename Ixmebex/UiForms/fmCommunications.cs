@@ -197,17 +197,17 @@ namespace Ixmebex.UiForms
     private void fmCommunications_Load(object sender, EventArgs e)
     {
       PortAccumulator[] portList = Ixmebex.NshApi.PortAccumulator.portList.ToArray();
-      string[] bList = { "2400", "4800", "9600", "19200", "38400", "115200" };
+      string[] baudList = { "2400", "4800", "9600", "19200", "38400", "115200" };
 
       this.ucPcDirectConn.sPortList = portList;
-      this.ucPcDirectConn.sBaudList = bList;
+      this.ucPcDirectConn.sBaudList = baudList;
 
       this.ucPcModemConn.sPortList = portList;
-      this.ucPcModemConn.sBaudList = bList;
+      this.ucPcModemConn.sBaudList = baudList;
       this.ucPcModemConn.ShowConnection = !m_bSinglePort;
 
       this.ucPcCommand.sPortList = portList;
-      this.ucPcCommand.sBaudList = bList;
+      this.ucPcCommand.sBaudList = baudList;
       this.ucPcCommand.ShowConnection = true;
 
       // Missing configs get a fresh serial default so every port control has a config to display.
