@@ -93,16 +93,9 @@ namespace Ixmebex.AssetConversion
         public static EFunctionFlags getFunctionLevel(string sFL)
         {
             // 16 bit value
-            ushort ret;
-
-            EFunctionFlags eFunc = 0;
-
             // Hex digits only, with no "0x" prefix; anything else throws FormatException. Bits
             // with no named flag are kept in the cast.
-            ret = ushort.Parse(sFL, NumberStyles.HexNumber);
-            eFunc = (EFunctionFlags)ret;
-
-            return eFunc;
+            return (EFunctionFlags)ushort.Parse(sFL, NumberStyles.HexNumber);
         }
     }
 

@@ -239,11 +239,11 @@ namespace Ixmebex.MessageHandler
 
         private void getUS()
         {
-            CommandUS sc = CommandUS.getCommand(m_sAddress);
-            sc.setSpecificHandler(ProcessUS);
-            ShowProgress("Reading Unit Settings", sc);
-            sc.Subscribe(this);
-            sendCommand(sc, m_nTimeout);
+            CommandUS us = CommandUS.getCommand(m_sAddress);
+            us.setSpecificHandler(ProcessUS);
+            ShowProgress("Reading Unit Settings", us);
+            us.Subscribe(this);
+            sendCommand(us, m_nTimeout);
         }
         private bool ProcessUS(GenericMsg gm)
         {

@@ -325,7 +325,7 @@ namespace Ixmebex.MessageHandler
         #region CS
         private void getCS()
         {
-            CommandCS oCS = (CommandCS)CommandCS.getCommand(m_sAddress);
+            CommandCS oCS = CommandCS.getCommand(m_sAddress);
             oCS.setSpecificHandler(ProcessCS);
             ShowProgress("Retrieving Configuration Settings", oCS);
             oCS.Subscribe(this);
@@ -395,7 +395,7 @@ namespace Ixmebex.MessageHandler
 
         protected override void getVS()
         {
-            CommandVS oVS = (CommandVS)CommandVS.getCommand(m_sAddress);
+            CommandVS oVS = CommandVS.getCommand(m_sAddress);
             oVS.setSpecificHandler(ProcessVS);
             ShowProgress("Retrieving Volatile Settings", oVS);
             
@@ -548,7 +548,7 @@ namespace Ixmebex.MessageHandler
         #region MS
         private void getMS()
         {
-            CommandMS oMS = (CommandMS)CommandMS.getCommand(m_sAddress);
+            CommandMS oMS = CommandMS.getCommand(m_sAddress);
             oMS.setSpecificHandler(ProcessMS);
             ShowProgress("Retrieving Modem Settings", oMS);
             oMS.Subscribe(this);
@@ -640,7 +640,7 @@ namespace Ixmebex.MessageHandler
         private void getSTAT()
         {
             resetLogParams();
-            CommandSLOG oSlog = (CommandSLOG)CommandSLOG.getCommand(m_sAddress);
+            CommandSLOG oSlog = CommandSLOG.getCommand(m_sAddress);
             oSlog.setSpecificHandler(ProcessSTAT);
             sendCommand(oSlog, m_nTimeout);
             ShowProgress("Get Logging Status", oSlog);
@@ -703,7 +703,7 @@ namespace Ixmebex.MessageHandler
 
         private void getSens()
         {
-            CommandSENS oSens = (CommandSENS)CommandSENS.getCommand(m_sAddress); ;
+            CommandSENS oSens = CommandSENS.getCommand(m_sAddress);
             oSens.setSpecificHandler(ProcessSENS);
             m_sSensorList = "";
             sendCommand(oSens, m_nTimeout);
@@ -741,7 +741,7 @@ namespace Ixmebex.MessageHandler
 
         private void getTime()
         {
-            CommandTIME oTime = (CommandTIME)CommandTIME.getCommand(m_sAddress, "", false);
+            CommandTIME oTime = CommandTIME.getCommand(m_sAddress, "", false);
             oTime.setSpecificHandler(ProcessTime);
             sendCommand(oTime, m_nTimeout);
             ShowProgress("Check Time", oTime);
@@ -783,7 +783,7 @@ namespace Ixmebex.MessageHandler
         private void setTime()
         {
             string sCurrentTime = DateTime.UtcNow.ToString("HH.mm.ss;dd'/'MM'/'yy");
-            CommandTIME oTime = (CommandTIME)CommandTIME.getCommand(m_bn.getAddress(), sCurrentTime, true);
+            CommandTIME oTime = CommandTIME.getCommand(m_bn.getAddress(), sCurrentTime, true);
             oTime.Subscribe(this);
             oTime.setSpecificHandler(ProcessSetTime);
             ShowProgress("Setting the Time", oTime);
@@ -819,7 +819,7 @@ namespace Ixmebex.MessageHandler
         private void setDasTime()
         {
             // command
-            CommandSTDT oStdt = (CommandSTDT)CommandSTDT.getCommand(m_bn.getAddress(), true);
+            CommandSTDT oStdt = CommandSTDT.getCommand(m_bn.getAddress(), true);
             oStdt.Subscribe(this);
             oStdt.setSpecificHandler(ProcessDasTime);
             ShowProgress("Setting DAS Time", oStdt);
@@ -929,7 +929,7 @@ namespace Ixmebex.MessageHandler
                     asII.Add(sBaseParams[nInd]);
                 }
             }
-            CommandSI oSI = (CommandSI)CommandSI.getCommand(m_sAddress, sValue, sPP, "DIAG1", asII.ToArray());
+            CommandSI oSI = CommandSI.getCommand(m_sAddress, sValue, sPP, "DIAG1", asII.ToArray());
             oSI.setSpecificHandler(ProcessSI);
             sendCommand(oSI, nTimeout * 2);
             ShowProgress("Check Baselines", oSI);
@@ -977,8 +977,8 @@ namespace Ixmebex.MessageHandler
                                 // and a count of 500000 at 1500 m/s gives
                                 // (500000-100000)*1500/2000000 = 300.0 m. The 2000000 divisor
                                 // halves the path.
-                                double dAddrTAT = ((dRange - (bn.TAT * 1000))) * s_ns.dblSoundSpeed / 2000000;
-                                sRange = string.Format("{0}m", dAddrTAT.ToString("F1"));
+                                double dRangeMetres = ((dRange - (bn.TAT * 1000))) * s_ns.dblSoundSpeed / 2000000;
+                                sRange = string.Format("{0}m", dRangeMetres.ToString("F1"));
                             }
                             else
                             {
@@ -1034,7 +1034,7 @@ namespace Ixmebex.MessageHandler
 
         private void sendMR(string sTarget)
         {
-            var oMR = (CommandMR)CommandMR.getCommand(sTarget);
+            var oMR = CommandMR.getCommand(sTarget);
             oMR.setSpecificHandler(ProcessMR);
             sendCommand(oMR, m_nTimeout);
             ShowProgress("Test ranging", oMR);
@@ -1042,7 +1042,7 @@ namespace Ixmebex.MessageHandler
 
         private void sendMI(string sTarget)
         {
-            var oMI = (CommandMI)CommandMI.getCommand(m_sAddress);       // Sent to the instrument.
+            var oMI = CommandMI.getCommand(m_sAddress);       // Sent to the instrument.
             oMI.m_sWkt = s_ns.getJob().WKT.ToString();
             oMI.m_nDiag = 1;
             oMI.m_lsII.Add(sTarget);
@@ -1112,8 +1112,8 @@ namespace Ixmebex.MessageHandler
                                 // when the target is not in the node store. For example, a count of
                                 // 1000000 at 1500 m/s with 320000 removed gives
                                 // (1000000-320000)*1500/2000000 = 510.0 m.
-                                double dAddrTAT = ((dRange - (bn != null ? bn.TAT * 1000 : 320000))) * s_ns.dblSoundSpeed / 2000000;
-                                sRange = string.Format("{0} m", dAddrTAT.ToString("F1"));
+                                double dRangeMetres = ((dRange - (bn != null ? bn.TAT * 1000 : 320000))) * s_ns.dblSoundSpeed / 2000000;
+                                sRange = string.Format("{0} m", dRangeMetres.ToString("F1"));
                             }
                             else
                             {
@@ -1152,7 +1152,7 @@ namespace Ixmebex.MessageHandler
         {
             // Set again on every send, so each retry sends the SVP status request once more.
             s_NextAction = sendSVP;        // Round and round and round and ...
-            CommandSVPC oSvpc = (CommandSVPC)CommandSVPC.getCommand(m_sAddress, Ixmebex.CommandsDAS.SvpcCommands.ShowStatus, false);
+            CommandSVPC oSvpc = CommandSVPC.getCommand(m_sAddress, Ixmebex.CommandsDAS.SvpcCommands.ShowStatus, false);
             oSvpc.setSpecificHandler(ProcessSVP);
             oSvpc.Subscribe(this);
             ShowProgress("Request SVP Status", oSvpc);
@@ -1162,7 +1162,7 @@ namespace Ixmebex.MessageHandler
         private bool ProcessSVP(GenericMsg gm)
         {
             var oMsg = (gm as CommandSVPC);
-            bool bMemFail = false;
+            bool bRet = false;
             if (oMsg != null)
             {
                 // A missing reply or missing data only counts as handled once retries are used up.
@@ -1172,7 +1172,7 @@ namespace Ixmebex.MessageHandler
                     m_sError = "Failed to get Response";
                     if (m_nRetry == 0)
                     {
-                        bMemFail = true;
+                        bRet = true;
                     }
                 }
                 else if (CheckForDasFail(oMsg))
@@ -1186,9 +1186,7 @@ namespace Ixmebex.MessageHandler
                     var oResp = oMsg as ISvpcResponse;
                     if (oResp != null)
                     {
-                        // Returns true once a response is parsed, even though the variable name
-                        // says otherwise.
-                        bMemFail = true;
+                        bRet = true;
                         m_bCompleted = true;
                         FireInfo("Memory", string.Format("{0}, Used {1}%", oResp.nSize, oResp.nPercentUsed));
                         FireInfo("Current Page", oResp.nPageNum.ToString());
@@ -1237,7 +1235,7 @@ namespace Ixmebex.MessageHandler
                 }
                 base.OnStatComplete();
             }
-            return bMemFail;
+            return bRet;
         }
         #endregion SVP
     }

@@ -497,11 +497,11 @@ namespace Ixmebex.MessageHandler
             // Range is only present on relayed replies, so direct replies are returned unchanged.
             if (!s_Command.isDirect())
             {
-                string sTemp = "";
-                sResult = extractRange(sParams, out sTemp);
-                if (!string.IsNullOrEmpty(sTemp))
+                string sRange = "";
+                sResult = extractRange(sParams, out sRange);
+                if (!string.IsNullOrEmpty(sRange))
                 {
-                    m_sRange = sTemp;
+                    m_sRange = sRange;
                     FireRange();
                 }
             }
@@ -542,10 +542,10 @@ namespace Ixmebex.MessageHandler
         // FS - available to most methods, overridden to get access to FS object
         protected virtual void getFS()
         {
-            var m_cfs = Commands6G.CommandFS.getCommand(m_sAddress);
-            m_cfs.setSpecificHandler(ProcessFS);
-            sendCommand(m_cfs, m_nTimeout);
-            ShowProgress("Request FS", m_cfs);
+            var cfs = Commands6G.CommandFS.getCommand(m_sAddress);
+            cfs.setSpecificHandler(ProcessFS);
+            sendCommand(cfs, m_nTimeout);
+            ShowProgress("Request FS", cfs);
         }
 
         protected virtual bool ProcessFS(GenericMsg gm)
@@ -577,13 +577,13 @@ namespace Ixmebex.MessageHandler
         // VS - available to most methods, overridden for updating
         protected virtual void getVS()
         {
-            Commands6G.CommandVS m_cfs = Commands6G.CommandVS.getCommand(m_sAddress);
-            m_cfs.setSpecificHandler(ProcessVS);
-            ShowProgress("Retrieving Volatile Settings", m_cfs);
+            Commands6G.CommandVS cvs = Commands6G.CommandVS.getCommand(m_sAddress);
+            cvs.setSpecificHandler(ProcessVS);
+            ShowProgress("Retrieving Volatile Settings", cvs);
             // This subscribes again here, and sendCommand subscribes too, so this handler may be
             // registered twice for VS.
-            m_cfs.Subscribe(this);
-            sendCommand(m_cfs, m_nTimeout);
+            cvs.Subscribe(this);
+            sendCommand(cvs, m_nTimeout);
         }
 
         protected virtual bool ProcessVS(GenericMsg gm)

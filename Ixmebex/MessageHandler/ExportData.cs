@@ -56,7 +56,7 @@ namespace Ixmebex.MessageHandler
             }
             List<RecoveredData> recs = new List<RecoveredData>();
             FileStream fs = null;
-            BinaryReader bwFile=null;
+            BinaryReader brFile=null;
             byte[] bFile = new byte[512];
             DecodeFrame rd = new DecodeFrameWithBaselines();
             // Count() enumerates the folder each time it is called.
@@ -94,7 +94,6 @@ namespace Ixmebex.MessageHandler
                 Report(DbgLevel.DBG_NORMAL, sMsg);
                 //if we have files to process then they will be all unique and in order
                 List<int> lsErrPage = new List<int>(); //error information
-                bool bErr = false;
                 ASCIIEncoding ascii = new ASCIIEncoding();
 
     
@@ -105,31 +104,29 @@ namespace Ixmebex.MessageHandler
                     RecoveredData.setDefaults(bn.Id, tF.Item2, tF.Item2); //store the correct time here
 
                     fs = new FileStream(tF.Item1, FileMode.Open);
-                    bwFile = new BinaryReader(fs);
+                    brFile = new BinaryReader(fs);
                     // Some saved pages start with an '&' marker byte. It is dropped so that the
                     // 512 bytes after it line up with the page buffer.
                     Array.Clear(bFile, 0, bFile.Length);
-                    byte bIn = bwFile.ReadByte();
-                    char c = Convert.ToChar(bIn);
-                    if (c != '&')
+                    byte bIn = brFile.ReadByte();
+                    if (Convert.ToChar(bIn) != '&')
                     {
                         // Without the marker, the byte already read is the first data byte and
                         // must be kept.
                         bFile[0] = bIn;
-                        bwFile.Read(bFile, 1, 511);
+                        brFile.Read(bFile, 1, 511);
                     }
                     else
                     {
-                        bwFile.Read(bFile, 0, 512);
+                        brFile.Read(bFile, 0, 512);
                     }
-                    bwFile.Close();
+                    brFile.Close();
                     sMsg = tF.Item1;
                     //for data extraction
                     recs.AddRange(rd.decodeData(bFile));
                     // An error on one page is logged and the page is noted, but the other pages
                     // are still exported.
-                    bErr = rd.isError;
-                    if (bErr)
+                    if (rd.isError)
                     {
                         sMsg = rd.sError;
                         Report(DbgLevel.DBG_ERROR, sMsg);

@@ -138,8 +138,7 @@ namespace Ixmebex.MessageHandler
                 ShowProgress(String.Format("Retrieved {0} bytes", cm.m_lsBinaryData.Count),cm);
                 if (!m_bFailed)
                 {
-                    Byte[] bData = cm.m_lsBinaryData.ToArray();
-                    SaveBinaryData(bData);
+                    SaveBinaryData(cm.m_lsBinaryData.ToArray());
                 }
                 // Only "1" sets the more-data flag. The caller decides whether to request the next
                 // buffer.
@@ -174,8 +173,7 @@ namespace Ixmebex.MessageHandler
                 System.IO.BinaryWriter bwFile = new System.IO.BinaryWriter(fs);
                 bwFile.Write(bData);
                 bwFile.Close();
-                string strR = String.Format("Retrieved {0} bytes to file {1}", bData.Length, sFile);
-                CommsLib.Report(DbgLevel.DBG_NORMAL, m_sAddress, strR);
+                CommsLib.Report(DbgLevel.DBG_NORMAL, m_sAddress, String.Format("Retrieved {0} bytes to file {1}", bData.Length, sFile));
             }
         }
     }

@@ -40,8 +40,7 @@ namespace Ixmebex.MessageHandler
         {
             get
             {
-                string sRpt = string.Format("{0}% used of {1} Kb", m_nPercentUsed, m_nBufferSize);
-                return sRpt;
+                return string.Format("{0}% used of {1} Kb", m_nPercentUsed, m_nBufferSize);
             }
         }
         public void SubscribeToBuffer(Action<int, decimal> act)
@@ -355,8 +354,7 @@ namespace Ixmebex.MessageHandler
                 // The buffer is reported only when the reply carries a telemetry scheme.
                 if (!string.IsNullOrEmpty(sTS))
                 {
-                    string sMsg = string.Format("Telemetry Scheme {0}", sTS);
-                    CommsLib.Report(DbgLevel.DBG_INFO, m_sAddress, sMsg);
+                    CommsLib.Report(DbgLevel.DBG_INFO, m_sAddress, string.Format("Telemetry Scheme {0}", sTS));
                     int nTS = 0;
                     if (int.TryParse(sTS, out nTS))
                     {
@@ -874,11 +872,11 @@ namespace Ixmebex.MessageHandler
         private void SendStoreCfg()
         {
  
-            var cmndaSC = CommandSC.getCommand(m_sAddress, m_bn.getUID(), CommandSC.cmdVariants.vSTORE);
-            cmndaSC.setSpecificHandler(ProcessStore);
-            ShowProgress("Storing the configuration", cmndaSC);
-            cmndaSC.Subscribe(this);
-            sendCommand(cmndaSC, m_nTimeout);
+            var cmdStore = CommandSC.getCommand(m_sAddress, m_bn.getUID(), CommandSC.cmdVariants.vSTORE);
+            cmdStore.setSpecificHandler(ProcessStore);
+            ShowProgress("Storing the configuration", cmdStore);
+            cmdStore.Subscribe(this);
+            sendCommand(cmdStore, m_nTimeout);
         }
         private bool ProcessStore(GenericMsg gm)
         {

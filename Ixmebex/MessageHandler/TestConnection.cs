@@ -357,7 +357,7 @@ namespace Ixmebex.MessageHandler
                 CommsLib.Report(DbgLevel.REPORT, "Test Port", string.Format("Retry set to {0}", m_nRetry));
                 // The progress text reads "Testing" only for the first, 9600 attempt. Every later
                 // state is reported as a retry.
-                ShowProgress(((int)m_eState == (int)(TestStateMachine.ePort9600)) ? "Testing the port" : "Retrying the Port", cmd);
+                ShowProgress((m_eState == TestStateMachine.ePort9600) ? "Testing the port" : "Retrying the Port", cmd);
 
                 // A closed connection is opened here. If it is still not connected, the wakeup is
                 // deferred through bSendWakeup rather than sent now.
@@ -476,10 +476,10 @@ namespace Ixmebex.MessageHandler
         }
         private void InitPortParams()
         {
-            m_sBaud0 = ("9600");
-            m_sBaud1 = ("9600");
-            m_nPortCfg0 = (0);
-            m_nPortCfg1 = (1);
+            m_sBaud0 = "9600";
+            m_sBaud1 = "9600";
+            m_nPortCfg0 = 0;
+            m_nPortCfg1 = 1;
         }
         #endregion
 
@@ -751,8 +751,7 @@ namespace Ixmebex.MessageHandler
         private void setAddress(string sTcvrAddr)
         {
             // The "STR" variant of SC is used to write the new transceiver address.
-            string cs = "STR";
-            CommandSC sc = CommandSC.getCommand(m_sAddress, m_sUid, sTcvrAddr, cs);
+            CommandSC sc = CommandSC.getCommand(m_sAddress, m_sUid, sTcvrAddr, "STR");
 
             sc.Subscribe(this);
             sc.setSpecificHandler(new GenericMsg.ProcessMessageHandler(ProcessSC));
@@ -1037,8 +1036,8 @@ namespace Ixmebex.MessageHandler
         protected virtual bool ProcessDiag(GenericMsg gm)
         {
             bool bProcessed = false;
-            CommandDIAG db = gm as CommandDIAG;
-            if (db != null)
+            CommandDIAG diag = gm as CommandDIAG;
+            if (diag != null)
             {
                 m_bCompleted = true;
                 FireComplete();

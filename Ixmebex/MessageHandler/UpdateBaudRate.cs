@@ -124,8 +124,7 @@ namespace Ixmebex.MessageHandler
         void UpdateNshBaudRate()
         {
             Controller ctrl = Controller.getController();
-            IPortConfig cfg = m_CommPort.getConfig();
-            INetClient net = cfg as INetClient;
+            INetClient net = m_CommPort.getConfig() as INetClient;
             bool b = ctrl.isConnected;
             if (b == true)
             {

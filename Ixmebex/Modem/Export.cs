@@ -25,7 +25,7 @@ namespace Ixmebex.Modem
         String m_sRetrievalDate = "";
         String m_sExportFile = "";
         int m_nRecords = 0;
-        bool m_bInsertData = false;
+        bool m_bInsertDate = false;
 
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Ixmebex.Modem
         {
             m_bn = bn;
             m_sExportFile = sName;
-            m_bInsertData = bAddDate;
+            m_bInsertDate = bAddDate;
 
             String pat = String.Format("Data_{0}_*.dat", m_bn.getAddress());
             // If the data folder is missing, nothing is exported and nothing is reported.
@@ -53,13 +53,13 @@ namespace Ixmebex.Modem
 
                 if (lsFiles.Count() > 0)
                 {
-                    List<Tuple<String,DateTime>> lsSorted = processFiles(lsFiles);
+                    List<Tuple<String,DateTime>> lsDatedFiles = processFiles(lsFiles);
                     // Oldest download first. Files with equal timestamps follow their names,
                     // which carry the milliseconds.
-                    var lsFiles2 = from m in lsSorted orderby m.Item2 ascending, m.Item1 ascending select m;
+                    var lsSorted = from m in lsDatedFiles orderby m.Item2 ascending, m.Item1 ascending select m;
 
                     String sNewFile = "";
-                    foreach (Tuple<String,DateTime> file in lsFiles2)
+                    foreach (Tuple<String,DateTime> file in lsSorted)
                     {
                         sNewFile = Path.Combine(m_ns.getDataPath(), file.Item1 + ".dat");
                         fs = new FileStream(sNewFile, FileMode.Open);
@@ -70,8 +70,7 @@ namespace Ixmebex.Modem
                         long nEnd = fs.Length;
                         for (long i = 0; i < nEnd; i++)
                         {
-                            Byte bTemp = br.ReadByte();
-                            processByte(bTemp);
+                            processByte(br.ReadByte());
                         }
                         br.Close();
                     }
@@ -138,7 +137,7 @@ namespace Ixmebex.Modem
             {
                 String s = "";
 
-                if(m_bInsertData)
+                if(m_bInsertDate)
                 {
                     s += m_sRetrievalDate + ",";
                 }
