@@ -341,14 +341,12 @@ namespace Ixmebex.DalneTo
 
         public string getSensorCfg()
         {
-            string sOut = SensorCfg.getSensorCfg(m_lsSensors);
-            return sOut;
+            return SensorCfg.getSensorCfg(m_lsSensors);
         }
 
         public string getSensorWkul()
         {
-            string sOut = SensorCfg.getSensorWkul(m_lsSensors);
-            return sOut;
+            return SensorCfg.getSensorWkul(m_lsSensors);
         }
 
         public string getStartTime(out string sPeriod)
@@ -370,11 +368,11 @@ namespace Ixmebex.DalneTo
             TimeSpan tsLogPeriod = new TimeSpan(0, nLogPeriod, 0);
             // The first log must be at least one minute in the future. The base time is stepped
             // forward by whole periods so the schedule stays aligned to FirstLog plus the offset.
-            DateTime dtHalfTime = DateTime.UtcNow + new TimeSpan(0, 1, 0);
+            DateTime dtEarliestFirstLog = DateTime.UtcNow + new TimeSpan(0, 1, 0);
 
             dtFirstLog = dtFirstLog + new TimeSpan(0, m_nOffset, 0);
             // The log period is always positive here, so this loop advances.
-            while (dtFirstLog < dtHalfTime)
+            while (dtFirstLog < dtEarliestFirstLog)
                 dtFirstLog += tsLogPeriod;
             sStart = DasHelper.ConvertTimeToString(dtFirstLog);
             sPeriod = DasHelper.ConvertMinutesToString(nLogPeriod);

@@ -365,8 +365,7 @@ namespace Ixmebex.DalneTo
 
         public string GetJobName()
         {
-            string sResult = Path.GetFileNameWithoutExtension(m_File);
-            return sResult;
+            return Path.GetFileNameWithoutExtension(m_File);
         }
 
         public string getParam(IBaseNode node, string sParam)
@@ -776,7 +775,7 @@ namespace Ixmebex.DalneTo
                 }
                 else
                 {
-                    if ((int)JobTpl.Environment.m_TransceiverType == (int)eTransceiver.eTcvrHPT6000)
+                    if (JobTpl.Environment.m_TransceiverType == eTransceiver.eTcvrHPT6000)
                         l = JobTpl.HPT[JobTpl.Environment.m_Depth];
                     else
                         l = JobTpl.Omni[JobTpl.Environment.m_Depth];
@@ -938,7 +937,7 @@ namespace Ixmebex.DalneTo
             // and we're adding node #1 at a time like this.
             string sTat = newNode.setTat(jobTpl);
             // Offsets start at 0 so that each node gets its own offset.
-            newNode.nOffset = newNode.Id - 1;        // Q59-489 ... apparently number of offsets should == number of nodes !!
+            newNode.nOffset = newNode.Id - 1;
             // Sensors must be stored before any parameter is set on the node.
             newNode.StoreSensors( jobTpl.Sensors.ToArray() );   // We have to do this before these can work
 
@@ -1127,14 +1126,14 @@ namespace Ixmebex.DalneTo
         public string getSpecificParam(string sParam, string sVal, string sDefault)
         {
             string sResult = sDefault;
-            string[] saO = sVal.Split(',');
-            foreach (string o in saO)
+            string[] saFields = sVal.Split(',');
+            foreach (string sField in saFields)
             {
                 // Matches by prefix, so a short name can also match a longer field that starts
                 // with it.
-                if (o.StartsWith(sParam))
+                if (sField.StartsWith(sParam))
                 {
-                    sResult = o.Substring(sParam.Length);
+                    sResult = sField.Substring(sParam.Length);
                     break;
                 }
             }
@@ -1150,23 +1149,23 @@ namespace Ixmebex.DalneTo
             CfgLookupCS lMax = null;
             int nMax = 0;
             int nDepth = jobTpl.Environment.m_Depth;
-            int nMax2 = jobTpl.Environment.m_MaxBaseLine;
+            int nMaxBaseline = jobTpl.Environment.m_MaxBaseLine;
             // With baselines disabled, the "max" lookup uses the depth bin, so both lookups hit
             // the same row and the gain is that row's LG.
             if (jobTpl.Environment.m_bEnableBaselines == false)
-                nMax2 = nDepth;
+                nMaxBaseline = nDepth;
 
             if (jobTpl.Environment.m_eTransponderType.HasFlag(EnvironmentCfg.eTransponderType.Directional))
             {
                 lIdeal = jobTpl.DirectionalTpdr[nDepth];
-                lMax = jobTpl.DirectionalTpdr[nMax2];
+                lMax = jobTpl.DirectionalTpdr[nMaxBaseline];
                 nMax = jobTpl.DirectionalTpdr.Count;
                 sResult += string.Format("BLK{0},LG{1}", lIdeal.m_nBLK, GetAverageGain(lIdeal, lMax));
             }
             else
             {
                 lIdeal = jobTpl.Omni[nDepth];
-                lMax = jobTpl.Omni[nMax2];
+                lMax = jobTpl.Omni[nMaxBaseline];
                 nMax = jobTpl.Omni.Count;
                 sResult += string.Format("BLK{0},LG{1}", lIdeal.m_nBLK, GetAverageGain(lIdeal, lMax));
             }
@@ -1267,8 +1266,7 @@ namespace Ixmebex.DalneTo
             // multiple: 4640 -> 4800, and 4400 -> 4800, not 4400.
             nW = (nW / 400) + 1;
             nW *= 400;
-            string s = string.Format("{0}", nW);
-            return s;
+            return string.Format("{0}", nW);
         }
 
         public string ConvertRange(int nRange, BaseNode bn = null)
@@ -1345,8 +1343,7 @@ namespace Ixmebex.DalneTo
 
         public int getTimeout()
         {
-            int nResult = (int)m_nTimeout;
-            return nResult;
+            return m_nTimeout;
         }
 
         public bool TestRequirements(EFunctionFlags fl, string[] saSensors, out string sError )

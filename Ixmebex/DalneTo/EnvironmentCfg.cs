@@ -57,16 +57,16 @@ namespace Ixmebex.DalneTo
 		/// </summary>
 		static public eTransponderType CvtStringToTransponderType(string s)
 		{
-			eTransponderType q = eTransponderType.Unknown;
+			eTransponderType type = eTransponderType.Unknown;
 			foreach (eTransponderType n in s_TransponderType)
 			{
 				if (n.ToString() == s)
 				{
-					q = n;
+					type = n;
 					break;
 				}
 			}
-			return q;
+			return type;
 		}
 
         // public access

@@ -44,8 +44,8 @@ namespace Ixmebex.DalneTo
 
         public SensorCfg(IXmlLoad xl)
         {
-            DecodeFrameWithBaselines decodedNoBaselines = new DecodeFrameWithBaselines();
-            // An unrecognised or missing type string falls back to SensorTypeCleared rather than
+            DecodeFrameWithBaselines decoderWithBaselines = new DecodeFrameWithBaselines();
+            // An unrecognised or missing type string falls back to eUnknownSDT rather than
             // failing the load.
             m_nSensorType = DecodeFrame.CvtStringToSDT(xl.Load("Type",SensorDataTypes.eUnknownSDT.ToString()));
             m_sSensorName = xl.Load("Name", "Unknown");
@@ -147,8 +147,8 @@ namespace Ixmebex.DalneTo
         /// </summary>
         public double getSize(int nNumBeacons)
         {
-            int nSpeed = DecodeFrame.getRecordSize(m_nSensorType);
-            double dSize = (double) (nSpeed * m_nSamples) / m_nInterval;
+            int nRecordSize = DecodeFrame.getRecordSize(m_nSensorType);
+            double dSize = (double) (nRecordSize * m_nSamples) / m_nInterval;
             if (m_nSensorType == SensorDataTypes.eBaselineSDT)
             {
                 dSize *= Math.Min(nNumBeacons, 14);
@@ -156,7 +156,7 @@ namespace Ixmebex.DalneTo
             if (m_bWakeupLog)
             {
                 // Wakeup logging adds one record per beacon on top of the sampled records.
-                dSize += (nSpeed * Math.Min(nNumBeacons, 14));
+                dSize += (nRecordSize * Math.Min(nNumBeacons, 14));
             }
             return dSize;
         }
@@ -169,7 +169,7 @@ namespace Ixmebex.DalneTo
         public double getAh(int nNumBeacons)
         {
             double dPerRecord = (m_dAmps * m_dDuration);
-            double dAh = (double)dPerRecord * (double)m_nSamples / m_nInterval;
+            double dAh = dPerRecord * (double)m_nSamples / m_nInterval;
             if (m_bWakeupLog || m_nSensorType == SensorDataTypes.eBaselineSDT)
             {
                 dAh += (dPerRecord * Math.Min(nNumBeacons, 14));
@@ -250,10 +250,10 @@ namespace Ixmebex.DalneTo
             if (nCount > 0)
             {
                 // The device expects entries in ascending type order, not list order.
-                IOrderedEnumerable<SensorCfg> ownorderling = from SensorCfg sCfg in scServing where sCfg.m_bEnabled orderby sCfg.m_nSensorType select sCfg;
+                IOrderedEnumerable<SensorCfg> sortedSensors = from SensorCfg sCfg in scServing where sCfg.m_bEnabled orderby sCfg.m_nSensorType select sCfg;
                 
                 SensorString = string.Format("{0}",nCount);
-                foreach (SensorCfg cfg in ownorderling)
+                foreach (SensorCfg cfg in sortedSensors)
                 {
                     if (cfg.m_isSensor)
                     {
@@ -282,9 +282,9 @@ namespace Ixmebex.DalneTo
             {
                 // No m_isSensor or m_bEnabled filter here; any entry flagged for wakeup logging is
                 // listed.
-                IOrderedEnumerable<SensorCfg> ownorderling = from SensorCfg sCfg in scServing where sCfg.m_bWakeupLog orderby sCfg.m_nSensorType select sCfg;
+                IOrderedEnumerable<SensorCfg> sortedSensors = from SensorCfg sCfg in scServing where sCfg.m_bWakeupLog orderby sCfg.m_nSensorType select sCfg;
                 SensorString = string.Format("{0}", nCount);
-                foreach (SensorCfg cfg in ownorderling)
+                foreach (SensorCfg cfg in sortedSensors)
                 {
                     SensorString += string.Format(",{0}", ((int)cfg.m_nSensorType).ToString());
                 }

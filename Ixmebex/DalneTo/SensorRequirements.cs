@@ -102,7 +102,7 @@ namespace Ixmebex.DalneTo
         {
             bool bOk = true;
             bool bFoundOne = false;
-            bool bRequireMet = false;
+            bool bOneOfUnmet = false;
             sError = "";
             foreach(SensorRequirements sr in lsRequirements)
             {
@@ -119,7 +119,7 @@ namespace Ixmebex.DalneTo
                         if(!bFoundOne) // report first error, most vital
                         {
                             sError = sr.m_sError;
-                            bRequireMet = true;
+                            bOneOfUnmet = true;
                         }
                     }
                 }
@@ -128,12 +128,12 @@ namespace Ixmebex.DalneTo
                     if(sr.m_eOption == SensorRequirementOptions.OneOf)
                     {
                         bFoundOne = true;
-                        bRequireMet = false;
+                        bOneOfUnmet = false;
                         sError = "";
                     }
                 }
             }
-            if(bRequireMet)
+            if(bOneOfUnmet)
             {
                 bOk = false;
             }

@@ -80,9 +80,7 @@ namespace Ixmebex.DalneTo
         {
             // 20 pixels are reserved for the border and scrollbar so the second column fills the
             // rest without a horizontal scrollbar.
-            int nWith = lvNodes.Width - colAddress.Width - 20;
-
-            colDeployed.Width = nWith;
+            colDeployed.Width = lvNodes.Width - colAddress.Width - 20;
         }
 
         private void btnClose_Click(object sender, EventArgs e)

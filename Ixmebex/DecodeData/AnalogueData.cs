@@ -84,9 +84,6 @@ namespace Ixmebex.DecodeData
 
             if (nPos + Size <= bData.Length)
             {
-                byte[] sway = new byte[2];
-                Array.Copy(bData, nPos + 1, sway, 0, 2);
-
                 short nVal = CastConvertInt16(bData, nPos + 1);
                 // E.g. a raw value of 250 gives 2.50.
                 double nAnalogue = nVal / 100.0;

@@ -19,7 +19,7 @@ namespace Ixmebex.DecodeData
         public const string sTypeString = "AQ1";
 
         byte m_Samples;
-        char m_Status = (char)'Z';
+        char m_Status = 'Z';
 
         public class AquadoppData
         {

@@ -90,16 +90,15 @@ namespace Ixmebex.DecodeData
             // loop always ends.
             if (nPos + Size <= bData.Length)
             {
-                byte[] bRange1 = new byte[2];
-                // Offset 1 skips the type byte. Despite the array names, these two bytes are the
-                // ranged node and the next three are the range.
-                Array.Copy(bData, nPos + 1, bRange1, 0, 2);
+                byte[] bRangeNode = new byte[2];
+                // Offset 1 skips the type byte.
+                Array.Copy(bData, nPos + 1, bRangeNode, 0, 2);
 
-                byte[] bRangeNode = new byte[3];
-                Array.Copy(bData, nPos + 3, bRangeNode, 0, 3);
+                byte[] bRange = new byte[3];
+                Array.Copy(bData, nPos + 3, bRange, 0, 3);
 
-                UInt16 RangeNode = CastConvertUInt16(bRange1, 0);
-                UInt32 Range = CastConvertUInt24(bRangeNode, 0);
+                UInt16 RangeNode = CastConvertUInt16(bRangeNode, 0);
+                UInt32 Range = CastConvertUInt24(bRange, 0);
 
                 Add(new BaselineData(s_NodeId, s_RetrievalTime, s_RecordTime, RangeNode, Range));
             }

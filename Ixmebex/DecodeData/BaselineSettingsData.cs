@@ -163,12 +163,12 @@ namespace Ixmebex.DecodeData
                 // Addresses are two bytes each after the six fixed bytes. An odd trailing byte is
                 // dropped by the integer division, and an nSize of 7 or less gives a count of zero
                 // or below, so the loop does not run.
-                int iTempNumBaselines = (nSize - 6)/2;
+                int iTempNumBaselines = (nSize - Size)/2;
                 for (int i=0;i<iTempNumBaselines;i++)
                 {
                     // Address i starts at byte 6 + 2i of the record, e.g. the third address (i =
                     // 2) is at nPos + 10.
-                    int iloc = nPos + 6 + (i * 2);
+                    int iloc = nPos + Size + (i * 2);
                     byte[] baselineBuff = new byte[2];
                     Buffer.BlockCopy(bData, iloc, baselineBuff, 0, 2);
                     Int16 nextbaseline = CastConvertInt16(baselineBuff, 0);

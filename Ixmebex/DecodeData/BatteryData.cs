@@ -94,7 +94,7 @@ namespace Ixmebex.DecodeData
             RecoveredData.s_bValid = false;
 
 			// The record is the type byte, the used-percent byte and the volts byte.
-			if((nPos+3)>bData.Length){
+			if((nPos + Size)>bData.Length){
 				// error - not enough data to accurately decode. We already know it is a record so we need to ensure we have an accurate integer. 
 			} else {
 				// Extract required fields
@@ -102,9 +102,9 @@ namespace Ixmebex.DecodeData
                 byte used = bData[nPos + 1];
                 
                 // Voltage is stored in tenths of a volt: a byte of 123 becomes 12.3 V.
-                byte milivolts = bData[nPos + 2];
+                byte decivolts = bData[nPos + 2];
                 // Dividing by 10.0 forces floating division; dividing by 10 would drop the tenths.
-                double tempvolts = (double)(milivolts / 10.0);
+                double tempvolts = decivolts / 10.0;
 
 				//Add Record
                 RecoveredData.Add(new BatteryData(RecoveredData.s_NodeId,
@@ -114,7 +114,7 @@ namespace Ixmebex.DecodeData
 
             // Always moves on by three bytes, even when the data was too short and no record was
             // added.
-            return (nPos+3);
+            return (nPos + Size);
         }
 
         // Inherited from RecoveredData

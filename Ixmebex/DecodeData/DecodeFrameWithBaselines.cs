@@ -6,7 +6,7 @@ namespace Ixmebex.DecodeData
         {
             // Runs once, before the first use of this type, so decoder 10 is registered before any
             // frame built from it is decoded.
-            registerDecoder(10, new BaselineData());
+            registerDecoder(BaselineData.bType, new BaselineData());
         }
 
         public DecodeFrameWithBaselines() : base()

@@ -49,14 +49,14 @@ namespace Ixmebex.DecodeData
         public override int Decode(byte[] bData, int nPos)
         {
             // Skips exactly one byte; it never adds a record and never changes the validity flag.
-            return (nPos + 1);
+            return (nPos + Size);
         }
 
         // Inherited from RecoveredData
         public override int getSize()
         {
             // Matches the one byte consumed by Decode.
-            return 1;
+            return Size;
         }
 
         // Inherited from RecoveredData

@@ -138,15 +138,14 @@ namespace Ixmebex.DecodeData
                 
 
 
-                LoggingSettingsData locallogsetData = new LoggingSettingsData(RecoveredData.s_NodeId,
+                RecoveredData.Add(new LoggingSettingsData(RecoveredData.s_NodeId,
                     RecoveredData.s_RetrievalTime,
                     RecoveredData.s_RecordTime,
                     nLogStart,
                     nLogInt,
                     nJitter,
                     nSubLogInt,
-                    nWakeBlock);
-                RecoveredData.Add(locallogsetData);
+                    nWakeBlock));
             }
             return nPos + LoggingSettingsData.Size;
         }

@@ -68,9 +68,9 @@ namespace Ixmebex.DecodeData
             // A truncated record adds nothing, but the position still moves past the 5 bytes.
             if ((nPos + OffsetData.Size) <= bData.Length)
             {
-                byte[] b_depth = new byte[4];
-                System.Array.Copy(bData, nPos + 1, b_depth, 0, 4);
-                double fOffset = RecoveredData.CastConvert4ByteDouble(b_depth,0);
+                byte[] bOffset = new byte[4];
+                System.Array.Copy(bData, nPos + 1, bOffset, 0, 4);
+                double fOffset = RecoveredData.CastConvert4ByteDouble(bOffset,0);
 
                 aRec = new OffsetData(RecoveredData.s_NodeId ,RecoveredData.s_RetrievalTime ,RecoveredData.s_RecordTime ,  fOffset);
                 RecoveredData.Add(aRec);

@@ -243,8 +243,8 @@ namespace Ixmebex.DecodeData
             string rec = base.CsvData();
             // The magnitude is written in exponent form with two decimals, for example 1.23E+002.
             string res = rec + string.Format(",{0},{1},{2},{3:F2},{4:F6},{5:E2}",
-                                (byte)this.recordSize,
-                                (byte)this.calculationVersion,
+                                this.recordSize,
+                                this.calculationVersion,
                                 LogTime.ToString("yyyy/MM/dd HH:mm:ss"),
                                 Pressure, TOF, Magnitude);
             if (Diagnostics != null && Diagnostics.Length > 0)
@@ -253,8 +253,7 @@ namespace Ixmebex.DecodeData
                 // count.
                 foreach (double dia in Diagnostics)
                 {
-                    double d = (double)dia;
-                    res += string.Format(",{0:F6}",d);
+                    res += string.Format(",{0:F6}",dia);
                 }
             }
             return res;

@@ -81,8 +81,7 @@ namespace Ixmebex.DecodeData
                 RecoveredData.s_nCurrentPage = RecoveredData.CastConvertUInt32(bPageNum, 0);
                 RecoveredData.s_RecordTime = recordTime;
 
-                PageNumData localpageData = new PageNumData(RecoveredData.s_NodeId, RecoveredData.s_RetrievalTime , RecoveredData.s_RecordTime , RecoveredData.s_nCurrentPage);
-                RecoveredData.Add(localpageData);
+                RecoveredData.Add(new PageNumData(RecoveredData.s_NodeId, RecoveredData.s_RetrievalTime , RecoveredData.s_RecordTime , RecoveredData.s_nCurrentPage));
             }
             // The return is the position of the next record, 9 bytes on.
             return nPos + PageNumData.Size;

@@ -93,7 +93,7 @@ namespace Ixmebex.DecodeData
                 byte[] b_Temper = new byte[2];
                 System.Array.Copy(bData, nPos + 5, b_Temper, 0, 2);
 
-                double fPressure = (double)RecoveredData.CastConvert4ByteDouble(b_pressure,0);
+                double fPressure = RecoveredData.CastConvert4ByteDouble(b_pressure,0);
                 // The temperature is a signed count of hundredths of a degree, so -300.00 comes
                 // from a raw value of -30000.
                 double fTemperature = (double)RecoveredData.CastConvertInt16(b_Temper,0)/100;

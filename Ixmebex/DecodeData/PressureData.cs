@@ -92,7 +92,7 @@ namespace Ixmebex.DecodeData
                 byte[] b_Temper = new byte[2];
                 System.Array.Copy(bData, nPos + 5, b_Temper, 0, 2);
 
-                double fPressure = (double)RecoveredData.CastConvert4ByteDouble(b_pressure,0);
+                double fPressure = RecoveredData.CastConvert4ByteDouble(b_pressure,0);
                 // The temperature is a signed count of hundredths of a degree; for example, a raw
                 // value of 1234 gives 12.34.
                 double fTemperature = (double)RecoveredData.CastConvertInt16(b_Temper,0)/100;

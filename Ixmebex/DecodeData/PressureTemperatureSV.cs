@@ -53,7 +53,7 @@ namespace Ixmebex.DecodeData
             m_DQZFullScalePressure = dqzfsp;
             m_DQZCoeffs = dqzcoeffs;
             m_XtalTemperatureTrim = xtaltemperatureTrim;
-            m_SVPDerivedAmbientStartPressure = (double)svpderivedambientstartpressure;
+            m_SVPDerivedAmbientStartPressure = svpderivedambientstartpressure;
             m_Samples = samples;
             m_PressureSamples = pressuresamples;
             m_Unused = unused;
@@ -204,7 +204,7 @@ namespace Ixmebex.DecodeData
                 Int16 dasfirmwareissue = CastConvertInt16(bData, nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2);
                 Int16 dasfirmwaresubissue = CastConvertInt16(bData, nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2);
                 // Offset 25 is 1 + 4 + 8 + six 2-byte fields.
-                byte primarypressuretype = (byte)bData[nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2];
+                byte primarypressuretype = bData[nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2];
                 UInt32 straingaugeserial = CastConvertUInt32(bData, nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2 + 1);
                 Int16 straingaugefullscalepressure = CastConvertInt16(bData, nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2 + 1 + 4);
                 UInt32 dqzserial = CastConvertUInt32(bData, nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2 + 1 + 4 + 2);
@@ -223,7 +223,7 @@ namespace Ixmebex.DecodeData
                 }
                 double svpderivedambientstartpressure = CastConvert4ByteDouble(bData, nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2 + 1 + 4 + 2 + 4 + 2 + 56 + 100);
                 // The sample count is at offset 198, so the pressure samples start at offset 199.
-                byte samples = (byte)bData[nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2 + 1 + 4 + 2 + 4 + 2 + 56 + 100 + 4];
+                byte samples = bData[nPos + 1 + 4 + 8 + 2 + 2 + 2 + 2 + 2 + 2 + 1 + 4 + 2 + 4 + 2 + 56 + 100 + 4];
                 // The full length depends on the sample count. With 5 samples the record needs 210
                 // + 20 = 230 bytes from nPos. If they are not all present, no record is added.
                 if (nPos + Size + (samples * 4) <= bData.Length)
@@ -422,7 +422,7 @@ namespace Ixmebex.DecodeData
                 Array.Copy(bData, nPos + 1, speedbytes, 0, 4);
                 // Sound speed is an unsigned integer in thousandths. For example, 1500000 becomes
                 // 1500.0.
-                double dSS = (double)((double)(CastConvertUInt32(speedbytes, 0) / 1000.0));
+                double dSS = CastConvertUInt32(speedbytes, 0) / 1000.0;
 
                 byte[] tempbytes = new byte[4];
                 Array.Copy(bData, nPos + 1 + 4, tempbytes, 0, 4);
@@ -535,7 +535,7 @@ namespace Ixmebex.DecodeData
                 Array.Copy(bData, nPos + 1, tempbytes, 0, 2);
                 // Dividing by 100.0 gives a floating result: 2150 becomes 21.5 and -125 becomes
                 // -1.25.
-                double dTemp = (double)((double)(CastConvertInt16(tempbytes, 0) / 100.0));
+                double dTemp = CastConvertInt16(tempbytes, 0) / 100.0;
 
                 rec = new TemperatureData(s_NodeId, s_RetrievalTime, s_RecordTime, dTemp);
                 Add(rec);

@@ -73,7 +73,7 @@ namespace Ixmebex.DecodeData
             s_bValid = false;
             // The fixed header is 7 bytes: type, reading count, a 4-byte compressed time at
             // nPos+2..5, and a reserved byte at nPos+6.
-            if (nPos + 7 <= bData.Length)
+            if (nPos + Size <= bData.Length)
             {
                 byte nReadings = bData[nPos + 1];
 
@@ -82,7 +82,7 @@ namespace Ixmebex.DecodeData
                 byte reserved = bData[nPos + 6];
 
                 // Validate
-                if (((nPos + 7) + (nReadings * 10)) <= bData.Length && (nReadings > 0))
+                if (((nPos + Size) + (nReadings * SVPLog2Data.Size)) <= bData.Length && (nReadings > 0))
                 {
                     // The TimeStamp is hidden in each record decoded
                     Add(new SVP2Data(s_NodeId, s_RetrievalTime, s_RecordTime, nReadings, startDT, reserved));
@@ -90,19 +90,19 @@ namespace Ixmebex.DecodeData
                     {
                         // Each reading receives the block's start time; its own age field is added
                         // to that time to give the reading's time stamp.
-                        Add(new SVPLog2Data(s_NodeId, s_RetrievalTime, s_RecordTime, startDT, ref bData, nPos + 7 + (ix * 10)));
+                        Add(new SVPLog2Data(s_NodeId, s_RetrievalTime, s_RecordTime, startDT, ref bData, nPos + Size + (ix * SVPLog2Data.Size)));
                     }
                     s_bValid = true;
                 }
 
                 // The position skips the whole block by the declared count even when validation
                 // fails, so a bad block is passed over instead of being read again as new records.
-                nPos = nPos + 7 + (nReadings * 10);
+                nPos = nPos + Size + (nReadings * SVPLog2Data.Size);
             }
             else
             {
                 // When the header itself does not fit, only the header length is skipped.
-                nPos = nPos + 7;
+                nPos = nPos + Size;
             }
             return nPos;
         }
@@ -138,8 +138,7 @@ namespace Ixmebex.DecodeData
 
         public static string CsvColumns()
         {
-            string x = string.Format("{0},{1}, Number of Readings, Start Time Reference, reserved", sTypeString, RecoveredData.CsvColumns());
-            return x;
+            return string.Format("{0},{1}, Number of Readings, Start Time Reference, reserved", sTypeString, RecoveredData.CsvColumns());
         }
 
         public override string CsvData()

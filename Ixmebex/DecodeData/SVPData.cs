@@ -77,7 +77,7 @@ namespace Ixmebex.DecodeData
 
             // The header layout matches SVPD2: type, count, a 4-byte compressed start time and a
             // reserved byte, 7 bytes in total.
-            if (nPos + 7 <= bData.Length)
+            if (nPos + Size <= bData.Length)
             {
                 byte nReadings = bData[nPos+1];
 
@@ -86,7 +86,7 @@ namespace Ixmebex.DecodeData
                 byte reserved = bData[nPos+6];
 
                 // Validate
-                if (((nPos+7) + (nReadings * 8)) <= bData.Length && (nReadings > 0))
+                if (((nPos + Size) + (nReadings * SVPLogData.Size)) <= bData.Length && (nReadings > 0))
                 {
                     // Add the start record.
                     Add(new SVPData(s_NodeId, s_RetrievalTime, s_RecordTime, nReadings, startDT, reserved));
@@ -96,17 +96,17 @@ namespace Ixmebex.DecodeData
                     {
                         // Readings are placed back to back after the header; reading ix starts at
                         // nPos+7+ix*8.
-                        Add(new SVPLogData(s_NodeId, s_RetrievalTime, s_RecordTime, startDT, ref bData, nPos + 7 + (ix * 8), SensorDataTypes.eSoundVelProfileLogSDT));
+                        Add(new SVPLogData(s_NodeId, s_RetrievalTime, s_RecordTime, startDT, ref bData, nPos + Size + (ix * SVPLogData.Size), SensorDataTypes.eSoundVelProfileLogSDT));
                     }
                 }
 
                 // The position moves past the full declared block whether or not it validated,
                 // keeping later records aligned.
-                nPos = nPos + 7 + (nReadings * 8);
+                nPos = nPos + Size + (nReadings * SVPLogData.Size);
             }
             else
             {
-                nPos = nPos + 7;
+                nPos = nPos + Size;
             }
             return nPos;
         }
@@ -142,8 +142,7 @@ namespace Ixmebex.DecodeData
 
         public static string CsvColumns()
         {
-            string x = string.Format("{0},{1}, Number of Readings, Start Time Reference, reserved", sTypeString, RecoveredData.CsvColumns());
-            return x;
+            return string.Format("{0},{1}, Number of Readings, Start Time Reference, reserved", sTypeString, RecoveredData.CsvColumns());
         }
 
         public override string CsvData()
@@ -260,8 +259,7 @@ namespace Ixmebex.DecodeData
 
         public static string CsvColumns()
         {
-            string x = string.Format("{0},{1}, Reason, reserved", sTypeString, RecoveredData.CsvColumns());
-            return x;
+            return string.Format("{0},{1}, Reason, reserved", sTypeString, RecoveredData.CsvColumns());
         }
 
         public override string CsvData()
@@ -439,9 +437,8 @@ namespace Ixmebex.DecodeData
 
         public static string CsvColumns()
         {
-            string x = string.Format("{0},{1}, Age, Time-stamp, Pressure(kPa), Pressure Error, Sound Velocity (m/s), SV Error, Temperature (deg C), Temperature Error",
+            return string.Format("{0},{1}, Age, Time-stamp, Pressure(kPa), Pressure Error, Sound Velocity (m/s), SV Error, Temperature (deg C), Temperature Error",
             sTypeString, RecoveredData.CsvColumns());
-            return x;
         }
 
         public override string CsvData()

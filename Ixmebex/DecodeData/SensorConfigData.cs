@@ -164,15 +164,14 @@ namespace Ixmebex.DecodeData
 
                 // The node, retrieval time and record time come from the shared static state, set
                 // by earlier records such as a page marker.
-                SensorConfigData localsensorconfigData = new SensorConfigData(RecoveredData.s_NodeId,
+                RecoveredData.Add(new SensorConfigData(RecoveredData.s_NodeId,
                     RecoveredData.s_RetrievalTime,
                     RecoveredData.s_RecordTime,
                     bSensorNum,
                     nMainLogCount,
                     nSecondaryLogCount,
                     nCountToFirstLog,
-                    nLoggingFlags);
-                RecoveredData.Add(localsensorconfigData);
+                    nLoggingFlags));
             }
             // The return is the position of the next record, 10 bytes on, whether or not a record
             // was added.

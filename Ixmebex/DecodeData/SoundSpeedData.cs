@@ -74,7 +74,7 @@ namespace Ixmebex.DecodeData
                 
                 // Dividing by 1000.0 gives a floating-point result, so 1500123 becomes 1500.123
                 // m/s rather than a truncated whole number.
-                double fSoundSpeed = (double)(RecoveredData.CastConvertUInt32(bSoundSpeed,0) / 1000.0);
+                double fSoundSpeed = RecoveredData.CastConvertUInt32(bSoundSpeed,0) / 1000.0;
                 RecoveredData.Add(new SoundSpeedData(RecoveredData.s_NodeId,RecoveredData.s_RetrievalTime,RecoveredData.s_RecordTime,fSoundSpeed));
             }
             return nPos + SoundSpeedData.Size;

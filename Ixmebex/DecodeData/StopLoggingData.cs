@@ -63,7 +63,7 @@ namespace Ixmebex.DecodeData
 
             // A stop logging record is only its type byte, so the caller's position moves on by
             // exactly Size (1) bytes.
-            return (nPos + 1);
+            return (nPos + Size);
         }
 
         protected override string getType()
@@ -102,14 +102,11 @@ namespace Ixmebex.DecodeData
         /// </summary>
         public static string CsvColumns()
         {
-            string x = string.Format("{0},{1}", sTypeString, RecoveredData.CsvColumns());
-            return x;
+            return string.Format("{0},{1}", sTypeString, RecoveredData.CsvColumns());
         }
         public override string CsvData()
         {
-            string x = base.CsvData();
-
-            return x;
+            return base.CsvData();
         }
     }
 
@@ -163,7 +160,7 @@ namespace Ixmebex.DecodeData
         {
             s_bValid = false;
             // Two bytes are needed: the type byte at nPos and the reason byte at nPos+1.
-            if (bData.Length >= nPos+2)
+            if (bData.Length >= nPos + Size)
             {
                 // The TimeStamp is hidden in each record decoded
                 Add(new StopLogReasonData(s_NodeId, s_RetrievalTime, s_RecordTime, bData[nPos+1]));
@@ -172,7 +169,7 @@ namespace Ixmebex.DecodeData
 
             // The position always advances by 2, even when the buffer is too short and no record
             // is added, so the caller stays aligned with the record size.
-            return (nPos + 2);
+            return (nPos + Size);
         }
 
         protected override string getType()
@@ -207,14 +204,11 @@ namespace Ixmebex.DecodeData
         public static string CsvColumns()
         {
             // The added Reason column matches the single extra value appended by CsvData.
-            string x = string.Format("{0},{1}, Reason ", sTypeString, RecoveredData.CsvColumns());
-            return x;
+            return string.Format("{0},{1}, Reason ", sTypeString, RecoveredData.CsvColumns());
         }
         public override string CsvData()
         {
-            string x = base.CsvData() + string.Format(",{0}", TranslateReason(m_Reason));
-
-            return x;
+            return base.CsvData() + string.Format(",{0}", TranslateReason(m_Reason));
         }
 
         /// <summary>

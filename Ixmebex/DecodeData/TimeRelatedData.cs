@@ -133,7 +133,7 @@ namespace Ixmebex.DecodeData
 
             if ((nPos + 1) < bData.Length)
             {
-                byte len = (byte)bData[nPos + 1];
+                byte len = bData[nPos + 1];
                 // This checks that the last data byte, at nPos + 1 + len, lies inside the buffer.
                 // A len of 0 yields an empty record.
                 if ((nPos + 1 + len) < bData.Length)

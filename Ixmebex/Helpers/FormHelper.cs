@@ -31,9 +31,7 @@ namespace Ixmebex.Helpers
         {
             if (g_MainUIWindow != null)
             {
-                bool bRet = g_MainUIWindow.InvokeRequired;
-
-                return bRet;
+                return g_MainUIWindow.InvokeRequired;
             }
 
             if (ctl != null)

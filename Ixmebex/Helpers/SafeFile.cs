@@ -94,7 +94,7 @@ namespace Ixmebex.Helpers
             bool bReturnSuccess = true;
 
             string strFileText = null;
-            string strCRC = null;
+            string strSnip = null;
 
             try
             {
@@ -157,11 +157,11 @@ namespace Ixmebex.Helpers
                 {
                     if (bUseCRC == true)
                     {
-                        bReturnSuccess = CheckAndRemoveCRC(strFileText, out strCRC, bFailOnBadCRC);
+                        bReturnSuccess = CheckAndRemoveCRC(strFileText, out strSnip, bFailOnBadCRC);
 
                         if (bReturnSuccess == true)
                         {
-                            strFileText = strCRC;
+                            strFileText = strSnip;
                         }
                     }
 

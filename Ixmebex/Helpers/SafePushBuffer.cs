@@ -94,7 +94,7 @@ namespace Ixmebex.Helpers
         /// </summary>
         private bool BufferIntervalElapsedOrFull()
         {
-            bool bTrue = false;
+            bool bPush = false;
 
             //using the environment tick count is faster but has a weekness that it will reset after reaching the max value of uint32
             //but this can only be acheived by a single buffer that is constantly updated every 1ms which is near impossible
@@ -108,9 +108,9 @@ namespace Ixmebex.Helpers
                 // The timer restarts on every push, including one caused by a full buffer, so the
                 // interval counts from the last push.
                 m_LastUpdateTime_ms = nCurrentTime;
-                bTrue = true;
+                bPush = true;
             }
-            return bTrue;
+            return bPush;
         }
 
         /// <summary>

@@ -279,9 +279,7 @@ namespace Ixmebex.Helpers
 
             string sControlFile = s_LoggingPath + s_ControlFile;
 
-            object ThreadKey = s_ThreadLockObject;
-
-            lock (ThreadKey)
+            lock (s_ThreadLockObject)
             {
                 try
                 {

@@ -382,12 +382,12 @@ namespace Ixmebex.Helpers
         {
             XmlElement node = doc.CreateElement(sName);
             e.AppendChild(node);
-            XmlAttribute attbWidth = doc.CreateAttribute("X");
-            attbWidth.Value = point.X.ToString("D", CultureInfo.InvariantCulture);
-            node.Attributes.Append(attbWidth);
-            XmlAttribute attbHeight = doc.CreateAttribute("Y");
-            attbHeight.Value = point.Y.ToString("D", CultureInfo.InvariantCulture);
-            node.Attributes.Append(attbHeight);
+            XmlAttribute attbX = doc.CreateAttribute("X");
+            attbX.Value = point.X.ToString("D", CultureInfo.InvariantCulture);
+            node.Attributes.Append(attbX);
+            XmlAttribute attbY = doc.CreateAttribute("Y");
+            attbY.Value = point.Y.ToString("D", CultureInfo.InvariantCulture);
+            node.Attributes.Append(attbY);
         }
 
         public static Point LoadPoint(XmlElement e, string sName, Point nDefault, bool logEventIfNotPresent)
@@ -424,12 +424,12 @@ namespace Ixmebex.Helpers
         {
             XmlElement node = doc.CreateElement(sName);
             e.AppendChild(node);
-            XmlAttribute attbWidth = doc.CreateAttribute("X");
-            attbWidth.Value = point.X.ToString("R", CultureInfo.InvariantCulture);
-            node.Attributes.Append(attbWidth);
-            XmlAttribute attbHeight = doc.CreateAttribute("Y");
-            attbHeight.Value = point.Y.ToString("R", CultureInfo.InvariantCulture);
-            node.Attributes.Append(attbHeight);
+            XmlAttribute attbX = doc.CreateAttribute("X");
+            attbX.Value = point.X.ToString("R", CultureInfo.InvariantCulture);
+            node.Attributes.Append(attbX);
+            XmlAttribute attbY = doc.CreateAttribute("Y");
+            attbY.Value = point.Y.ToString("R", CultureInfo.InvariantCulture);
+            node.Attributes.Append(attbY);
         }
 
         public static PointF LoadPointF(XmlElement e, string sName, PointF nDefault, bool logEventIfNotPresent)

@@ -29,7 +29,7 @@ namespace Ixmebex.Time
 		//
 		PTPDateTime QPCToPTPTime(QPCDateTime QPCTime);
 
-		QPCDateTime PTPToQPCTime(PTPDateTime QPCTime);
+		QPCDateTime PTPToQPCTime(PTPDateTime PTPTime);
 
 		//
 		// Monotonic time has an offset applied to it by the PTP client to prevent negative jumps in monotonic time.

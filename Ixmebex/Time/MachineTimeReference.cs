@@ -544,13 +544,12 @@ namespace Ixmebex.Time
         /// </summary>
         long FixTickRange(long nTicks)
         {
-            long nFixedTicks = nTicks;
             // clamp these to be good PTP times...
-            if (nFixedTicks < DateTime.MinValue.Ticks)
+            if (nTicks < DateTime.MinValue.Ticks)
             {
                 nTicks = DateTime.MinValue.Ticks;
             }
-            else if (nFixedTicks > DateTime.MaxValue.Ticks)
+            else if (nTicks > DateTime.MaxValue.Ticks)
             {
                 nTicks = QPCDateTime.MaxValue.Ticks;
             }
@@ -611,8 +610,7 @@ namespace Ixmebex.Time
                     // Validity is taken from the file as stored, not derived from the loaded
                     // references.
                     this.IsValid = XMLHelper.LoadAttribute(node,"Valid", false);
-                    var tsrc = XMLHelper.LoadEnumAttribute<ETimeSource>(node, "TSrc", ETimeSource.Undefined);
-                    this.TimeSource = tsrc;
+                    this.TimeSource = XMLHelper.LoadEnumAttribute<ETimeSource>(node, "TSrc", ETimeSource.Undefined);
                     // A missing PTPOff loads as -1 tick, while a new instance starts with 0.
                     this.PTPOffsetTicks = XMLHelper.LoadAttribute(node,"PTPOff", -1L);
                     // Pre-compute QPC offset: utc = qpcTicks * 10^7/Freq + offset

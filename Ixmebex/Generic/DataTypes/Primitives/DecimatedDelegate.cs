@@ -550,8 +550,8 @@ namespace Ixmebex.Generic.DataTypes.Primitives
                 catch (System.Runtime.Serialization.SerializationException ex)
                 {
                     ei.Unsubscribe(delPointer);
-                    string nDebugEvent = "DecimatedDelegate.Fire \"" + DelegateName + "\" EVENTARGS CONTAINS DATA THAT IS NOT MARKED AS SERIALIZABLE\n\n" + ex.ToString() + "\n\nOurStack:" + OurStack;
-                    WindowsEvent.Log(nDebugEvent, 2);
+                    string sDebugEvent = "DecimatedDelegate.Fire \"" + DelegateName + "\" EVENTARGS CONTAINS DATA THAT IS NOT MARKED AS SERIALIZABLE\n\n" + ex.ToString() + "\n\nOurStack:" + OurStack;
+                    WindowsEvent.Log(sDebugEvent, 2);
 
                 }
                 catch (System.Runtime.Remoting.RemotingException ex)
