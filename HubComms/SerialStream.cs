@@ -51,8 +51,8 @@ namespace Ixmebex.HubComms
 
                     // A bad config value throws here. The exception is stored and the port is left
                     // unopened.
-                    m_Port.BaudRate = (int)Convert.ToInt32(m_PortConfig.GetBaudRate());
-                    m_Port.DataBits = (int)Convert.ToInt32(m_PortConfig.GetDataBits());
+                    m_Port.BaudRate = Convert.ToInt32(m_PortConfig.GetBaudRate());
+                    m_Port.DataBits = Convert.ToInt32(m_PortConfig.GetDataBits());
                     m_Port.Parity = ConvertParityFromString(m_PortConfig.GetParity());
 
                     // if found....remove existing binding from class

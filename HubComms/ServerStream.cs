@@ -26,7 +26,7 @@ namespace Ixmebex.HubComms
             SocketServer ss = new SocketServer(m_Config.GetMaxConnections(), m_Config.GetIpAddress(), (int)m_Config.GetSocketId());
             ss.bUdp = m_Config.GetUdp();
             ss.Init();
-            m_Port = (NetworkClientBase)ss;
+            m_Port = ss;
 
             // Subscribe for updates - cable state & data received
             m_Port.SubscribeToConnectionStatus(ConnectionUpdate);

@@ -26,7 +26,7 @@ namespace Ixmebex.LoggerExpress
                 Assembly assembly = Assembly.Load(s_ModuleName);
                 // First() throws if no resource name contains "BackgroundImage"; with several
                 // matches, the first listed wins.
-                String sImageStreamPath = assembly.GetManifestResourceNames().Cast<string>().Where(s => s.Contains("BackgroundImage")).First();
+                String sImageStreamPath = assembly.GetManifestResourceNames().Where(s => s.Contains("BackgroundImage")).First();
                 Stream sImageStream = assembly.GetManifestResourceStream(sImageStreamPath);
 
                 s_SplashImage = new BitmapImage();
@@ -46,7 +46,7 @@ namespace Ixmebex.LoggerExpress
         BitmapFrame ISplashScreenSettings.Icon { get {
 
             Assembly assembly = Assembly.Load(s_ModuleName);
-            String sIconStreamPath = assembly.GetManifestResourceNames().Cast<string>().Where(s => s.Contains("app.ico")).First();
+            String sIconStreamPath = assembly.GetManifestResourceNames().Where(s => s.Contains("app.ico")).First();
             Stream sIconStream = assembly.GetManifestResourceStream(sIconStreamPath);
 
             return BitmapFrame.Create(sIconStream);

@@ -672,28 +672,28 @@ namespace Ixmebex.LoggerExpress
             ToolStripMenuItem tsmi = null;
             string sName = "";
             List<string> lsTemps = new List<string>();              // Filter list
-            foreach (string saTemplate in ucBasicJob.s_saTemplateList)
+            foreach (string sTemplate in ucBasicJob.s_saTemplateList)
             {
-                if (saTemplate.ToLower().EndsWith("tpl.xml"))
+                if (sTemplate.ToLower().EndsWith("tpl.xml"))
                 {
                     tsmi = new ToolStripMenuItem();
 
-                    if (saTemplate.StartsWith("NewJobWizard"))
+                    if (sTemplate.StartsWith("NewJobWizard"))
                     {
                         // Resource name example: "NewJobWizard.Buoy.tpl.xml" gives "Buoy." (the
                         // text after the first dot, up to "tpl").
-                        sName = saTemplate.Substring(saTemplate.IndexOf('.') + 1);
+                        sName = sTemplate.Substring(sTemplate.IndexOf('.') + 1);
                         sName = sName.Substring(0, sName.ToLower().IndexOf("tpl"));
                     }
                     else
                     {
                         // File from application folder
-                        int n = saTemplate.LastIndexOf('\\');
+                        int n = sTemplate.LastIndexOf('\\');
                         // File path example: "C:\Data\Templates\Modemtpl.xml" gives "Modem". A
                         // path with no backslash keeps the name from the previous template.
                         if (n > -1)
                         {
-                            sName = saTemplate.Substring(n + 1);
+                            sName = sTemplate.Substring(n + 1);
                             sName = sName.Substring(0, sName.ToLower().IndexOf("tpl"));
                         }
                     }
@@ -704,8 +704,8 @@ namespace Ixmebex.LoggerExpress
 
                         tsmi.Text = string.Format("{0}...", sName);
                         tsmi.Size = new SysDrawing.Size(201, 22);
-                        tsmi.Tag = saTemplate;
-                        tsmi.Click += new EventHandler(tsmi_Click);
+                        tsmi.Tag = sTemplate;
+                        tsmi.Click += new EventHandler(tsmiNewJobTemplate_Click);
 
                         tsmiNewJob.DropDownItems.Add(tsmi);
                     }
@@ -729,7 +729,7 @@ namespace Ixmebex.LoggerExpress
             UpdateTab();
         }
 
-        void tsmi_Click(object sender, EventArgs e)
+        void tsmiNewJobTemplate_Click(object sender, EventArgs e)
         {
             ToolStripMenuItem tsmi = sender as ToolStripMenuItem;
             if (tsmi != null)
@@ -881,11 +881,11 @@ namespace Ixmebex.LoggerExpress
         /// </summary>
         private bool inProgress()
         {
-            bool bInPregress = false;
+            bool bInProgress = false;
             if (m_Progress != null && m_Progress.Visible)
-                bInPregress = true;
+                bInProgress = true;
 
-            return bInPregress;
+            return bInProgress;
         }
 
         private void ProgressAbort()

@@ -70,7 +70,7 @@ namespace Ixmebex.NewJobWizard
         public static  void ListTemplates(string sTemplateFolder)
         {
             Assembly iAssembly = Assembly.Load(c_TemplateAssembly);
-            s_saTemplateList = new List<string>(iAssembly.GetManifestResourceNames().Cast<string>().Where(s => s.EndsWith("xml")));
+            s_saTemplateList = new List<string>(iAssembly.GetManifestResourceNames().Where(s => s.EndsWith("xml")));
 
             string sResource = "";
             if (Directory.Exists(sTemplateFolder))
@@ -108,7 +108,7 @@ namespace Ixmebex.NewJobWizard
         public static void CreateTemplates(string sTemplateFolder)
         {
             Assembly iAssembly = Assembly.Load(c_TemplateAssembly);
-            s_saTemplateList = new List<string>(iAssembly.GetManifestResourceNames().Cast<string>().Where(s => 
+            s_saTemplateList = new List<string>(iAssembly.GetManifestResourceNames().Where(s => 
                 s.EndsWith("xml")));
 
             // Create the folder, if it doesn't already exist
@@ -121,14 +121,14 @@ namespace Ixmebex.NewJobWizard
                 if (!sResourceName.Contains("AuxiliaryTpl"))
                 {
                     iStream = iAssembly.GetManifestResourceStream(sResourceName);
-                    byte[] saData = new byte[iStream.Length];
-                    iStream.Read(saData, 0, (int)iStream.Length);
+                    byte[] baData = new byte[iStream.Length];
+                    iStream.Read(baData, 0, (int)iStream.Length);
                     string sFileOnly = sResourceName.Substring(c_TemplateAssembly.Length + 1);
                     // Save the file to disk if we can
                     try
                     {
                         iFileStream = System.IO.File.Create(string.Format(@"{0}\{1}", sTemplateDir, sFileOnly));
-                        iFileStream.Write(saData, 0, (int)iStream.Length);
+                        iFileStream.Write(baData, 0, (int)iStream.Length);
                         iFileStream.Close();
                     }
                     catch (Exception e)

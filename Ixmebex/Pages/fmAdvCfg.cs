@@ -98,8 +98,7 @@ namespace Ixmebex.Pages
         {
             ucAcoustic1.setCommand(CommonHandling.getConnection());
             ucAcoustic1.bShowPort1 = m_ns.bShowPort1;
-            IBaseNodeStore store = BaseNodeStore.getNodeStore();
-            ucAcoustic1.TransceiverType = store.getEnvironment().TransceiverType;
+            ucAcoustic1.TransceiverType = BaseNodeStore.getNodeStore().getEnvironment().TransceiverType;
             ucAcoustic1.IsTransceiver = false;
             ucAcoustic1.bTransceiverSupportsPV111 = m_ns.TransceiverCfg().SupportsPV111();
 

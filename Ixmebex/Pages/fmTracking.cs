@@ -36,15 +36,15 @@ namespace Ixmebex.Pages
 
             // The inclinometer choice is stored on the node as text; a missing or unparsable value
             // means off.
-            string val = (m_bn != null) ? m_bn.FindParam(c_ParamUseInc) : null;
-            bool valValue = false;
-            if (!String.IsNullOrEmpty(val))
+            string sUseInc = (m_bn != null) ? m_bn.FindParam(c_ParamUseInc) : null;
+            bool bUseInc = false;
+            if (!String.IsNullOrEmpty(sUseInc))
             {
-                bool.TryParse(val, out valValue);
+                bool.TryParse(sUseInc, out bUseInc);
             }
 
-            m_Tracking.UseInclinometer = valValue;
-            m_cbInclinometer.Checked = valValue;
+            m_Tracking.UseInclinometer = bUseInc;
+            m_cbInclinometer.Checked = bUseInc;
 
             // Without a current node no poll is started and the timer is never run.
             if (m_bn != null)
@@ -173,20 +173,18 @@ namespace Ixmebex.Pages
 
         private void StartTimer()
         {
-            double iPeriod = m_nudUpdateRate.Value;
+            double dPeriod = m_nudUpdateRate.Value;
 
             // The update rate is in seconds (20 to 360 in the designer); the timer needs
             // milliseconds.
-            int iTimeSpan = Convert.ToInt32(iPeriod * 1000);
-
-            m_tmRefresh.Interval = iTimeSpan;
+            m_tmRefresh.Interval = Convert.ToInt32(dPeriod * 1000);
             m_tmRefresh.Start();
 
-            DateTime NextRefresh = DateTime.UtcNow + new TimeSpan(0, 0, (int)iPeriod);
+            DateTime NextRefresh = DateTime.UtcNow + new TimeSpan(0, 0, (int)dPeriod);
 
             ShowProgress(String.Format("Tracking {0} - waiting until {1}", m_bn.getAddress(), NextRefresh.ToString("HH:mm:ss")));
 
-            m_Tracking.m_nUpdateRate = Convert.ToInt32(iPeriod);
+            m_Tracking.m_nUpdateRate = Convert.ToInt32(dPeriod);
             CommsLib.Report(DbgLevel.DEBUG, "Tracking", "start timer");
         }
 

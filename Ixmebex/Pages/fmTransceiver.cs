@@ -42,14 +42,14 @@ namespace Ixmebex.Pages
 
             m_ns = BaseNodeStore.getNodeStore();
             string uid = m_ns.FindHeaderParam("TcvrUid");
-            var str = m_ns.FindHeaderParam("TcvrAddress");
+            var sTcvrAddress = m_ns.FindHeaderParam("TcvrAddress");
             Text = String.Format("Configure Transceiver ({0})", Ixmebex.Commands6G.Helpers.TransceiverToString(m_ns.getEnvironment().TransceiverType));
 
             IConfigureAcoustic acou = ucAcousticInitialise.Configure();
             if (acou != null)
                 acou.setSimpleView(true);
             ucAcoustic1.TransceiverType = m_ns.getEnvironment().TransceiverType;
-            ucAcoustic1.ProcessFS(uid, str, m_ns.TransceiverCfg().m_sFS);
+            ucAcoustic1.ProcessFS(uid, sTcvrAddress, m_ns.TransceiverCfg().m_sFS);
             ucAcoustic1.ProcessCS(m_ns.TransceiverCfg().m_sCS);
             ucAcoustic1.ProcessMS(m_ns.TransceiverCfg().m_sMS);
 
@@ -97,8 +97,7 @@ namespace Ixmebex.Pages
 
                 // Builds e.g. "BLK5,RXW10,NPL3,TPL2,SPL4,LG1" from BlkDelay 5, RxWait 10, NavPower
                 // 3, TelemPower 2, StartTelemPower 4, RxGain 1.
-                var valueA = "BLK{0},RXW{1},NPL{2},TPL{3},SPL{4},LG{5}";
-                var updValueA = String.Format(valueA
+                var updValueA = String.Format("BLK{0},RXW{1},NPL{2},TPL{3},SPL{4},LG{5}"
                     , ucAcoustic1.BlkDelay
                     , ucAcoustic1.RxWait
                     , ucAcoustic1.NavPower
@@ -108,8 +107,7 @@ namespace Ixmebex.Pages
 
                 // The second group goes to UpdateParams as its second argument, after the BLK
                 // group.
-                var valueB = "DD{0},MD{1},UD{2},TS{3},MR{4},SM{5}";
-                var updValueB = String.Format(valueB
+                var updValueB = String.Format("DD{0},MD{1},UD{2},TS{3},MR{4},SM{5}"
                     , ucAcoustic1.DataDelay
                     , ucAcoustic1.ModemDelay
                     , ucAcoustic1.UplinkDelay

@@ -177,7 +177,7 @@ namespace Ixmebex.Pages
 			gbMaxBaseLine.Controls.Clear();
 			foreach (CfgLookupCS cfgItem in cfg)
 			{
-				CreateRb(gbMaxBaseLine, cfgItem, new EventHandler(rbBase1_CheckedChanged));
+				CreateRb(gbMaxBaseLine, cfgItem, new EventHandler(rbBaseline_CheckedChanged));
 			}
 
 			RadioButton rb = gbMaxBaseLine.Controls[m_Cfg.m_MaxBaseLine] as RadioButton;
@@ -333,7 +333,7 @@ namespace Ixmebex.Pages
 			}
 		}
 
-		private void rbBase1_CheckedChanged(object sender, EventArgs e)
+		private void rbBaseline_CheckedChanged(object sender, EventArgs e)
 		{
 			StandardRadioButton rb = sender as StandardRadioButton;
 

@@ -138,7 +138,7 @@ namespace Ixmebex.Pages
             btn.ForeColor = m_UnselectedForeColor;
             btn.ButtonNormalBorderColour = m_UnselectedBackColor;
             btn.Click += new StandardButton.StandardButtonDelegate(
-                btn1_Click);
+                btnBeacon_Click);
 
             return btn;
         }
@@ -168,7 +168,7 @@ namespace Ixmebex.Pages
             return bResult;
         }
 
-        private void btn1_Click(object sender, EventArgs e)
+        private void btnBeacon_Click(object sender, EventArgs e)
         {
             Control btn = sender as Control;
 

@@ -439,8 +439,8 @@ namespace Ixmebex.Pages
                         CommsLib.Report(DbgLevel.Data, "Retrieve Progress", string.Format("Updating Progress Min {0}, Value {1}, Max {2}", pBar.Minimum, pBar.Value, pBar.Maximum));
                         // Progress advances 2^scheme units per diagnostic. At 16 units per page,
                         // scheme 3 adds 8 units, which is half a page per tick.
-                        int nPagesPerTick = 1 << m_nCurrentTelemetryScheme;
-                        pBar.Value = Math.Min(pBar.Value + nPagesPerTick, pBar.Maximum);
+                        int nUnitsPerTick = 1 << m_nCurrentTelemetryScheme;
+                        pBar.Value = Math.Min(pBar.Value + nUnitsPerTick, pBar.Maximum);
                     }
                 }
                 catch (Exception ex)
@@ -480,7 +480,7 @@ namespace Ixmebex.Pages
             {
                 // The page boxes are read when each batch starts, so a batch always begins at the
                 // current first page.
-                double nPages = (double)nudLastPage.Value - (double)nudFirstPage.Value + 1;
+                double nPages = nudLastPage.Value - nudFirstPage.Value + 1;
 
                 // A range is fetched in batches of at most c_nMaxMultiPage. Pages 1 to 1200 run as
                 // 500, 500 and then 200, each batch started by OnRetrievePages.
@@ -564,13 +564,13 @@ namespace Ixmebex.Pages
                 gbTelem.Enabled = true;
                 btnRetrieve.Enabled = true;
 
-                DateTime mtlTime = DateTime.UtcNow;
+                DateTime dtPage = DateTime.UtcNow;
                 INodeTest nt = m_bn.getTest();
-                if (!DateTime.TryParse(nt.getTime(eTimeType.Last), out mtlTime))
+                if (!DateTime.TryParse(nt.getTime(eTimeType.Last), out dtPage))
                 {
-                    mtlTime = DateTime.UtcNow;
+                    dtPage = DateTime.UtcNow;
                 }
-                dtpLastPage.Value = mtlTime;
+                dtpLastPage.Value = dtPage;
                 // Clamped to at least 1, the boxes' minimum. MaxValue is set before Value on each
                 // box so the value is not capped by an old maximum.
                 // The stored pages are read first: setting the last page stores both boxes' pages.
@@ -582,26 +582,26 @@ namespace Ixmebex.Pages
                 nudFirstPage.Value = Math.Max(nStoredFirstPage, 1);
 
                 // Below sets the date time of the first page box via recovered page time
-                if (!DateTime.TryParse(nt.getTime(eTimeType.First), out mtlTime))
+                if (!DateTime.TryParse(nt.getTime(eTimeType.First), out dtPage))
                 {
-                    mtlTime = dtpLastPage.Value;
+                    dtPage = dtpLastPage.Value;
                 }
-                dtpFirstPage.Value = mtlTime;
+                dtpFirstPage.Value = dtPage;
 
                 // Below sets the date time of the first page box based on the value read from the node
                 string sFirstPage = m_bn.FindParam("FirstLog");
 
                 // A FirstLog parameter overrides the recorded first time, which itself falls back
                 // to the last page date.
-                if (DateTime.TryParse(sFirstPage, out mtlTime))
+                if (DateTime.TryParse(sFirstPage, out dtPage))
                 {
-                    dtpFirstPage.Value = mtlTime;
+                    dtpFirstPage.Value = dtPage;
                 }
 
                 m_nCurrentTelemetryScheme = nt.nTS;
                 tbTS.Text = m_saTelemetrySchemes[m_nCurrentTelemetryScheme];
 
-                double nPages = (double)nudLastPage.Value - (double)nudFirstPage.Value;
+                double nPages = nudLastPage.Value - nudFirstPage.Value;
 
                 // Inclusive count: pages 5 to 9 give 5.
                 m_nPagesToRetrieve = (int)nPages + 1;
@@ -656,7 +656,7 @@ namespace Ixmebex.Pages
             pBar.Minimum = (int)nudFirstPage.Value * 16;
             pBar.Value = pBar.Minimum;
 
-            double nPages = (double)nudLastPage.Value - (double)nudFirstPage.Value + 1;
+            double nPages = nudLastPage.Value - nudFirstPage.Value + 1;
             m_bRetrievalSuccessfulSoFar = true;
 
             if (nPages > 0)
@@ -702,7 +702,7 @@ namespace Ixmebex.Pages
                 nudLastPage.Value = nudFirstPage.Value;
             }
 
-            double nPages = (double)nudLastPage.Value - (double)nudFirstPage.Value + 1;
+            double nPages = nudLastPage.Value - nudFirstPage.Value + 1;
 
             // Make sure there is a page to be retrieved
             if (nPages >= 0)

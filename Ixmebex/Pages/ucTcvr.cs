@@ -341,8 +341,8 @@ namespace Ixmebex.Pages
 
         private void btnAdvanced_Click(object sender, EventArgs e)
         {
-            fmTransceiver txdr = new fmTransceiver();
-            txdr.ShowDialog();
+            fmTransceiver fm = new fmTransceiver();
+            fm.ShowDialog();
             // ShowDialog blocks, so the settings are saved only after the dialog closes.
             m_ns.SaveXml();
         }

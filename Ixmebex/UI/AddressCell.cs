@@ -188,9 +188,9 @@ namespace Ixmebex.UI {
                     else {
                         this.Address = m_DptiPrefix + m_QuicksetWB1Prefix[columnIndex];
                     }
-                    int check = rowIndex + 1;
+                    int nRowNumber = rowIndex + 1;
                     if ( rowIndex < 4 ) {
-                        this.Address += check;
+                        this.Address += nRowNumber;
                     }
                     // State is assigned in both branches, so an optional address is always Invalid
                     // and every other one Unused.
@@ -204,9 +204,9 @@ namespace Ixmebex.UI {
                 case BandType.QuickSetWB2:
                     // columnIndex must be 0 to 3, or the array index throws.
                     this.Address = m_QuicksetWB2Prefix[columnIndex];
-                    int checkB = rowIndex + 1;
+                    int nRowNumberB = rowIndex + 1;
                     if ( rowIndex < 4 ) {
-                        this.Address += checkB;
+                        this.Address += nRowNumberB;
                     }
                     if( m_OptionalQSAddressListWB2.Contains( this.Address ) ) {
                         m_State = Status.Invalid;

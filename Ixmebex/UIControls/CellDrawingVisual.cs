@@ -95,11 +95,10 @@ namespace Ixmebex.UIControls
         /// </summary>
         public Rect GetCellRect()
         {
-            Rect cell = new Rect(AddressCell.ColumnIndex * m_VisualHost.ColumnWidth,
-                                 AddressCell.RowIndex * m_VisualHost.RowHeight,
-                                 m_VisualHost.ColumnWidth,
-                                 m_VisualHost.RowHeight);
-            return cell;
+            return new Rect(AddressCell.ColumnIndex * m_VisualHost.ColumnWidth,
+                            AddressCell.RowIndex * m_VisualHost.RowHeight,
+                            m_VisualHost.ColumnWidth,
+                            m_VisualHost.RowHeight);
         }
 
         public void Update()

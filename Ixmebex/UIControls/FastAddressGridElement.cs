@@ -145,18 +145,18 @@ namespace Ixmebex.UIControls
         /// </summary>
         private void ApplyRestrictAddressRange()
         {
-            bool bNewValue = false;
+            bool bRestricted = false;
             foreach (DrawingVisual dv in m_VisualCollection)
             {
                 CellDrawingVisual cdv = dv as CellDrawingVisual;
                 if (cdv != null)
                 {
-                    bNewValue = IsAddressRestricted(cdv.AddressCell.Address);
-                    if (bNewValue == true && cdv.AddressCellState == Status.Unused)
+                    bRestricted = IsAddressRestricted(cdv.AddressCell.Address);
+                    if (bRestricted == true && cdv.AddressCellState == Status.Unused)
                     {
                         cdv.AddressCellState = Status.Invalid;
                     }
-                    else if (cdv.AddressCellState == Status.Invalid && bNewValue == false)
+                    else if (cdv.AddressCellState == Status.Invalid && bRestricted == false)
                     {
                         cdv.AddressCellState = Status.Unused;
                     }
@@ -241,7 +241,7 @@ namespace Ixmebex.UIControls
             SizeChanged += new SizeChangedEventHandler(FastAddressGridElement_SizeChanged);
 
             // Create our visual collection
-            m_VisualCollection = new VisualCollection((Visual)this);
+            m_VisualCollection = new VisualCollection(this);
         }
 
         void FastAddressGridElement_SizeChanged(object sender, SizeChangedEventArgs e)

@@ -31,14 +31,14 @@ namespace Ixmebex.UIControls
                 // Returning before RenderOpen leaves the last drawing in place.
                 DrawingContext dc = this.RenderOpen();
                 double thickness = 1;
-                double thinkness_fade = 1;
+                double thinThickness = 1;
 
                 // Brushes.LightSkyBlue is frozen, so it must be cloned before its Opacity can be
                 // changed.
                 Brush thinBrush = m_ThickBrush.Clone();
                 thinBrush.Opacity = 0.5;
                 Pen thickPen = new Pen(m_ThickBrush, thickness);
-                Pen thinPen = new Pen(thinBrush, thinkness_fade);
+                Pen thinPen = new Pen(thinBrush, thinThickness);
 
                 // A half-pixel offset centres the 1 px lines on device pixels, so they draw sharp
                 // instead of blurred across two pixels.

@@ -93,11 +93,10 @@ namespace Ixmebex.UIControls
             get
             {
                 Version AssemblyVersion = Assembly.GetExecutingAssembly().GetName().Version;
-                string version = AssemblyVersion.Major.ToString() + "." +
+                return AssemblyVersion.Major.ToString() + "." +
                     AssemblyVersion.Minor.ToString("00") + "." +
                     AssemblyVersion.Build.ToString("00") + "." +
                     AssemblyVersion.Revision.ToString();
-                return version;
             }
         }
 

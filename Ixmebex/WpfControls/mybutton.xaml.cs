@@ -90,14 +90,12 @@ namespace Ixmebex.WpfControls
             }
             set
             {
-                Image image = value;
-
                 // The value must not be null. Its layout settings are overwritten so every icon
                 // sits centred at its native size.
-                image.Stretch = Stretch.None;
-                image.HorizontalAlignment = HorizontalAlignment.Center;
-                image.VerticalAlignment = VerticalAlignment.Center;
-                AddImage(image);
+                value.Stretch = Stretch.None;
+                value.HorizontalAlignment = HorizontalAlignment.Center;
+                value.VerticalAlignment = VerticalAlignment.Center;
+                AddImage(value);
             }
         }
 
