@@ -424,8 +424,7 @@ namespace Ixmebex.CommsLib6G
 
                     if (bFound)
                     {
-                        // Restarts the timeout, so each unmatched line extends the wait by another
-                        // nTimer period. If nTimer is 0, no timeout is armed.
+                        // A matching reply stops the timeout.
                         bFound = true;
                         StopTimer();
                         m_sDescription = ps.ToString();
@@ -436,6 +435,8 @@ namespace Ixmebex.CommsLib6G
                 }
             }
 
+            // Restarts the timeout, so each unmatched line extends the wait by another nTimer
+            // period. If nTimer is 0, no timeout is armed.
             if (!bFound && m_lsRegEx.Count > 0)
             {
                 Report(DbgLevel.DbgInfo3, string.Format("Restarting timer: '{0}'", sMsg));
