@@ -128,9 +128,16 @@ namespace Ixmebex.Time
                 // 5,000,000,000, so a later counter value c maps to c × 10^7 / frequency + offset.
                 IsValid = true;
 
-                // Pre-compute QPC offset: utc = qpcTicks * 10^7/Freq + offset
-                m_QPCOffset = UTCReference.Ticks + MulDiv64(-CounterReference, 10000000, FrequencyReference);
+                m_QPCOffset = CalculateQPCOffset();
             }
+        }
+
+        /// <summary>
+        /// Pre-computes the QPC offset from the references: utc = qpcTicks * 10^7/Freq + offset.
+        /// </summary>
+        private long CalculateQPCOffset()
+        {
+            return UTCReference.Ticks + MulDiv64(-CounterReference, 10000000, FrequencyReference);
         }
         #endregion Time
 
@@ -613,10 +620,7 @@ namespace Ixmebex.Time
                     this.TimeSource = XMLHelper.LoadEnumAttribute<ETimeSource>(node, "TSrc", ETimeSource.Undefined);
                     // A missing PTPOff loads as -1 tick, while a new instance starts with 0.
                     this.PTPOffsetTicks = XMLHelper.LoadAttribute(node,"PTPOff", -1L);
-                    // Pre-compute QPC offset: utc = qpcTicks * 10^7/Freq + offset
-                    m_QPCOffset = (this.IsValid && this.FrequencyReference > 0)
-                        ? UTCReference.Ticks + MulDiv64(-CounterReference, 10000000, FrequencyReference)
-                        : 0;
+                    m_QPCOffset = (this.IsValid && this.FrequencyReference > 0) ? CalculateQPCOffset() : 0;
                     success = true;
                 }
             }
