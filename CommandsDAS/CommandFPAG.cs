@@ -106,16 +106,16 @@ namespace CommandsDAS
                     case "Last":
                         m_sLastPage = p.sValue;
                         // The First field is required by the pattern, so any FPAG match completes.
-                        // Note that, unlike the other commands, this path does not call
-                        // Completed.
                         bComplete = true;
                         break;
                 }
             }
 
+            // Completed is called after Notify, as in CABL and GBMK.
             if (bComplete)
             {
                 Notify();
+                Completed();
             }
             else
             {
