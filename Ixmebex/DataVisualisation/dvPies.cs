@@ -59,5 +59,11 @@ namespace Ixmebex.DataVisualisation
             cha.ChartAreas[0].AxisY2.Minimum = min;
             cha.ChartAreas[0].AxisY2.Maximum = max;
         }
+
+        public override void Clear(Chart cha, System.Windows.Forms.ListView lv)
+        {
+            base.Clear(cha, lv);
+            cha.Series[1].Points.Clear();
+        }
     }
 }

@@ -95,5 +95,12 @@ namespace Ixmebex.DataVisualisation
             cha.ChartAreas[1].AxisY.Maximum = pcMagnitude.MaximumY;
 
         }
+
+        public override void Clear(Chart cha, System.Windows.Forms.ListView lv)
+        {
+            base.Clear(cha, lv);
+            cha.Series[1].Points.Clear();
+            cha.Series[2].Points.Clear();
+        }
     }
 }
