@@ -406,7 +406,7 @@ namespace Ixmebex.DalneTo
             {
                 m_Doc.Save(m_File);
             }
-            catch (IOException e1)
+            catch (Exception e1) when (e1 is IOException || e1 is UnauthorizedAccessException)
             {
                 string sMessage = "Unable to save Job file - maybe it is read only?";
                 // In test mode the message and the exception are collected rather than shown in a
@@ -788,12 +788,16 @@ namespace Ixmebex.DalneTo
             {
                 m_Job = new JobCfg(s_sApplication);
                 m_Environment = new EnvironmentCfg();
+                m_lsParams.Clear();
+                m_lsCmdHistory.Clear();
+                m_CmdCfg = null;
             }
             IXmlLoad xl;
             try
             {
                 // The job file is read only when no template is given. Read or parse failures are
-                // logged and the load carries on with the defaults.
+                // logged and the load carries on with the defaults, saved to Default.xml so that
+                // the unread file is not overwritten.
                 if (JobTpl == null)
                 {
                     if (File.Exists(m_File))
@@ -811,6 +815,7 @@ namespace Ixmebex.DalneTo
             catch (Exception e1)
             {
                 CommsLib.Report(DbgLevel.DbgLevelError, "LoadJob", e1.ToString());
+                m_File = string.Format("{0}\\Default.xml", FileWriter.GetDataDirectory(true, s_sApplication));
             }
             SerialPortConfig spc = null;
             // A missing port config, or a serial port not present on this machine, is replaced
@@ -1056,9 +1061,9 @@ namespace Ixmebex.DalneTo
                                     nIndex = r.IndexOf(sToken) + sToken.Length;
 
                                     sRet = r.Substring(nIndex);
-                                    // Note the operand order: "<" passes when the expected value
-                                    // sorts before the found one.
-                                    int nResult = sVal.CompareTo(sRet);
+                                    // As in the numeric branch, "<" passes when the found value
+                                    // sorts before the expected one.
+                                    int nResult = sRet.CompareTo(sVal);
                                     switch (sComp)
                                     {
                                         case "<":

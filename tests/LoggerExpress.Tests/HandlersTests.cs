@@ -174,6 +174,9 @@ namespace LoggerExpress.Tests
             // The unit as configured for the job.
             Unit.m_dicCS = StandInUnit.Parse(m_ns.getParam(m_bn, "CS"));
             Unit.m_dicMS["TS"] = "5";
+            // A check on a value that is not a number compares the text, the found value first.
+            Unit.m_dicMS["MV"] = "1.2.3";
+            m_ns.setParam(m_bn, "MS", m_ns.getParam(m_bn, "MS") + ",MV>1.2.0");
             CheckConfig cc = new CheckConfig();
             Assert.True(RunToEnd(cc, () => cc.Run(m_bn)));
             Assert.False(cc.hasFailed, cc.m_sError);

@@ -185,6 +185,29 @@ namespace LoggerExpress.Tests
 
             Assert.Equal(new[] { "FS", "CS" }, m_ns.getCmdHistory());
             Assert.Equal(2, m_ns.CmdHistoryCount);
+
+            // Opened over a job with its own commands and parameters, fewer commands than the limit.
+            m_ns.CmdHistoryCount = 3;
+            m_ns.SaveXml();
+            m_ns.setCmdHistory(new[] { "TIME" });
+            m_ns.setHeaderParam(new BaseNodeParam("Earlier", "1"));
+            m_ns.LoadXml(sPath);
+            Assert.Equal(new[] { "FS", "CS" }, m_ns.getCmdHistory());
+            Assert.Equal("", m_ns.FindHeaderParam("Earlier"));
+        }
+
+        [Fact]
+        public void OpenJob_UnreadableFile_IsNotOverwrittenByTheNextSave()
+        {
+            string sPath = Path.Combine(m_sFolder, "Corrupt.xml");
+            File.WriteAllText(sPath, "<Job><Header>");
+            m_ns.LoadXml(sPath);
+            // As the store's finaliser and every later save do.
+            m_ns.SaveXml();
+            Assert.Equal("<Job><Header>", File.ReadAllText(sPath));
+            // The defaults went to Default.xml in the data directory.
+            Assert.Equal("Default.xml", Path.GetFileName(m_ns.GetFileName()));
+            File.Delete(m_ns.GetFileName());
         }
 
         [Fact]
@@ -195,6 +218,11 @@ namespace LoggerExpress.Tests
 
             m_ns.SaveXml(Path.Combine(m_sFolder, "gone", "Lost.xml"));
 
+            Assert.Contains("Unable to save Job file - maybe it is read only?", BaseNodeStore.HiddenMessageStrings());
+
+            // A path the job cannot be written to (a folder: root writes even read-only files).
+            BaseNodeStore.HideMessageBoxesForTests();
+            m_ns.SaveXml(Directory.CreateDirectory(Path.Combine(m_sFolder, "Sub", "Folder.xml")).FullName);
             Assert.Contains("Unable to save Job file - maybe it is read only?", BaseNodeStore.HiddenMessageStrings());
         }
 
