@@ -233,14 +233,19 @@ namespace Ixmebex.WpfControls
             m_bPressed = true;
             // At the moment of pressing, the pointer is over the control.
             m_bMouseOver = true;
+            // The mouse is captured, so a release off the button still ends the press.
+            CaptureMouse();
 
             ShowPressState();
         }
 
         private void UserControl_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // Click fires only when the button is released while the pointer is still over it, so
-            // leaving during a press cancels the click.
+            // Click fires only when a press on the button is released while the pointer is still
+            // over it. Under capture the position, not enter and leave, tells where it is.
+            Point pt = e.GetPosition(this);
+            m_bMouseOver = m_bPressed && pt.X >= 0 && pt.Y >= 0 && pt.X <= ActualWidth && pt.Y <= ActualHeight;
+            ReleaseMouseCapture();
             if (m_bMouseOver)
             {
                 // Raise button click event
