@@ -12,6 +12,7 @@ namespace CommandsDAS
     public class ModemWrap : CommsWrap, IObservable<byte[]>
     {
         int m_nBytesToExpect = 0;
+        int m_nBytesAtTick = 0;
         MDFTResp m_ExpectedMessage = null;
         bool m_bBinary = false;
         /// <summary>
@@ -36,9 +37,10 @@ namespace CommandsDAS
             ModemWrap wrap = state as ModemWrap;
             if (wrap != null)
             {
-                // While a message is expected but not complete, each tick extends that message's
-                // own timeout to 20 s and rearms this timer, so waiting goes on until it completes
-                // or StopTimer runs.
+                // While a message is expected but not complete, each tick rearms this timer. The
+                // first tick, and each that finds more bytes than the last, extends that message's
+                // own timeout to 20 s. With no new bytes the message times out, and the next tick
+                // stops.
                 MDFTResp msg = wrap.m_ExpectedMessage;
                 if (msg != null)
                 {
@@ -47,9 +49,10 @@ namespace CommandsDAS
                         wrap.StopTimer();
                         return;
                     }
-                    else
+                    else if (wrap.m_Buffer.Count > wrap.m_nBytesAtTick)
                     {
                         CommsLib.Report(DbgLevel.DBG_TRIVIAL, msg.sName, $"{DateTime.UtcNow.ToString("mm:ss")}, {wrap.m_nBytesToExpect} bytes - buffer contains {wrap.m_Buffer.Count} bytes");
+                        wrap.m_nBytesAtTick = wrap.m_Buffer.Count;
                         msg.nTimer = 20000;
                         msg.StartTimer();
                     }
@@ -93,6 +96,8 @@ namespace CommandsDAS
             // m_sDc is cleared before any reply is parsed into cmd.
             m_ExpectedMessage.m_sDc = "";
             m_bBinary = bBinary;
+            // -1, so the first tick always gives the message its 20 s.
+            m_nBytesAtTick = -1;
 
             // The data may already have arrived before the count was set, so it is dispatched
             // straight away without starting timers.

@@ -20,6 +20,7 @@ namespace Ixmebex.CommandsDAS
         /// Zero or less means no byte count is awaited, so ProcessByte only buffers.
         /// </summary>
         int m_nBytesToExpect;
+        int m_nBytesAtTick;	// buffer count at the last tick that extended the timeout
         MDFTResp m_ExpectedMessage;	// used in timer to print out debugging info
         Timer m_tm;	// timer used for timing out responses only
         bool m_bBinary;
@@ -61,8 +62,9 @@ namespace Ixmebex.CommandsDAS
                 MDFTResp expected = modem.m_ExpectedMessage;
                 if (expected != null)
                 {
-                    // While the message is still incomplete, the timer is restarted with 20 s on
-                    // the message, so waiting continues until it completes or is cleared.
+                    // While the message is still incomplete, the timer is restarted. The message gets
+                    // 20 s more on the first tick and when bytes have arrived since the last one.
+                    // With none it times out, and the next tick stops.
                     if (expected.isComplete())
                     {
                         modem.StopTimer();
@@ -72,8 +74,12 @@ namespace Ixmebex.CommandsDAS
                         CommsLib.Report(DbgLevel.DebugMsg, expected.sName, string.Format("{2}, {0} bytes - buffer contains {1} bytes", 
                                         modem.m_nBytesToExpect, modem.m_Buffer.Count, GenericWriter.getNow().ToString("HH:mm:ss")));
 
-                        expected.nTimer = 20000;
-                        expected.StartTimer();
+                        if (modem.m_Buffer.Count > modem.m_nBytesAtTick)
+                        {
+                            modem.m_nBytesAtTick = modem.m_Buffer.Count;
+                            expected.nTimer = 20000;
+                            expected.StartTimer();
+                        }
 
                         modem.StartTimer();
                     }
@@ -132,6 +138,8 @@ namespace Ixmebex.CommandsDAS
             // cmd must not be null; it is dereferenced here before any check.
             m_ExpectedMessage.m_sDc = "";
             m_bBinary = bBinary;
+            // -1, so the first tick always gives the message its 20 s.
+            m_nBytesAtTick = -1;
 
             // The bytes may already be buffered before the count is set, so the reply is handled
             // at once instead of waiting for another byte.
