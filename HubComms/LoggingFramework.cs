@@ -473,58 +473,58 @@ namespace HubComms
             {
                 // No writer is open yet, so create the log file
                 m_FileDateTime = DateTime.UtcNow;
-                if (string.IsNullOrEmpty(s_BaseLogPath))
-                {
-                    // set the default
-                    s_BaseLogPath = string.Format("{0}\\LogFiles", GetDataDirectory(""));
-                }
-                if (string.IsNullOrEmpty(m_sFilePath))
-                {
-                    // Determine the filename to save in this directory.
-                    // Check on permissions
-                    if (!Directory.Exists(s_BaseLogPath))
-                    {
-                        DirectorySecurity sec = new DirectorySecurity();
-                        SystemSecurity.SetUserDirectorySecurity(sec);
-                        Directory.CreateDirectory(s_BaseLogPath, sec);
-                    }
-                    else
-                    {
-                        // Ensure correct permission
-                        DirectorySecurity sec = new DirectorySecurity();
-                        SystemSecurity.SetUserDirectorySecurity(sec);
-                        Directory.SetAccessControl(s_BaseLogPath, sec);
-                    }
-                    // Default folder name form: optional rolling prefix, UTC minute stamp, then
-                    // the suffix with ':' replaced by '_'. Example:
-                    // "000001_20240101_12.30_COM3.txt" (invented values).
-                    m_strLogFile = string.Format("{0}\\{1}{2}{3}{4}", s_BaseLogPath, GetPrefix(),
-                        m_FileDateTime.ToString("yyyyMMdd_HH.mm_"),
-                        m_sSuffix.Replace(':', '_'), GetSuffix());
-                }
-                else
-                {
-                    if (!Directory.Exists(m_sFilePath))
-                    {
-                        DirectorySecurity sec = new DirectorySecurity();
-                        SystemSecurity.SetUserDirectorySecurity(sec);
-                        Directory.CreateDirectory(m_sFilePath, sec);
-                    }
-                    else
-                    {
-                        // Ensure correct permission
-                        DirectorySecurity sec = new DirectorySecurity();
-                        SystemSecurity.SetUserDirectorySecurity(sec);
-                        Directory.SetAccessControl(m_sFilePath, sec);
-                    }
-                    // A folder given in the config uses a second-level stamp and no rolling
-                    // prefix.
-                    m_strLogFile = string.Concat(m_sFilePath, "\\",
-                        m_FileDateTime.ToString("yyyy.MM.dd_HH.mm.ss_"),
-                        m_sSuffix.Replace(':', '_'), GetSuffix());
-                }
                 try
                 {
+                    if (string.IsNullOrEmpty(s_BaseLogPath))
+                    {
+                        // set the default
+                        s_BaseLogPath = string.Format("{0}\\LogFiles", GetDataDirectory(""));
+                    }
+                    if (string.IsNullOrEmpty(m_sFilePath))
+                    {
+                        // Determine the filename to save in this directory.
+                        // Check on permissions
+                        if (!Directory.Exists(s_BaseLogPath))
+                        {
+                            DirectorySecurity sec = new DirectorySecurity();
+                            SystemSecurity.SetUserDirectorySecurity(sec);
+                            Directory.CreateDirectory(s_BaseLogPath, sec);
+                        }
+                        else
+                        {
+                            // Ensure correct permission
+                            DirectorySecurity sec = new DirectorySecurity();
+                            SystemSecurity.SetUserDirectorySecurity(sec);
+                            Directory.SetAccessControl(s_BaseLogPath, sec);
+                        }
+                        // Default folder name form: optional rolling prefix, UTC minute stamp, then
+                        // the suffix with ':' replaced by '_'. Example:
+                        // "000001_20240101_12.30_COM3.txt" (invented values).
+                        m_strLogFile = string.Format("{0}\\{1}{2}{3}{4}", s_BaseLogPath, GetPrefix(),
+                            m_FileDateTime.ToString("yyyyMMdd_HH.mm_"),
+                            m_sSuffix.Replace(':', '_'), GetSuffix());
+                    }
+                    else
+                    {
+                        if (!Directory.Exists(m_sFilePath))
+                        {
+                            DirectorySecurity sec = new DirectorySecurity();
+                            SystemSecurity.SetUserDirectorySecurity(sec);
+                            Directory.CreateDirectory(m_sFilePath, sec);
+                        }
+                        else
+                        {
+                            // Ensure correct permission
+                            DirectorySecurity sec = new DirectorySecurity();
+                            SystemSecurity.SetUserDirectorySecurity(sec);
+                            Directory.SetAccessControl(m_sFilePath, sec);
+                        }
+                        // A folder given in the config uses a second-level stamp and no rolling
+                        // prefix.
+                        m_strLogFile = string.Concat(m_sFilePath, "\\",
+                            m_FileDateTime.ToString("yyyy.MM.dd_HH.mm.ss_"),
+                            m_sSuffix.Replace(':', '_'), GetSuffix());
+                    }
                     // Append with ReadWrite sharing: reopening the same name in the same minute
                     // adds to that file, and other processes can read it while it is written.
                     FileStream fs = new FileStream(m_strLogFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);

@@ -203,10 +203,10 @@ namespace Ixmebex.HubComms
             if (bLogging && Locker() ==null)
             {
                 this.m_FileDateTime = getNow();
-                checkBasePath();
-                m_strLogFile = setLogFile(m_FileDateTime);
                 try
                 {
+                    checkBasePath();
+                    m_strLogFile = setLogFile(m_FileDateTime);
                     FileStream fs= new System.IO.FileStream(m_strLogFile, System.IO.FileMode.Append, System.IO.FileAccess.Write, FileShare.ReadWrite);
                     CreateWriter(fs);
                 }

@@ -12,6 +12,7 @@ using Ixmebex.HubComms;
 using Ixmebex.HubConfig;
 using Ixmebex.HubHelper;
 using Ixmebex.MessageHandler;
+using Ixmebex.UIControls;
 using UnitStandIn;
 using Xunit;
 
@@ -130,6 +131,16 @@ namespace LoggerExpress.Tests
                     Assert.NotEmpty(asLogs);
                     Assert.Contains(asLogs, s => File.ReadAllText(s).Contains("FS"));
                     Assert.DoesNotContain(GenericWriter.Flush(), s => s.StartsWith(sFolder));
+                }
+
+                // The log monitor as fmMain sets it up: a log folder that cannot be made fails the
+                // log, not the line.
+                FileWriter.s_BaseLogPath = Path.Combine(sFolder, "Blocked");
+                File.WriteAllText(FileWriter.s_BaseLogPath, "");
+                using (ucMonitor uc = new ucMonitor())
+                {
+                    uc.bLogging = true;
+                    ((IMonitor)uc).AddLine("Test", "Line", LineDisplayTypes.eInfo);
                 }
             }
             finally
