@@ -445,7 +445,7 @@ namespace Ixmebex.NshApi
             {
                 if (tcConnection.SelectedTab == tpNSH)
                 {
-                    bChanged = tbNshIP.Text != m_sIpAddress
+                    bChanged = tbNshIP.Text != m_sNshAddress
                         || cmbNshPorts.SelectedIndex != m_NshPortIndex;
                 }
             }
@@ -709,6 +709,7 @@ namespace Ixmebex.NshApi
                         if (m_bNsh)
                         {
                             tbNshIP.Text = nc.GetIpAddress().ToString();
+                            m_sNshAddress = tbNshIP.Text;
                             m_nNshSocket = nc.GetSocketId();
 
                             /// Try to connect to the NSH if we can.

@@ -301,6 +301,15 @@ namespace LoggerExpress.Tests
             Assert.True(port.setPower("48"));
             Assert.True(HubCommsTests.WaitFor(() => HubPower("2") == "48"));
             AssertJobLinkReachesUnit(m_Unit);
+
+            // Opened again on the job's hub link, its settings taken in and nothing edited.
+            fm.Dispose();
+            fm = ShowComms();
+            Assert.Equal("tpNSH", Find<TabControl>(fm, "tcConnection").SelectedTab.Name);
+            Assert.True(Pump(() => Find<ComboBox>(fm, "cmbNshPorts").Items.Count == 4));
+            ucPortConfig uc = Find<ucPortConfig>(fm, "ucPc");
+            uc.CollectSettings();
+            Assert.False(uc.IsChanged());
         }
 
         #endregion
