@@ -58,8 +58,10 @@ namespace Ixmebex.Helpers
                     Directory.CreateDirectory(sPath, ds);
                 }
             }
-            catch
-            { }
+            catch (Exception e)
+            {
+                Trace.WriteLine(string.Format("CreateFolderWithSecurity exception creating folder '{0}'.  Exception Info: {1}", sPath, e.ToString()));
+            }
 
         }
 
