@@ -571,8 +571,8 @@ namespace Ixmebex.DalneTo
             if (xl.TryGetChild(c_CmdHistory, out Child))
             {
                 // The limit and the commands are read from the CmdHistory child, where
-                // SaveHistory puts them. Loaded entries are appended after any existing history,
-                // then trimmed oldest-first.
+                // SaveHistory puts them. Loaded entries are added to the history that LoadConfig
+                // has emptied, then trimmed oldest-first.
                 m_CmdHistoryCount = Child.Load(c_CmdHistoryLimit, m_CmdHistoryCount);
                 foreach (IXmlLoad c in Child.GetArray(c_CmdHistory))
                 {
